@@ -1,0 +1,7 @@
+namespace CalleRix.Models
+{
+   public class ForgotPasswordRequestModel
+    {
+        public string PhoneNumber { get; set; }
+    }
+}

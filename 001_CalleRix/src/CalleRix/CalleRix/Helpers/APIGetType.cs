@@ -1,0 +1,9 @@
+namespace CalleRix.Helpers
+{
+    public enum APIGetType
+    {
+        LoadMore,
+        PullToRefresh,
+        FirstTime
+    }
+}

@@ -1,0 +1,10 @@
+namespace CalleRix.Helpers
+{
+    public enum AppVersionType
+    {
+        None,
+        Major,
+        Minor,
+        Build
+    }
+}

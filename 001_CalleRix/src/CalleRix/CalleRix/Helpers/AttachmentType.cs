@@ -1,0 +1,10 @@
+namespace CalleRix.Helpers
+{
+    public enum AttachmentType
+    {
+        Photo,
+        Video,
+        TakePhoto,
+        Document
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalleRix.Helpers
+{
+    public enum BlogType
+    {
+        Feature,
+        Popular,
+        Tranding
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalleRix.Helpers
+{
+    public enum ChallanStatus
+    {
+        InProgress,
+        Cancelled,
+        Confirmed
+    }
+}

@@ -1,0 +1,8 @@
+namespace CalleRix.Helpers
+{
+    public enum DeviceType
+    {
+        Android,
+        iOS
+    }
+}

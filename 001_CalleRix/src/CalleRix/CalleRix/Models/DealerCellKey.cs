@@ -1,0 +1,8 @@
+namespace CalleRix.Models
+{
+    public enum DealerCellKey
+    {
+        AvailableProduct,
+        ViewAll
+    }
+}

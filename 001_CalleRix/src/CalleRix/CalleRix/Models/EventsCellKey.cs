@@ -1,0 +1,9 @@
+namespace CalleRix.Models
+{
+    public enum EventsCellKey
+    {
+        NewRelease,
+        Recommended,
+        ViewAll
+    }
+}

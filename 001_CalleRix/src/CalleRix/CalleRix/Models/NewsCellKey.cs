@@ -1,0 +1,8 @@
+namespace CalleRix.Models
+{
+    public enum NewsCellKey
+    {
+        TrendingNews,
+        ViewAll
+    }
+}

@@ -1,0 +1,251 @@
+using CalleRix.Helpers;
+using CalleRix.Model;
+using CalleRix.Model.ResponseModel;
+using CalleRix.Models;
+using CalleRix.Utilities;
+using CalleRix.Utilities.Extensions;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace CalleRix.Services
+{
+    public class NewsService : BaseService<NewsModel>
+    {
+        public override string ServiceName => "News";
+
+        /// <summary>
+        /// Getting from Service with passing APIGetType which will manage to get data from Online/Offline
+        /// </summary>
+        /// <param name="aPIGetType"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<List<NewsModel>>> GetData(APIGetType aPIGetType)
+        {
+            ServiceResult<List<NewsModel>> response = null;
+            try
+            {
+                string param = $"?offset={0}&limit={30}";
+
+                if (aPIGetType == APIGetType.FirstTime)
+                {
+                    var existingMarketProduct = DataManager<NewsModel>.Instance.GetAll().ToList();
+                    if (existingMarketProduct != null && existingMarketProduct.Count > 0)
+                    {
+                        string lastUpdatedDate = existingMarketProduct.Min(x => x.Date).ToLocalDateStringFormat();
+                        param = $"?offset={0}&limit={30}&earlierThan={lastUpdatedDate}";
+                    }
+                }
+                var serviceResult = await GetAsync<NewsResponse>(aPIGetType, param, isDefaultApi: true);
+                if (serviceResult != null && serviceResult.Status == StatusType.Success)
+                {
+                    response = new ServiceResult<List<NewsModel>>
+                    {
+                        Status = StatusType.Success,
+                        Result = serviceResult.Result.ToDBNews()
+                    };
+                }
+            }
+            catch (Exception ex)
+            {             
+                response = new ServiceResult<List<NewsModel>>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return response;
+        }
+
+
+        /// <summary>
+        /// News Bookmark
+        /// </summary>
+        /// <param name="NewsId"></param>
+        /// <param name="IsNewsBookMark"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<bool>> NewsBookmark(int NewsId, bool IsNewsBookMark)
+        {
+            ServiceResult<bool> response = null;
+            try
+            {
+                string param = $"/BookMark?NewsId={ NewsId}&IsBookMark={IsNewsBookMark}";
+
+                response = await SaveOrUpdateAsync<bool>(entity: string.Empty, endUrl: param);
+
+                if (response != null && response.Status == StatusType.Success)
+                {
+                    var model = DataManager<NewsModel>.Instance.GetAll().Where(x => x.NewsId.Equals(NewsId)).FirstOrDefault();
+                    if (model != null)
+                    {
+                        model.IsBookmark = IsNewsBookMark;
+                        DataManager<NewsModel>.Instance.InsertOrReplace(model);
+                    }
+                }
+             }
+            catch (Exception ex)
+            {
+               
+                response = new ServiceResult<bool>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// News Like
+        /// </summary>
+        /// <param name="NewsId"></param>
+        /// <param name="IsNewsLike"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<List<NewsResponse>>> NewsLike(int NewsId, bool IsNewsLike)
+        {
+            ServiceResult<List<NewsResponse>> response = null;            
+            try
+            {                
+                string param = $"/NewsLike?NewsId={ NewsId}&islike={IsNewsLike}";
+
+                response = await SaveOrUpdateAsync<List<NewsResponse>>(entity: string.Empty, endUrl: param);
+
+                if (response != null && response.Status == StatusType.Success)
+                {
+                    var model = DataManager<NewsModel>.Instance.GetAll().Where(x => x.NewsId.Equals(NewsId)).FirstOrDefault();
+                    if (model != null)
+                    {
+                        ConvertResponseToDBModel.InsertOrReplaceAllNews(response.Result);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {              
+                response = new ServiceResult<List<NewsResponse>>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return response;
+            
+        }
+
+
+        /// <summary>
+        /// News Comment List
+        /// </summary>
+        /// <param name="aPIGetType"></param>
+        /// <param name="NewsId"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<List<NewsCommentModel>>> GetNewsCommentList(APIGetType aPIGetType, int NewsId)
+        {
+            ServiceResult<List<NewsCommentModel>> response = null;
+            try
+            {
+                string param = $"/NewsCommentList?offset={0}&limit={30}&id={ NewsId}";
+
+                if (aPIGetType == APIGetType.FirstTime)
+                {
+                    var existingMarketProduct = DataManager<NewsCommentModel>.Instance.GetAll().ToList();
+                    if (existingMarketProduct != null && existingMarketProduct.Count > 0)
+                    {
+                        string lastUpdatedDate = existingMarketProduct.Min(x => x.CommentedDate).ToLocalDateStringFormat();
+                        param = $"/NewsCommentList?offset={0}&limit={30}&id={ NewsId}&earlierThan={lastUpdatedDate}";
+                    }
+                }
+
+                var serviceResult = await GetAsync<NewsCommentModel>(aPIGetType, param, isDefaultApi: true);
+                if (serviceResult != null && serviceResult.Status == StatusType.Success)
+                {
+                    response = new ServiceResult<List<NewsCommentModel>>
+                    {
+                        Status = StatusType.Success,
+                        Result = serviceResult.Result
+                    };
+                }
+            }
+            catch (Exception ex)
+            {
+             
+                response = new ServiceResult<List<NewsCommentModel>>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return response;
+        }
+
+
+        /// <summary>
+        /// Post News Comment
+        /// </summary>
+        /// <param name="NewsId"></param>
+        /// <param name="Comment"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<NewsCommentModel>> PostNewsComment(int NewsId, string Comment)
+        {
+            ServiceResult<NewsCommentModel> objUserModel = null;            
+            try
+            {                
+                string param = $"/PostComment?NewsCommentId={0}&NewsId={ NewsId}&Comment={Comment}";
+
+                objUserModel = await SaveOrUpdateAsync<NewsCommentModel>(entity: string.Empty, endUrl: param);
+
+                if (objUserModel != null && objUserModel.Status == StatusType.Success)
+                {
+                    if (objUserModel.Result != null)
+                    {
+                        DataManager<NewsCommentModel>.Instance.Insert(objUserModel.Result);
+                        await GetData(APIGetType.FirstTime);
+                    }
+                }
+               
+            }
+            catch (Exception ex)
+            {             
+                objUserModel = new ServiceResult<NewsCommentModel>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return objUserModel;
+        }
+
+        /// <summary>
+        /// News Bookmark List
+        /// </summary>
+        /// <param name="aPIGetType"></param>
+        /// <returns></returns>
+        public async Task<ServiceResult<List<NewsBookmarkModel>>> GetNewsBookmarkList(APIGetType aPIGetType)
+        {
+            ServiceResult<List<NewsBookmarkModel>> response = null;
+            try
+            {
+                string param = $"/BookMarkList?offset={0}&limit={30}";
+
+                var serviceResult = await GetAsync<NewsBookmarkModel>(aPIGetType, param, isDefaultApi: true);
+                if (serviceResult != null && serviceResult.Status == StatusType.Success)
+                {
+                    response = new ServiceResult<List<NewsBookmarkModel>>
+                    {
+                        Status = StatusType.Success,
+                        Result = serviceResult.Result
+                    };
+                }
+            }
+            catch (Exception ex)
+            {             
+                response = new ServiceResult<List<NewsBookmarkModel>>
+                {
+                    Status = StatusType.Failed,
+                    ErrorMessage = ex?.Message
+                };
+            }
+            return response;
+        }
+    }
+
+}

@@ -1,0 +1,7 @@
+namespace CalleRix.Droid.Helper
+{
+    public interface IListenToSmsRetriever
+    {
+        void ListenToSmsRetriever();
+    }
+}

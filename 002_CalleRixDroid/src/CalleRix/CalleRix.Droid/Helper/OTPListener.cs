@@ -1,0 +1,7 @@
+namespace CalleRix.Droid.Helper
+{
+    public interface OTPListener
+    {
+        void onOTPReceived(string otp);
+    }
+}
