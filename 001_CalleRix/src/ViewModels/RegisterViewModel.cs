@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CalleRix.Extensions;
 using CalleRix.Helpers;
 using CalleRix.Utilities.Extensions;
 using CalleRix.Models;
-using CalleRix.Utilities.Helpers;
 using CalleRix.Services;
 using CalleRix.LocalizeStrings;
-using CalleRix.Utilities.Measures.Models;
 
 namespace CalleRix.ViewModels
 {

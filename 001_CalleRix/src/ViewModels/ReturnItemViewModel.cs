@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CalleRix.Utilities.Helpers;
 using CalleRix.Services;
 using CalleRix.Utilities.Extensions;
 using CalleRix.Models;
-using CalleRix.Extensions;
 using CalleRix.LocalizeStrings;
 using CalleRix.Helpers;
 

@@ -114,7 +114,7 @@ namespace CalleRix.Model
 
         #region Events
 
-        public static void InsertOrReplaceAllEvents(List<EventResponse> eventsResponse)
+        public static void InsertOrReplaceAllEvents(this List<EventResponse> eventsResponse)
         {
             Helpers.DataManager<EventsModel>.Instance.InsertOrReplaceAll(ToDBEvents(eventsResponse));
         }
@@ -422,13 +422,13 @@ namespace CalleRix.Model
 
         #region Ladger Report
 
-        public static void InsertOrReplaceAllLedgerReport(List<Models.ResponseModel.LedgerReportResponse> blogsResponse)
+        public static void InsertOrReplaceAllLedgerReport(List<Model.ResponseModel.LedgerReportResponse> blogsResponse)
         {
             Helpers.DataManager<LedgerReportModel>.Instance.DeleteAll();
             Helpers.DataManager<LedgerReportModel>.Instance.InsertOrReplaceAll(ToDBLedgerReport(blogsResponse));
         }
 
-        public static List<LedgerReportModel> ToDBLedgerReport(this List<Models.ResponseModel.LedgerReportResponse> blogsResponse)
+        public static List<LedgerReportModel> ToDBLedgerReport(this List<Model.ResponseModel.LedgerReportResponse> blogsResponse)
         {
             var codBlogs = new List<LedgerReportModel>();
             foreach (var x in blogsResponse){
@@ -437,7 +437,7 @@ namespace CalleRix.Model
             return codBlogs;
         }
 
-        public static LedgerReportModel ToDBLedgerReport(this Models.ResponseModel.LedgerReportResponse ladgerResponse)
+        public static LedgerReportModel ToDBLedgerReport(this Model.ResponseModel.LedgerReportResponse ladgerResponse)
         {
             var Report = ladgerResponse.Item != null ? ladgerResponse.Item : new LedgerReportModel();
             var dealerOrderItem = ladgerResponse.DealerCodOrderItem != null ? ladgerResponse.DealerCodOrderItem : new List<DealerCodOrderItem>();

@@ -7,7 +7,7 @@ using CalleRix.Model.ResponseModel;
 using CalleRix.Models;
 using CalleRix.Models.ResponseModel;
 using CalleRix.Utilities;
-using CalleRix.Utilities.LocalizeStrings;
+using CalleRix.LocalizeStrings;
 
 namespace CalleRix.Services
 {
@@ -492,7 +492,7 @@ namespace CalleRix.Services
 
             ServiceResult<T> response = new ServiceResult<T>();
             response.Status = StatusType.Failed;
-            response.ErrorMessage = BaseLocalizationResources.SomethingWentWrong;
+            response.ErrorMessage = LocalizationResources.SomethingWentWrong;
             return response;
         }
         public async Task<ServiceResult<S>> SaveOrUpdateAsync<S>(string payload, string Query = "")
@@ -511,7 +511,7 @@ namespace CalleRix.Services
             {
                 objEx.LogException();
             }
-            return new ServiceResult<S>() { Status = StatusType.Failed, ErrorMessage = BaseLocalizationResources.SomethingWentWrong };
+            return new ServiceResult<S>() { Status = StatusType.Failed, ErrorMessage = LocalizationResources.SomethingWentWrong };
         }
 
         public async Task<ServiceResult<T>> DeleteAsync(string Query = "", bool IsLocalStorage = true)
@@ -540,7 +540,7 @@ namespace CalleRix.Services
             }
             var response = new ServiceResult<T>();
             response.Status = StatusType.Failed;
-            response.ErrorMessage = BaseLocalizationResources.SomethingWentWrong;
+            response.ErrorMessage = LocalizationResources.SomethingWentWrong;
             return response;
         }
         public async Task<ServiceResult<S>> DeleteAsync<S>(string Query = "")
@@ -558,7 +558,7 @@ namespace CalleRix.Services
             {
                 objEx.LogException();
             }
-            return new ServiceResult<S>() { Status = StatusType.Failed, ErrorMessage = BaseLocalizationResources.SomethingWentWrong };
+            return new ServiceResult<S>() { Status = StatusType.Failed, ErrorMessage = LocalizationResources.SomethingWentWrong };
         }
 
         #endregion

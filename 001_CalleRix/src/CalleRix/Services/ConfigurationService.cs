@@ -208,7 +208,7 @@ namespace CalleRix.Services
 					langType = "gu";
 				}
 
-				var query = $"http://dataservice.accuweather.com/forecasts/v1/daily/5day/{Key}?apikey={Configuration.WeatherAPIKey}&language={langType}";
+				var query = $"{Configuration.BaseWeatherForecastUrl}{Key}?apikey={Configuration.WeatherAPIKey}&language={langType}";
 
 				var result = await GetWatherAsync<WeatherForecastModel>(query);
 				if (result != null)

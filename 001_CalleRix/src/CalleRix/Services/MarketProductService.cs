@@ -40,7 +40,7 @@ namespace CalleRix.Services
                     param = $"?offset={0}&limit={100}&TalukaId={talukaid}";
 
                 }
-                var serviceResult = await GetAsync<MarketProductResponse>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<MarketProductResponse>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<MarketProduct>>

@@ -1,4 +1,5 @@
 using CalleRix.Helpers;
+using CalleRix.Model;
 using CalleRix.Model.ResponseModel;
 using CalleRix.Models;
 using CalleRix.Models.RequestModel;
@@ -30,7 +31,7 @@ namespace CalleRix.Services
                 {
                     var existingInviteEarn = DataManager<InviteEarnModel>.Instance.GetAll().ToList();
                 }
-                var serviceResult = await GetAsync<InviteEarnResponce>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<InviteEarnResponce>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<InviteEarnModel>>
@@ -61,7 +62,7 @@ namespace CalleRix.Services
                   .Select(s => s[random.Next(s.Length)]).ToArray());
                 string param = $"/CreateChain?chainId={0}&chainName={ChainName}&chainCode={ChainCode}";
 
-                response = await SaveOrUpdateAsync<ChainResponce>(entity: string.Empty, endUrl: param);
+                response = await SaveOrUpdateAsync<ChainResponce>(payload: string.Empty, Query: param);
                   
             }
             catch (Exception ex)
@@ -82,7 +83,7 @@ namespace CalleRix.Services
             {
                 string param = $"/InviteMember?chainId={ChainId}&Mobile={MobileNumber}";
 
-                response = await SaveOrUpdateAsync<string>(entity:string.Empty, endUrl: param);
+                response = await SaveOrUpdateAsync<string>(payload: string.Empty, Query: param);
 
             }
             catch (Exception ex)
@@ -102,7 +103,7 @@ namespace CalleRix.Services
             try
             {
                 
-                response = await SaveOrUpdateAsync<bool>(entity: request.Serialize(), endUrl: "GiftRedeemRequest");
+                response = await SaveOrUpdateAsync<bool>(payload: request.Serialize(), Query: "GiftRedeemRequest");
 
             }
             catch (Exception ex)
@@ -123,7 +124,7 @@ namespace CalleRix.Services
             {
                 string param = $"MemberChain/CheckPurchaseProductCount";
 
-                response = await GetAsync<ServiceResult<string>>(endUrl: param);
+                response = await GetAsync<ServiceResult<string>>(uri: param);
 
             }
             catch (Exception ex)

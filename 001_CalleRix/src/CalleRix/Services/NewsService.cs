@@ -36,7 +36,7 @@ namespace CalleRix.Services
                         param = $"?offset={0}&limit={30}&earlierThan={lastUpdatedDate}";
                     }
                 }
-                var serviceResult = await GetAsync<NewsResponse>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<NewsResponse>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<NewsModel>>
@@ -71,7 +71,7 @@ namespace CalleRix.Services
             {
                 string param = $"/BookMark?NewsId={ NewsId}&IsBookMark={IsNewsBookMark}";
 
-                response = await SaveOrUpdateAsync<bool>(entity: string.Empty, endUrl: param);
+                response = await SaveOrUpdateAsync<bool>(payload: string.Empty, Query: param);
 
                 if (response != null && response.Status == StatusType.Success)
                 {
@@ -108,7 +108,7 @@ namespace CalleRix.Services
             {                
                 string param = $"/NewsLike?NewsId={ NewsId}&islike={IsNewsLike}";
 
-                response = await SaveOrUpdateAsync<List<NewsResponse>>(entity: string.Empty, endUrl: param);
+                response = await SaveOrUpdateAsync<List<NewsResponse>>(payload: string.Empty, Query: param);
 
                 if (response != null && response.Status == StatusType.Success)
                 {
@@ -155,7 +155,7 @@ namespace CalleRix.Services
                     }
                 }
 
-                var serviceResult = await GetAsync<NewsCommentModel>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<NewsCommentModel>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<NewsCommentModel>>
@@ -191,7 +191,7 @@ namespace CalleRix.Services
             {                
                 string param = $"/PostComment?NewsCommentId={0}&NewsId={ NewsId}&Comment={Comment}";
 
-                objUserModel = await SaveOrUpdateAsync<NewsCommentModel>(entity: string.Empty, endUrl: param);
+                objUserModel = await SaveOrUpdateAsync<NewsCommentModel>(payload: string.Empty, Query: param);
 
                 if (objUserModel != null && objUserModel.Status == StatusType.Success)
                 {
@@ -226,7 +226,7 @@ namespace CalleRix.Services
             {
                 string param = $"/BookMarkList?offset={0}&limit={30}";
 
-                var serviceResult = await GetAsync<NewsBookmarkModel>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<NewsBookmarkModel>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<NewsBookmarkModel>>

@@ -26,7 +26,7 @@ namespace CalleRix.Services
                 string param = $"GetNotificationList?offset={0}&limit={30}&IsRead={IsRead}";
 
                 DataManager<NotificationListModel>.Instance.DeleteAll();
-                var serviceResult = await GetAsync<NotificationListModel>(aPIGetType, param, isDefaultApi: true);
+                var serviceResult = await GetAsync<NotificationListModel>(aPIGetType, param, IsLocalStorage: true);
                 if (serviceResult != null && serviceResult.Status == StatusType.Success)
                 {
                     response = new ServiceResult<List<NotificationListModel>>
@@ -55,7 +55,7 @@ namespace CalleRix.Services
             try
             {
                 string param = $"UpdateNotificationStatus?refId={refId}";
-                response = await GetAsync<ServiceResult<bool>>(endUrl: param);
+                response = await GetAsync<ServiceResult<bool>>(uri: param);
              }
             catch (Exception ex)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CalleRix.Extensions;
 using CalleRix.Helpers;
 using CalleRix.Models;
 

@@ -1,4 +1,3 @@
-using CalleRix.Extensions;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;

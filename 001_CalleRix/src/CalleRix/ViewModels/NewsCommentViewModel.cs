@@ -6,7 +6,6 @@ using CalleRix.Models;
 using CalleRix.Services;
 using CalleRix.Helpers;
 using CalleRix.Utilities;
-using CalleRix.Interfaces;
 using CalleRix.LocalizeStrings;
 
 namespace CalleRix.ViewModels

@@ -4,7 +4,6 @@ namespace CalleRix.Models
     using CalleRix.Utilities.Extensions;
     using CalleRix.Helpers;
     using CalleRix.Models.RequestModel;
-    using CalleRix.Utilities.HelperMethods;
     using Newtonsoft.Json;
     using SQLite;
     public class OrderReturnInfoModel

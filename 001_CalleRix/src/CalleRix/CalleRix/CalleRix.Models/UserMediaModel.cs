@@ -1,4 +1,3 @@
-using CalleRix.Utilities.HelperMethods;
 
 namespace CalleRix.Models
 {

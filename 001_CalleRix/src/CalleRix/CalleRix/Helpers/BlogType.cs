@@ -4,6 +4,9 @@ namespace CalleRix.Helpers
     {
         Feature,
         Popular,
-        Tranding
+        Tranding,
+        All,
+        Bookmarked,
+        MyBlog
     }
 }

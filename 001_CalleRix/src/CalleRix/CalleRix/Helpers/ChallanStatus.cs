@@ -4,6 +4,7 @@ namespace CalleRix.Helpers
     {
         InProgress,
         Cancelled,
-        Confirmed
+        Confirmed,
+        Stage1
     }
 }

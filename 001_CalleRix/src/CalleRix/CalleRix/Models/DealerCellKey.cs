@@ -3,6 +3,7 @@ namespace CalleRix.Models
     public enum DealerCellKey
     {
         AvailableProduct,
-        ViewAll
+        ViewAll,
+        AvailableStockKey
     }
 }

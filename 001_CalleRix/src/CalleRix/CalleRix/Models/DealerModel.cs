@@ -1,5 +1,4 @@
 using CalleRix.Helpers;
-using Plugin.LatestVersion.Abstractions;
 using SQLite;
 
 namespace CalleRix.Models

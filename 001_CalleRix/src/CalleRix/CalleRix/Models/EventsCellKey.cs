@@ -4,6 +4,7 @@ namespace CalleRix.Models
     {
         NewRelease,
         Recommended,
-        ViewAll
+        ViewAll,
+        TopShow
     }
 }

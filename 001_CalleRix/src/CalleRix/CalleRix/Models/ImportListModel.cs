@@ -1,7 +1,6 @@
 using System;
 using CalleRix.Helpers;
 using Newtonsoft.Json;
-using Plugin.LatestVersion;
 using SQLite;
 
 namespace CalleRix.Models

@@ -114,10 +114,4 @@ namespace CalleRix.Models
         public NewsCellKey Key { get; set; }
         #endregion   
     }
-
-    public class NewsCellKey
-    {
-        public int NewsCellIndex { get; set; }
-        public bool IsHide { get; set; }
-    }
 }

@@ -44,7 +44,7 @@ namespace CalleRix.Services
         {
             var response = new ServiceResult<User>();
             response.Status = StatusType.Failed;
-            response.ErrorMessage = Utilities.LocalizeStrings.BaseLocalizationResources.SomethingWentWrong;
+            response.ErrorMessage = LocalizeStrings.LocalizationResources.SomethingWentWrong;
             try
             {
                 using (var client = new HttpClient())

@@ -46,7 +46,7 @@ namespace CalleRix.ViewModels
 
                 DealerService svc = new DealerService();
                 var dealerServiceResult =
-                    await svc.GetData(apiGetType: apiGetType);
+                    await svc.GetData(aPIGetType: apiGetType);
 
                 if (dealerServiceResult != null)
                 {

@@ -37,7 +37,7 @@ namespace CalleRix.ViewModels
 
                 EventService svc = new EventService();
                 LoadingIndicator.Show();
-                var eventResponseModel = await svc.EventJoin(eventId: RefId);
+                var eventResponseModel = await svc.EventJoin(EventId: RefId);
                 LoadingIndicator.Dismiss();
                 if (eventResponseModel != null)
                 {
@@ -73,7 +73,7 @@ namespace CalleRix.ViewModels
 
                 EventService svc = new EventService();
                 LoadingIndicator.Show();
-                var eventResponseModel = await svc.RemoveJoin(eventId: RefId);
+                var eventResponseModel = await svc.RemoveJoin(EventId: RefId);
                 LoadingIndicator.Dismiss();
                 if (eventResponseModel != null)
                 {

@@ -162,7 +162,7 @@ namespace CalleRix.ViewModels
 
                 EventService svc = new EventService();
                 var eventServiceResult =
-                    await svc.GetData(apiGetType: apiGetType);
+                    await svc.GetData(aPIGetType: apiGetType);
 
                 if (eventServiceResult != null)
                 {

@@ -1,7 +1,6 @@
 namespace CalleRix.Models.RequestModel
 {
     using CalleRix.Models;
-    using CalleRix.Utilities.Configurations;
 
     public class ReturnOrderModel
     {

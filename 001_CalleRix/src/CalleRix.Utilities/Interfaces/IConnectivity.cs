@@ -1,0 +1,7 @@
+namespace CalleRix.Utilities.Interfaces
+{
+    public interface IConnectivity
+    {
+        bool IsConnected { get; }
+    }
+}

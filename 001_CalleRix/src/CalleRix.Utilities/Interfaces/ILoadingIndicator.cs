@@ -1,0 +1,8 @@
+namespace CalleRix.Utilities.Interfaces
+{
+    public interface ILoadingIndicator
+    {
+        void Show();
+        void Dismiss();
+    }
+}

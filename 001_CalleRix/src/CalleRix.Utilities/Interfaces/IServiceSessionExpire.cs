@@ -1,0 +1,7 @@
+namespace CalleRix.Utilities.Interfaces
+{
+    public interface IServiceSessionExpire
+    {
+        void SessionExpire();
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalleRix.Helpers
+{
+    public enum PaymentMode
+    {
+        Cash = 1,
+        Bank,
+        Others
+    }
+}
