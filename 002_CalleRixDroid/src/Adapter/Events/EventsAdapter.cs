@@ -23,10 +23,10 @@ namespace CalleRix.Droid.Adapter.Events
         public static int ITEM_TYPE_RECOMMENDED = 1;
         public static int ITEM_TYPE_NEWEVENTS = 2;
         public static int LAYOUT_LOADER = 3;
-        private Activity _context;
+        private Android.App.Activity _context;
         private System.Collections.Generic.List<EventsModel> _lstEvents;
         private System.Collections.Generic.List<EventsModel> _lstEventsHeader;
-        public EventsAdapter(Activity context, System.Collections.Generic.List<EventsModel> lstEvents, System.Collections.Generic.List<EventsModel> lstEventsHeader)
+        public EventsAdapter(Android.App.Activity context, System.Collections.Generic.List<EventsModel> lstEvents, System.Collections.Generic.List<EventsModel> lstEventsHeader)
         {
             try
             {
@@ -186,10 +186,10 @@ namespace CalleRix.Droid.Adapter.Events
         public TextView txNewRelease { get; set; }
         public TextView txtSeeAll { get; set; }
         public Android.Support.V4.View.ViewPager eventsViewPager { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         private System.Collections.Generic.List<EventsModel> _lstEventsHeader;
         private BannerEventsFragmentAdapter evnetSlider;
-        public EventsHeaderHolder(View view, Activity context) : base(view)
+        public EventsHeaderHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -274,9 +274,9 @@ namespace CalleRix.Droid.Adapter.Events
         public RelativeLayout lnrRecommendedEvents { get; set; }
         public TextView txtRecommendedEvents { get; set; }
         public TextView txtRecommendedEventsSeeAll { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         private EventsModel Item;
-        public EventsRecommendedViewHolder(View view, Activity context) : base(view)
+        public EventsRecommendedViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

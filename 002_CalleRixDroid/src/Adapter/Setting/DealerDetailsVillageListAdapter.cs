@@ -13,10 +13,10 @@ namespace CalleRix.Droid.Adapter.Setting
 {
     public class DealerDetailsVillageListAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<DealerVillageModel> _lstDealerVillageModels;
 
-        public DealerDetailsVillageListAdapter(Activity context, List<DealerVillageModel> lstDealerVillageModels)
+        public DealerDetailsVillageListAdapter(Android.App.Activity context, List<DealerVillageModel> lstDealerVillageModels)
         {
             try
             {
@@ -71,10 +71,10 @@ namespace CalleRix.Droid.Adapter.Setting
     {
         public Android.Support.V7.Widget.CardView cardDealerDetailsList { get; set; }
         public TextView txtVillageName { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         private DealerVillageModel Item;
 
-        public DealerDetailsVillageListViewHolder(View view, Activity context) : base(view)
+        public DealerDetailsVillageListViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

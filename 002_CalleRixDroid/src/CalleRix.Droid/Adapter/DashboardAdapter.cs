@@ -5,14 +5,12 @@ using Android.App;
 using Android.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
-using CalleRix.Api.Request;
 using Android.Widget;
 using Android.Graphics;
 using Android.Support.V4.App;
 using CalleRix.Droid.Helper;
 using Android.Support.V7.Widget.AppCompat;
 using Android.Support.V4.View;
-using CalleRix.Droid.Utilities;
 using Android.Support.V4.Content;
 using Plugin.CurrentActivity;
 using Android.Runtime;
@@ -25,12 +23,12 @@ namespace CalleRix.Droid.Adapter
         public static int View_Header = 0;
         public static int ITEM_TYPE_CATEGORIES = 1;
 
-        private readonly Activity _context;
+        private readonly Android.App.Activity _context;
         private List<BannerImages> _lstHeader;
         private List<DashboardModel> _lstDashboard;
 
 
-        public DashboardAdapter(Activity context, List<DashboardModel> lstDashboard, List<BannerImages> lstHeader)
+        public DashboardAdapter(Android.App.Activity context, List<DashboardModel> lstDashboard, List<BannerImages> lstHeader)
         {
             try
             {
@@ -145,11 +143,11 @@ namespace CalleRix.Droid.Adapter
         public CardView headerCardView { get; set; }
         public ViewPager viewPager { get; set; }
         public CalleRix.Droid.Helper.CirclePageIndicator pageIndicator { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         List<BannerImages> Item;
         BannerDashboardFragmentAdapter dashboardslider;
 
-        public HeaderHolder(View v, Activity context) : base(v)
+        public HeaderHolder(View v, Android.App.Activity context) : base(v)
         {
             try
             {
@@ -206,11 +204,11 @@ namespace CalleRix.Droid.Adapter
     {
         public RecyclerView recyclerViewCategory { get; set; }
 
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<DashboardModel> Item;
         private DashboardCategoryGridAdapter dashboardCategoryGridAdapter;
         private List<DashboardModel> lstDashboardModel;
-        public CategorieHolder(View v, Activity context) : base(v)
+        public CategorieHolder(View v, Android.App.Activity context) : base(v)
         {
             try
             {

@@ -14,10 +14,10 @@ namespace CalleRix.Droid.Adapter
 {
     public class DashboardCategoryGridAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<DashboardModel> _lstCategory;
 
-        public DashboardCategoryGridAdapter(Activity context, List<DashboardModel> lstCategory)
+        public DashboardCategoryGridAdapter(Android.App.Activity context, List<DashboardModel> lstCategory)
         {
             try
             {
@@ -53,7 +53,7 @@ namespace CalleRix.Droid.Adapter
             return new CategoryHolder(view, _context);
         }
 
-        public void UpdateItem(Activity context, List<DashboardModel> lstCategory)
+        public void UpdateItem(Android.App.Activity context, List<DashboardModel> lstCategory)
         {
             try
             {
@@ -73,10 +73,10 @@ namespace CalleRix.Droid.Adapter
     {
         public TextView txtCategorieTitle { get; set; }
         public ImageView imgCategoriesIcon { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         private DashboardModel Item;
 
-        public CategoryHolder(View v, Activity context) : base(v)
+        public CategoryHolder(View v, Android.App.Activity context) : base(v)
         {
             try
             {

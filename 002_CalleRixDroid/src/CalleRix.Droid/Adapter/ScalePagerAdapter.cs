@@ -17,10 +17,10 @@ namespace CalleRix.Droid.Adapter
     public class ScalePagerAdapter : PagerAdapter
     {
         List<string> _lstImages;
-        Activity _context;
+        Android.App.Activity _context;
         LayoutInflater mlayoutinflator;
         TouchImageView imageView;
-        public ScalePagerAdapter(Activity context, List<string> lstImages)
+        public ScalePagerAdapter(Android.App.Activity context, List<string> lstImages)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace CalleRix.Droid.Adapter
 {
     public class SideMenuViewHolder : Android.Support.V7.Widget.RecyclerView.ViewHolder
     {
-        Activity _context;
+        Android.App.Activity _context;
         CalleRix.Models.SideMenuModel Item;
 
         bool IsExpand = false;
@@ -61,7 +61,7 @@ namespace CalleRix.Droid.Adapter
         public TextView txtChallan { get; set; }
 
         //listitems
-        public SideMenuViewHolder(View view, Activity context) : base(view)
+        public SideMenuViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

@@ -13,7 +13,7 @@ namespace CalleRix.Droid.Helper
     public class RecyclerEndlessScrollListener : RecyclerView.OnScrollListener
     {
         private Android.Support.V4.App.Fragment _fragment;
-        private Activity _activity;
+        private Android.App.Activity _activity;
         private AppBarLayout _appBar;
         int verticalOffset;
         int pos1;
@@ -108,7 +108,7 @@ namespace CalleRix.Droid.Helper
         /// </summary>
         /// <param name="linearLayoutManager">The linear laoyout manager used by the recyclerview</param>
         /// <param name="refresher"></param>
-        public RecyclerEndlessScrollListener(Android.Support.V4.App.Fragment fragment=null, LinearLayoutManager linearLayoutManager=null, SwipeRefreshLayout refresher=null, Activity activity=null)
+        public RecyclerEndlessScrollListener(Android.Support.V4.App.Fragment fragment=null, LinearLayoutManager linearLayoutManager=null, SwipeRefreshLayout refresher=null, Android.App.Activity activity=null)
         {
             _linearLayoutManager = linearLayoutManager;
             this.refresher = refresher;
@@ -131,7 +131,7 @@ namespace CalleRix.Droid.Helper
 
         }
 
-        public RecyclerEndlessScrollListener(LinearLayoutManager linearLayoutManager, SwipeRefreshLayout refresher = null, Activity activity = null)
+        public RecyclerEndlessScrollListener(LinearLayoutManager linearLayoutManager, SwipeRefreshLayout refresher = null, Android.App.Activity activity = null)
         {
             _linearLayoutManager = linearLayoutManager;
             this.refresher = refresher;
@@ -152,7 +152,7 @@ namespace CalleRix.Droid.Helper
         /// </summary>
         /// <param name="gridLayoutManager">The grid laoyout manager used by the recyclerview</param>
         /// <param name="refresher"></param>
-        public RecyclerEndlessScrollListener(Android.Support.V4.App.Fragment fragment, GridLayoutManager gridLayoutManager, SwipeRefreshLayout refresher = null, Activity activity = null)
+        public RecyclerEndlessScrollListener(Android.Support.V4.App.Fragment fragment, GridLayoutManager gridLayoutManager, SwipeRefreshLayout refresher = null, Android.App.Activity activity = null)
         {
             _gridLayoutManager = gridLayoutManager;
             this.refresher = refresher;
@@ -174,7 +174,7 @@ namespace CalleRix.Droid.Helper
             }
 
         }
-        public RecyclerEndlessScrollListener(GridLayoutManager gridLayoutManager, SwipeRefreshLayout refresher = null, Activity activity = null)
+        public RecyclerEndlessScrollListener(GridLayoutManager gridLayoutManager, SwipeRefreshLayout refresher = null, Android.App.Activity activity = null)
         {
             _gridLayoutManager = gridLayoutManager;
             this.refresher = refresher;
@@ -195,7 +195,7 @@ namespace CalleRix.Droid.Helper
         /// </summary>
         /// <param name="staggerGridLayoutManager">The Staggered grid laoyout manager used by the recyclerview</param>
         /// <param name="refresher"></param>
-        public RecyclerEndlessScrollListener(StaggeredGridLayoutManager staggerGridLayoutManager, SwipeRefreshLayout refresher = null, Activity activity = null)
+        public RecyclerEndlessScrollListener(StaggeredGridLayoutManager staggerGridLayoutManager, SwipeRefreshLayout refresher = null, Android.App.Activity activity = null)
         {
             _staggerGridLayoutManager = staggerGridLayoutManager;
             this.refresher = refresher;

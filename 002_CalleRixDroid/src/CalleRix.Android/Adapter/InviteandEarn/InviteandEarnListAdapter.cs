@@ -14,14 +14,12 @@ using Android.Support.V4.App;
 using CalleRix.Droid.Fragments;
 using CalleRix.Helpers;
 using Android.Content;
-using CalleRix.Droid.Controllers.Passport;
-using CalleRix.DALs.Responses;
 
 namespace CalleRix.Droid.Adapter.InviteandEarn
 {
     public class InviteandEarnListHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         
         private Member Item;
 
@@ -30,7 +28,7 @@ namespace CalleRix.Droid.Adapter.InviteandEarn
         public TextView txtProductStatusValue { get; set; }
         public TextView txtNoInviteValue { get; set; }
 
-        public InviteandEarnListHolder(View view, Activity context) : base(view)
+        public InviteandEarnListHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

@@ -7,7 +7,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Activity.MarketPrice;
-using CalleRix.Droid.Adapter.Feed;
 using CalleRix.Droid.Helper;
 using CalleRix.Models;
 using CalleRix.ViewModels;

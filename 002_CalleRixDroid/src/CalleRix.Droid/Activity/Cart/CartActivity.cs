@@ -12,7 +12,6 @@ using Android.Widget;
 using CalleRix.Droid.Fragments.Cart;
 using CalleRix.Droid.Helper;
 using CalleRix.LocalizeStrings;
-using CalleRix.Melanger;
 using CalleRix.Utilities;
 using FragmentTransaction = Android.Support.V4.App.FragmentTransaction;
 using Toolbar = Android.Support.V7.Widget.Toolbar;

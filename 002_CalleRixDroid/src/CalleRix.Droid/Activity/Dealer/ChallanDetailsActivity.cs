@@ -11,7 +11,6 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Adapter.Dealer;
-using CalleRix.Droid.Adapter.Retailer;
 using CalleRix.Droid.DependencyInjection;
 using CalleRix.Droid.Helper;
 using CalleRix.Models;

@@ -45,7 +45,7 @@ namespace CalleRix.Droid.Activity.Events
 
                 SetContentView(Resource.Layout.eventFilter);
 
-                Toolbar toolbar = FindViewById<Toolbar>(Resource.Id.header_toolbar);
+                Android.Support.V7.Widget.Toolbar toolbar = FindViewById<Android.Support.V7.Widget.Toolbar>(Resource.Id.header_toolbar);
                 TextView txtTitle = FindViewById<TextView>(Resource.Id.txtTitle);
                 SetUpActionBar(toolbar);
                 SupportActionBar.Title = string.Empty;

@@ -7,7 +7,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.LocalizeStrings;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
 using CalleRix.ViewModels;

@@ -12,8 +12,6 @@ using FlexboxLayoutManager = Android.Support.V7.Widget.FlexboxLayoutManager;
 using RecyclerView = Android.Support.V7.Widget.RecyclerView;
 using Android.Support.V7.Widget;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Adapter.LoginSignUp;
-using CalleRix.ViewModels.LoginSignUp;
 using CalleRix.Droid.DependencyInjection;
 using CalleRix.Helpers;
 using Android;

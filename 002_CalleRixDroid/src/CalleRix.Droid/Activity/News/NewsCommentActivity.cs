@@ -174,7 +174,7 @@ namespace CalleRix.Droid.Activity.News
                     commentSwipeToRefresh.Refreshing = true;
                     try
                     {
-                        if (!Utilities.ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                        if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                         {
                             BindData(APIGetType.BeforeLoadings);
                             refreshInProgress = false;
@@ -231,7 +231,7 @@ namespace CalleRix.Droid.Activity.News
         {
             try
             {
-                if (!Utilities.ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
                     BindData(APIGetType.ReloadAll);
                     return;

@@ -11,7 +11,6 @@ using System;
 using System.Linq;
 using CalleRix.Droid.Helper;
 using CalleRix.LocalizeStrings;
-using CalleRix.Melanger;
 using CalleRix.Models;
 using CalleRix.Utilities;
 using CalleRix.ViewModels;

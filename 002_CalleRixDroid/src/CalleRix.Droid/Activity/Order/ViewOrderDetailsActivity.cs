@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Android.Runtime;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -13,7 +14,6 @@ using Android.Support.V7.Widget;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using CalleRix.Droid.Adapter.MyCart;
 using CalleRix.Droid.Adapter.MyOrder;
 using CalleRix.Droid.Helper;
 using CalleRix.Helpers;
@@ -140,7 +140,7 @@ namespace CalleRix.Droid.Activity.Order
                     orderDetailSwipeRefreshLayout.Refreshing = true;
                     try
                     {
-                        if (!CalleRix.Utilities.ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                        if (!CalleRix.ConnectivityHelper.Instance.IsNetworkAvailable(false))
                         {
                             BindData();
                             refreshInProgress = false;
@@ -173,7 +173,7 @@ namespace CalleRix.Droid.Activity.Order
         {
             try
             {
-                if (!CalleRix.Utilities.ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                if (!CalleRix.ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
                     return;
                 }

@@ -10,7 +10,6 @@ using Android.Webkit;
 using Android.Widget;
 using CalleRix.Droid.Helper;
 using CalleRix.LocalizeStrings;
-using CalleRix.Utilities.Logger;
 
 namespace CalleRix.Droid.Activity.Payment
 {

@@ -13,7 +13,6 @@ using CalleRix.Droid.Adapter;
 using System.Linq;
 using Android.Runtime;
 using System;
-using static CalleRix.Droid.Helper.Constants;
 using System.Collections.Generic;
 using CalleRix.Models;
 using Android.Content;
@@ -29,7 +28,6 @@ using Android.Support.Design.Widget;
 using static Android.Widget.AdapterView;
 using static Android.Support.V4.View.ViewPager;
 using static CalleRix.Droid.Adapter.Product.BannerProductFragmentAdapter;
-using CalleRix.Utilities.Logger;
 
 namespace CalleRix.Droid.Activity.Product
 {

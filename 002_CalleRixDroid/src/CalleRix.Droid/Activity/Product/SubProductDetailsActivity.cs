@@ -25,10 +25,8 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.Support.V4.Content;
 using CalleRix.Droid.Adapter.Product;
-using static CalleRix.Droid.Helper.Constants;
 using static Android.Widget.AdapterView;
 using static Android.Support.V4.View.ViewPager;
-using CalleRix.Utilities.Logger;
 using CalleRix.Utilities.Extensions;
 
 namespace CalleRix.Droid.Activity.Product

@@ -14,6 +14,7 @@ using CalleRix.Droid.Helper;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
+using CalleRix.Droid.Adapter.Setting;
 using CalleRix.Utilities;
 using CalleRix.ViewModels;
 

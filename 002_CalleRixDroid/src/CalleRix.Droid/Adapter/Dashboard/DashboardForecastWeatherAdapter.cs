@@ -20,7 +20,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region CLASS VARIABLES
 
         //Dashboard Forecast Weather
-        Activity _activity;
+        Android.App.Activity _activity;
         List<DailyForecast> _lstdailyForecast;
         string _weatherCityName;
         #endregion
@@ -28,14 +28,14 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region INITIALIZATION METHODS
 
         //Dashboard Forecast Weather
-        public DashboardForecastWeatherAdapter(Activity activity, List<DailyForecast> lstdailyForecast)
+        public DashboardForecastWeatherAdapter(Android.App.Activity activity, List<DailyForecast> lstdailyForecast)
         {
             _activity = activity;
             _lstdailyForecast = lstdailyForecast;
         }
 
         //Dashboard Forecast Weather
-        public DashboardForecastWeatherAdapter(Activity activity, List<DailyForecast> lstdailyForecast, string weatherCityName)
+        public DashboardForecastWeatherAdapter(Android.App.Activity activity, List<DailyForecast> lstdailyForecast, string weatherCityName)
         {
             try
             {
@@ -107,7 +107,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region CLASS VARIABLES
 
         //Dashboard Forecast Weather
-        Activity _activity;
+        Android.App.Activity _activity;
         Android.Support.V7.Widget.CardView lnrProductGrid;
         ImageView imgWeather;
         ImageView imgWeatherRight;
@@ -119,7 +119,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region INITIALIZATION METHODS
 
         //Dashboard Forecast Weather
-        public DashboardForecastWeatherViewHolder(View view, Activity activity) : base(view)
+        public DashboardForecastWeatherViewHolder(View view, Android.App.Activity activity) : base(view)
         {
             try
             {

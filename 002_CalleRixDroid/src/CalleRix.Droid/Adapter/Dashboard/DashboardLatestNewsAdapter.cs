@@ -19,14 +19,14 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region CLASS VARIABLES
 
         //Dashboard Latest News
-        Activity _activity;
+        Android.App.Activity _activity;
         List<NewsModel> _lstnews;
         #endregion
 
         #region INITIALIZATION METHODS
 
         //Dashboard Latest News
-        public DashboardLatestNewsAdapter(Activity activity, List<NewsModel> lstnews)
+        public DashboardLatestNewsAdapter(Android.App.Activity activity, List<NewsModel> lstnews)
         {
             try
             {
@@ -93,7 +93,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region CLASS VARIABLES
 
         //Dashboard Latest News
-        Activity _activity;
+        Android.App.Activity _activity;
         NewsModel Item;
         List<NewsModel> lstNews;
         LinearLayout lnrDashboardNews;
@@ -106,7 +106,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
         #region INITIALIZATION METHODS
 
         //Dashboard Latest News
-        public DashboardLatestNewsViewHolder(View view, Activity activity) : base(view)
+        public DashboardLatestNewsViewHolder(View view, Android.App.Activity activity) : base(view)
         {
             try
             {

@@ -6,7 +6,6 @@ using Android.Widget;
 using Com.Balysv.Materialripple;
 using CalleRix.Helpers;
 using CalleRix.Models;
-using CalleRix.Utilities.Adapter;
 using CalleRix.Utilities.Extensions;
 
 namespace CalleRix.Droid.Adapter.Dashboard
@@ -15,7 +14,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
     {
         #region CLASS VARIABLES
 
-        Activity _activity;
+        Android.App.Activity _activity;
         NotificationListModel Item;
 
         public MaterialRippleLayout materialRippleLayout { get; set; }
@@ -27,7 +26,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
 
         #region INITIALIZATION METHODS
 
-        public NotificationListViewHolder(View view, Activity activity) : base(view)
+        public NotificationListViewHolder(View view, Android.App.Activity activity) : base(view)
         {
             try
             {

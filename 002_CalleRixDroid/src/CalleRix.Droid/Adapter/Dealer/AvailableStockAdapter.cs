@@ -18,7 +18,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class AvailableStockAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
 
         public static int View_CompositeProduct_Header = 0;
         public static int ITEM_Type_AvailableProductKey = 1;
@@ -27,7 +27,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         private List<CompositeProductStockPossibilityModel> _lstCompositeProductHeader;
         private List<DealerProductModel> _lstDealerProduct;
 
-        public AvailableStockAdapter(Activity context, List<CompositeProductStockPossibilityModel> lstCompositeProductHeader, List<DealerProductModel> lstDealerProduct)
+        public AvailableStockAdapter(Android.App.Activity context, List<CompositeProductStockPossibilityModel> lstCompositeProductHeader, List<DealerProductModel> lstDealerProduct)
         {
             try
             {
@@ -150,7 +150,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class KitsPossibilityHeaderHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<CompositeProductStockPossibilityModel> _lstCompositeProduct;
         BannerKitsPossibilityFragmentAdapter bannerKitsPossibilityFragmentAdapter;
 
@@ -159,7 +159,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         public TextView txtKitPossibilityDescription { get; set; }
         public ViewPager kitsViewPager { get; set; }
 
-        public KitsPossibilityHeaderHolder(View view, Activity context) : base(view)
+        public KitsPossibilityHeaderHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -229,11 +229,11 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class AvailableProductViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private DealerProductModel Item;
 
         public TextView txtAvailableProductTitle { get; set; }
-        public AvailableProductViewHolder(View view, Activity context) : base(view)
+        public AvailableProductViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -266,7 +266,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class AvailableStockListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private DealerProductModel Item;
 
         public Android.Support.V7.Widget.CardView cardAvailableStock { get; set; }
@@ -275,7 +275,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         public TextView txtAvailableCategoryName { get; set; }
         public TextView txtAvailableStockCount { get; set; }
 
-        public AvailableStockListViewHolder(View view, Activity context) : base(view)
+        public AvailableStockListViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

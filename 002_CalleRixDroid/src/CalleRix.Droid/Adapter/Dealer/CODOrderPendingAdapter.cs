@@ -14,14 +14,14 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class CODOrderPendingAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<DealerCodOrderList> _lstDealerCodOrder;
         private CODOrderPendingFragment _frag;
 
         private static readonly int LAYOUT_LIST = 0;
         public static int LAYOUT_LOADER = 1;
 
-        public CODOrderPendingAdapter(Activity context, List<DealerCodOrderList> lstDealerCodOrder, CODOrderPendingFragment frag)
+        public CODOrderPendingAdapter(Android.App.Activity context, List<DealerCodOrderList> lstDealerCodOrder, CODOrderPendingFragment frag)
         {
             try
             {
@@ -108,7 +108,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class CODOrderPendingListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private CODOrderPendingFragment _frag;
         private DealerCodOrderList Item;
 
@@ -131,7 +131,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         public TextView txtCodOrderNameTitle { get; set; }
         public TextView txtCodOrderNameValue { get; set; }
 
-        public CODOrderPendingListViewHolder(View view, Activity context, CODOrderPendingFragment frag) : base(view)
+        public CODOrderPendingListViewHolder(View view, Android.App.Activity context, CODOrderPendingFragment frag) : base(view)
         {
 
             try

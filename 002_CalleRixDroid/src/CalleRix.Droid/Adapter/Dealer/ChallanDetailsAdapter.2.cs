@@ -6,7 +6,6 @@ using Android.Views;
 using CalleRix.Helpers;
 using CalleRix.Droid.Helper;
 using CalleRix.Models;
-using CalleRix.ViewModels.Dealer;
 using CalleRix.LocalizeStrings;
 using Android.Widget;
 using Android.Support.V4.Content;
@@ -16,7 +15,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ChallanDetailListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private ChallanInfo Item;
 
         public CardView cardChallanDetails { get; set; }
@@ -30,7 +29,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
         private ChallanDetailsProductContentAdapter challanDetailsProductContentAdapter;
 
-        public ChallanDetailListViewHolder(View view, Activity context) : base(view)
+        public ChallanDetailListViewHolder(View view, Android.App.Activity context) : base(view)
         {
 
             try
@@ -112,13 +111,13 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class ChallanDetailUploadImageListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<AttachmentFiles> _lstAttachmentFiles;
         public RecyclerView recyclerImage { get; set; }
 
         private ChallanDetailsUploadImageAdapter challanDetailsUploadImageAdapter;
 
-        public ChallanDetailUploadImageListViewHolder(View view, Activity context) : base(view)
+        public ChallanDetailUploadImageListViewHolder(View view, Android.App.Activity context) : base(view)
         {
 
             try

@@ -6,7 +6,6 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleRix.Droid.Dialog.Dealer;
 using CalleRix.Droid.Helper;
 using CalleRix.Helpers;
 using CalleRix.Models;

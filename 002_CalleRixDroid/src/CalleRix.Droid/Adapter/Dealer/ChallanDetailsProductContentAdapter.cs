@@ -15,10 +15,10 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ChallanDetailsProductContentAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<ProductInfo> _lstProductContent;
 
-        public ChallanDetailsProductContentAdapter(Activity context, List<ProductInfo> lstProductContent)
+        public ChallanDetailsProductContentAdapter(Android.App.Activity context, List<ProductInfo> lstProductContent)
         {
             try
             {
@@ -74,14 +74,14 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class ChallanDetailsProductContentListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private ProductInfo Item;
 
         public ImageView imgChallanDetails { get; set; }
         public TextView txChallanDetailsProductName { get; set; }
         public TextView txtChallanDetailsQuantity { get; set; }
 
-        public ChallanDetailsProductContentListViewHolder(View view, Activity context) : base(view)
+        public ChallanDetailsProductContentListViewHolder(View view, Android.App.Activity context) : base(view)
         {
 
             try

@@ -14,10 +14,10 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ChallanDetailsUploadImageAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<AttachmentFiles> _lstUploadImageChallan;
 
-        public ChallanDetailsUploadImageAdapter(Activity context, List<AttachmentFiles> lstUploadImageChallan)
+        public ChallanDetailsUploadImageAdapter(Android.App.Activity context, List<AttachmentFiles> lstUploadImageChallan)
         {
             try
             {
@@ -73,12 +73,12 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class ChallanDetailsUploadImageListViewHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private AttachmentFiles Item;
 
         public ImageView imgUploadChallanDetails { get; set; }
 
-        public ChallanDetailsUploadImageListViewHolder(View view, Activity context) : base(view)
+        public ChallanDetailsUploadImageListViewHolder(View view, Android.App.Activity context) : base(view)
         {
 
             try

@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
-using CalleRix.Service;
 using CalleRix.Models;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
@@ -15,11 +14,11 @@ namespace CalleRix.Droid.Adapter.Dealer
     public class DealerLedgerReportAdapter : RecyclerView.Adapter
     {
 
-        private Activity _context;
+        private Android.App.Activity _context;
         List<DealerCodOrderItem> _lstDealerCodOrderItem;
         LedgerReportFragment _frag;
 
-        public DealerLedgerReportAdapter(Activity context, List<DealerCodOrderItem> lstDealerCodOrderItem, LedgerReportFragment frag)
+        public DealerLedgerReportAdapter(Android.App.Activity context, List<DealerCodOrderItem> lstDealerCodOrderItem, LedgerReportFragment frag)
         {
             try
             {

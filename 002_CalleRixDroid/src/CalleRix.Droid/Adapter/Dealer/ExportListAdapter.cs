@@ -14,11 +14,11 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ExportListAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
 
         private List<DealerProductModel> _lstDealerProduct;
 
-        public ExportListAdapter(Activity context, List<DealerProductModel> lstDealerProduct)
+        public ExportListAdapter(Android.App.Activity context, List<DealerProductModel> lstDealerProduct)
         {
             try
             {

@@ -6,7 +6,6 @@ using Android.Support.V4.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using CalleRix.Droid.Adapter.Company;
 using CalleRix.Droid.Helper;
 using CalleRix.Models;
 

@@ -15,11 +15,11 @@ namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ImportStockConfirmListAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<ImportListModel> _lstImportStock;
         ImportStockConfirmTabListFragment _frag;
 
-        public ImportStockConfirmListAdapter(Activity context, List<ImportListModel> lstImportStock, ImportStockConfirmTabListFragment frag)
+        public ImportStockConfirmListAdapter(Android.App.Activity context, List<ImportListModel> lstImportStock, ImportStockConfirmTabListFragment frag)
         {
             try
             {
@@ -74,7 +74,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class ImportStockConfirmListViewHolder : Android.Support.V7.Widget.RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         public CardView cardImportStock { get; set; }
         public ImageView imgImportStockProduct { get; set; }
         public TextView txtImportStockName { get; set; }
@@ -96,7 +96,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         ImportStockConfirmTabListFragment _frag;
         ImportListModel Item;
 
-        public ImportStockConfirmListViewHolder(View view, Activity context, ImportStockConfirmTabListFragment frag) : base(view)
+        public ImportStockConfirmListViewHolder(View view, Android.App.Activity context, ImportStockConfirmTabListFragment frag) : base(view)
         {
             try
             {

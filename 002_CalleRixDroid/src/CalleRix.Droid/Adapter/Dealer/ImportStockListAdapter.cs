@@ -11,19 +11,18 @@ using CalleRix.Droid.Fragments.Dealer;
 using CalleRix.Droid.Helper;
 using CalleRix.Helpers;
 using CalleRix.Models;
-using CalleRix.ViewModels.Dealer;
 
 namespace CalleRix.Droid.Adapter.Dealer
 {
     public class ImportStockListAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
 
         private List<ImportListModel> _lstImportStock;
 
         ImportStockTabListFragment _frag;
 
-        public ImportStockListAdapter(Activity context, List<ImportListModel> lstImportStock, ImportStockTabListFragment frag)
+        public ImportStockListAdapter(Android.App.Activity context, List<ImportListModel> lstImportStock, ImportStockTabListFragment frag)
         {
             try
             {
@@ -78,7 +77,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class ImportStockListViewHolder : Android.Support.V7.Widget.RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         public CardView cardImportStock { get; set; }
         public ImageView imgImportStockProduct { get; set; }
         public TextView txtImportStockName { get; set; }
@@ -101,7 +100,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         ImportListModel Item;
         string status;
 
-        public ImportStockListViewHolder(View view, Activity context, ImportStockTabListFragment frag) : base(view)
+        public ImportStockListViewHolder(View view, Android.App.Activity context, ImportStockTabListFragment frag) : base(view)
         {
             try
             {

@@ -10,19 +10,18 @@ using CalleRix.Droid.Fragments.Dealer;
 using CalleRix.Models;
 using Newtonsoft.Json;
 using Square.Picasso;
-using static CalleRix.Utilities.AppEnums;
 
 namespace CalleRix.Droid.Adapter.Dealer
 {
     public class OrderStatusPendingAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<DealerOrderModel> _lstDealerOrderStatus;
         private OrderStatusPendingFragment _frag;
         private static readonly int LAYOUT_LIST = 0;
         public static int LAYOUT_LOADER = 1;
 
-        public OrderStatusPendingAdapter(Activity context, List<DealerOrderModel> lstDealerOrderStatus, OrderStatusPendingFragment frag)
+        public OrderStatusPendingAdapter(Android.App.Activity context, List<DealerOrderModel> lstDealerOrderStatus, OrderStatusPendingFragment frag)
         {
             try
             {

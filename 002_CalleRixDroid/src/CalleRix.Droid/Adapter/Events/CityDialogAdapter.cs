@@ -10,7 +10,6 @@ using CalleRix.LocalizeStrings;
 using CalleRix.Models;
 using CalleRix.Droid.Fragments.Events;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Resources;
 using RadioButton = Android.Support.V7.Widget.AppCompatRadioButton;
 using System;
 using System.Collections.Generic;

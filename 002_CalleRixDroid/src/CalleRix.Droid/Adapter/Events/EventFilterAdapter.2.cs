@@ -8,17 +8,8 @@ using Android.Widget;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
-using CalleRix.Models.RequestModels;
-using CalleRix.Models.ResponseModels;
-using CalleRix.Utilities.CommonServiceCall;
-using CalleRix.Utilities.EventsAPI.Request;
-using CalleRix.Utilities.EventsAPI.Response;
-using CalleRix.Utilities.UsersAPI.Request;
-using CalleRix.Utilities.UsersAPI.Response;
 using CalleRix.Droid.Activity.Events;
-using CalleRix.Droid.Fragments.Jobs;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Resources;
 using Square.Picasso;
 using System;
 

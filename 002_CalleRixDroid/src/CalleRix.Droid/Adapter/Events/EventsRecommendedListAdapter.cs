@@ -15,7 +15,6 @@ using CalleRix.Models;
 using Com.Balysv.Materialripple;
 using CalleRix.Droid.Activity.Events;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Resources;
 using Square.Picasso;
 using System;
 using System.Collections.Generic;

@@ -11,11 +11,11 @@ namespace CalleRix.Droid.Adapter.MyOrder
 {
     public class MyOrderAdapter : RecyclerView.Adapter
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<OrderListModel> _lstMyOrder;
         private MyOrderFragment _myOrderFragment;
 
-        public MyOrderAdapter(Activity context, List<OrderListModel> lstMyOrder, MyOrderFragment myOrderFragment)
+        public MyOrderAdapter(Android.App.Activity context, List<OrderListModel> lstMyOrder, MyOrderFragment myOrderFragment)
         {
             try
             {

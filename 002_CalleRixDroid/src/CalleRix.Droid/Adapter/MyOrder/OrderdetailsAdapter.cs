@@ -11,7 +11,6 @@ using CalleRix.LocalizeStrings;
 using CalleRix.Droid.Helper;
 using CalleRix.Droid.Fragments.MyOrder;
 using Android.Content;
-using CalleRix.Droid.Activity.MyOrder;
 using Android.Views.InputMethods;
 
 namespace CalleRix.Droid.Adapter.MyOrder

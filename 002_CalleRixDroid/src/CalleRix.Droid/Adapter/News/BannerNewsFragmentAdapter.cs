@@ -6,7 +6,6 @@ using Android.Support.V4.App;
 using Android.Support.V4.View;
 using Android.Views;
 using Android.Widget;
-using CalleRix.Droid.Fragments.Home;
 using CalleRix.Droid.Fragments.News;
 using CalleRix.Models;
 

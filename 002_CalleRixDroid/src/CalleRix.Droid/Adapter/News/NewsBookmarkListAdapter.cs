@@ -11,7 +11,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Activity.News;
-using CalleRix.Droid.Extensions.Base;
 using CalleRix.Droid.Helper;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
@@ -24,11 +23,11 @@ namespace CalleRix.Droid.Adapter.News
     public class NewsBookmarkListAdapter : RecyclerView.Adapter
     {
         private System.Collections.Generic.List<NewsBookmarkModel> _lstNews;
-        private Activity _context;
+        private Android.App.Activity _context;
         static readonly int LAYOUT_LOADER = 0;
         static readonly int LAYOUT_LIST = 1;
 
-        public NewsBookmarkListAdapter(Activity context, System.Collections.Generic.List<NewsBookmarkModel> lstNews)
+        public NewsBookmarkListAdapter(Android.App.Activity context, System.Collections.Generic.List<NewsBookmarkModel> lstNews)
         {
             try
             {
@@ -118,9 +117,9 @@ namespace CalleRix.Droid.Adapter.News
         public TextView txtNewsName { get; set; }
         public TextView txtNewsTime { get; set; }
 
-        private Activity _context;
+        private Android.App.Activity _context;
         private NewsBookmarkModel Item;
-        public NewsBookmarkListViewHolder(View view, Activity context) : base(view)
+        public NewsBookmarkListViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -206,9 +205,9 @@ namespace CalleRix.Droid.Adapter.News
     {
         public LinearLayout lnrLoader { get; set; }
         public ProgressBar progressBarCircular { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
 
-        public NewsBookmarkListLoadViewHolder(View view, Activity context) : base(view)
+        public NewsBookmarkListLoadViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

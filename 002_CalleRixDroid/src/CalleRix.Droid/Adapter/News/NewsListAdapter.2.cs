@@ -26,10 +26,10 @@ namespace CalleRix.Droid.Adapter.News
         public ImageView imgVideo { get; set; }
         public TextView txtNewsName { get; set; }
         public TextView txtNewsTime { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
         private NewsModel Item;
 
-        public NewsListViewHolder(View view, Activity context) : base(view)
+        public NewsListViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -115,9 +115,9 @@ namespace CalleRix.Droid.Adapter.News
     {
         public LinearLayout lnrLoader { get; set; }
         public ProgressBar progressBarCircular { get; set; }
-        private Activity _context;
+        private Android.App.Activity _context;
 
-        public NewsListLoadViewHolder(View view, Activity context) : base(view)
+        public NewsListLoadViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

@@ -16,9 +16,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using CalleRix.Abstractions;
 using CalleRix.Droid.Activity.Order;
-using CalleRix.Droid.Activity.Products;
 using CalleRix.Droid.Activity.Setting;
 using CalleRix.Droid.Fragments.Order;
 using CalleRix.Droid.Helper;

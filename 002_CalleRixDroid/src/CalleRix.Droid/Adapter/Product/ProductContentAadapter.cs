@@ -14,7 +14,6 @@ using CalleRix.Droid.Activity.Product;
 using CalleRix.Droid.Fragments.Cart;
 using CalleRix.Droid.Fragments.Product;
 using CalleRix.Models;
-using CalleRix.ServicesCore;
 using CalleRix.ViewModels;
 using static CalleRix.Droid.Helper.Utils;
 

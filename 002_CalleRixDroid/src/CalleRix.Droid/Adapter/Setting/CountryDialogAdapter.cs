@@ -8,7 +8,6 @@ using Android.Widget;
 using Java.Lang;
 using CalleRix.Droid.Fragments.Setting;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Utilities;
 using CalleRix.Models;
 using System.Collections.Generic;
 
@@ -16,11 +15,11 @@ namespace CalleRix.Droid.Adapter.Setting
 {
     public class CountryDialogAdapter : BaseAdapter<CountryModel>
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         List<CountryModel> _lstCountryModels;
         CountryDialogFragment _countryDialogFragment;
 
-        public CountryDialogAdapter(Activity context, List<CountryModel> lstCountryModels, CountryDialogFragment countryDialogFragment)
+        public CountryDialogAdapter(Android.App.Activity context, List<CountryModel> lstCountryModels, CountryDialogFragment countryDialogFragment)
         {
             try
             {

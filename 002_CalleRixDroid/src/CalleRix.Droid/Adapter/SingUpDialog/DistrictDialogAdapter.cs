@@ -16,11 +16,11 @@ namespace CalleRix.Droid
 {
     public class DistrictDialogAdapter : BaseAdapter<DistrictModel>
     {
-        Activity _context;
+        Android.App.Activity _context;
         List<DistrictModel> _lstDistrictModels;
         DistrictFragment _distictDialogFrg;
 
-        public DistrictDialogAdapter(Activity context, List<DistrictModel> lstDistrictModels, DistrictFragment districtDialogFrg)
+        public DistrictDialogAdapter(Android.App.Activity context, List<DistrictModel> lstDistrictModels, DistrictFragment districtDialogFrg)
         {
             try
             {

@@ -16,13 +16,13 @@ namespace CalleRix.Droid
     public class TalukaDialogAdapter : BaseAdapter<TalukaModel>
     {
         #region Fields
-        private Activity _context;
+        private Android.App.Activity _context;
         private List<TalukaModel> _lstTalukaModels;
         private TalukaFragment _talukaDialogFrg;
         #endregion
 
         #region Constructor
-        public TalukaDialogAdapter(Activity context, List<TalukaModel> lstTalukaModels, TalukaFragment talukaDialogFrg)
+        public TalukaDialogAdapter(Android.App.Activity context, List<TalukaModel> lstTalukaModels, TalukaFragment talukaDialogFrg)
         {
             try
             {

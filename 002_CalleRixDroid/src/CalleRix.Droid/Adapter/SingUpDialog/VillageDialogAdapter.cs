@@ -16,11 +16,11 @@ namespace CalleRix.Droid
 {
     public class VillageDialogAdapter : BaseAdapter<VillageModel>
     {
-        Activity _context;
+        Android.App.Activity _context;
         List<VillageModel> _lstVillageModels;
         VillageFragment _villageDialogFrg;
 
-        public VillageDialogAdapter(Activity context, List<VillageModel> lstVillageModels, VillageFragment villageDialogFrg)
+        public VillageDialogAdapter(Android.App.Activity context, List<VillageModel> lstVillageModels, VillageFragment villageDialogFrg)
         {
             try
             {

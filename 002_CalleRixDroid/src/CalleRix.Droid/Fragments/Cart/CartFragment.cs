@@ -10,22 +10,16 @@ using Android.Util;
 using Android.Widget;
 using CalleRix.Droid.Adapter.Cart;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Helper.ExtensionMethod;
-using CalleRix.Droid.ViewHolder.Cart;
 using CalleRix.Helpers;
-using CalleRix.Interface;
 using CalleRix.LocalizeStrings;
 using CalleRix.Utilities;
 using CalleRix.ViewModels;
 using Android.Runtime;
 using CalleRix.Models;
 using Android.Views;
-using CalleRix.Droid.Adapter.Home;
 using CalleRix.Droid.Activity.Order;
 using Android.Content;
-using CalleRix.Droid.Activity.Profile;
 using System.Collections.Concurrent;
-using CalleRix.Core.Models.CartModels;
 using Android.Graphics;
 
 namespace CalleRix.Droid.Fragments.Cart

@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Adapter.Dealer;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.UserDefaults;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;

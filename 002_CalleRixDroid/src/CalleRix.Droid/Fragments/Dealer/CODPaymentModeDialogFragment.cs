@@ -7,7 +7,6 @@ using Android.Text;
 using Android.Widget;
 using CalleRix.Droid.Adapter.Dealer;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Helper.Extensions;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
 using CalleRix.Utilities;

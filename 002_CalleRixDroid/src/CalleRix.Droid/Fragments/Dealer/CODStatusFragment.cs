@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using CalleRix.Droid.Adapter.Dealer;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Helper.Extensions;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
@@ -170,7 +169,7 @@ namespace CalleRix.Droid.Fragments.Dealer
         {
             try
             {
-                if (!CalleRix.Utilities.ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                if (!CalleRix.ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
                     BindData(APIGetType.All);
                     return;

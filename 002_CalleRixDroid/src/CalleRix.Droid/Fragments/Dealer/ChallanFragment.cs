@@ -358,7 +358,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             }
         }
 
-        private void OpenGallery(Activity activity, int GalleryrequestCode)
+        private void OpenGallery(Android.App.Activity activity, int GalleryrequestCode)
         {
             try
             {

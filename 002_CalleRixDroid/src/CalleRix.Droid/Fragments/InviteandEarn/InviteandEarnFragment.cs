@@ -8,7 +8,6 @@ using Android.Widget;
 using CalleRix.Droid.Activity.InviteandEarn;
 using CalleRix.Droid.Adapter.InviteandEarn;
 using CalleRix.Droid.Helper;
-using CalleRix.Droid.Helper.ExtensionMethod;
 using CalleRix.Models;
 using CalleRix.ViewModels;
 using CalleRix.Helpers;
@@ -16,7 +15,6 @@ using CalleRix.Utilities;
 using CalleRix.LocalizeStrings;
 using Android.Graphics;
 using Android.Views;
-using CalleRix.Droid.Adapter.Home;
 using Android.Content;
 
 namespace CalleRix.Droid.Fragments.InviteandEarn

@@ -15,11 +15,11 @@ namespace CalleRix.Droid.Adapter.SingUpDialog
 {
     public class RegisterStateDialogAdapter : BaseAdapter<StateModel>
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         List<StateModel> _lstStateModels;
         RegisterStateDialogFragment _stateDialogFragment;
 
-        public RegisterStateDialogAdapter(Activity context, List<StateModel> lstStateModels, RegisterStateDialogFragment stateDialogFragment)
+        public RegisterStateDialogAdapter(Android.App.Activity context, List<StateModel> lstStateModels, RegisterStateDialogFragment stateDialogFragment)
         {
             try
             {

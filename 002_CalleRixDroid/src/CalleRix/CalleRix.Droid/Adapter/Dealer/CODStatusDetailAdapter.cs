@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V7.Widget;
 using System.Collections.Generic;
-using CalleRix.Service;
 using CalleRix.Models;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
@@ -15,14 +14,14 @@ namespace CalleRix.Droid.Adapter.Dealer
 	public class CODStatusDetailAdapter : RecyclerView.Adapter
     {
          
-        private Activity _context;
+        private Android.App.Activity _context;
         public static int View_Header = 0;
         public static int ITEM_PRODUCTITEM = 1;
         List<CODItem> _lstCodItemModels;
         CODTransactionModel _cODTransactionModel;
 
 
-        public CODStatusDetailAdapter(Activity context, CODTransactionModel cODTransactionModel, List<CODItem> lstCodItemModels)
+        public CODStatusDetailAdapter(Android.App.Activity context, CODTransactionModel cODTransactionModel, List<CODItem> lstCodItemModels)
         {
             try
             {
@@ -105,7 +104,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class CODStatusDetailHeaderHolder : RecyclerView.ViewHolder
     {
-        Activity _context;
+        Android.App.Activity _context;
         private CODTransactionModel Item { get; set; }
        
         public LinearLayout lnrCodStatusDetails { get; set; }
@@ -141,7 +140,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         public TextView txtProductItemDetailTitle { get; set; }
 
 
-        public CODStatusDetailHeaderHolder(View view, Activity context) : base(view)
+        public CODStatusDetailHeaderHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {
@@ -278,7 +277,7 @@ namespace CalleRix.Droid.Adapter.Dealer
 
     public class CODStatusDetailListViewHolder : RecyclerView.ViewHolder
     {
-        Activity _context;
+        Android.App.Activity _context;
         private CODItem Item { get; set; }
 
         public LinearLayout lnrCodStatusDetailsOrderNo { get; set; }
@@ -295,7 +294,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         public TextView txtCodOrderDetailOrderAmountValue { get; set; }
 
 
-        public CODStatusDetailListViewHolder(View view, Activity context) : base(view)
+        public CODStatusDetailListViewHolder(View view, Android.App.Activity context) : base(view)
         {
             try
             {

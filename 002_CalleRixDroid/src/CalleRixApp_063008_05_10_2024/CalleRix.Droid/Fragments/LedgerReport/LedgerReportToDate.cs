@@ -27,8 +27,8 @@ namespace CalleRix.Droid.Fragments.Dealer
     {
         TextView _txtToDate, _txtToYear;
         LedgerReportFragment _frag;
-        Activity _context;
-        public LedgerReportToDate(Activity context, TextView txtToDate, TextView txtToYear, LedgerReportFragment frag)
+        Android.App.Activity _context;
+        public LedgerReportToDate(Android.App.Activity context, TextView txtToDate, TextView txtToYear, LedgerReportFragment frag)
         {
             try
             {

@@ -22,12 +22,12 @@ namespace CalleRix.Droid.Adapter.MyOrder
 {
     public class OrderdetailsFooterHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private OrderModel Item;
         private int position;
         private const int RequestGalleryId = 1;
 
-        public OrderdetailsFooterHolder(View itemView, Activity context)
+        public OrderdetailsFooterHolder(View itemView, Android.App.Activity context)
             : base(itemView)
         {
             try
@@ -226,13 +226,13 @@ namespace CalleRix.Droid.Adapter.MyOrder
 
     public class OrderdetailsListHolder : RecyclerView.ViewHolder
     {
-        private Activity _context;
+        private Android.App.Activity _context;
         private OrderProduct Item;
         private OrderInfoModel orderInfoModel;
         private int position;
         private OrderDetailsProductContentAdapter orderDetailsProductContentAdapter;
 
-        public OrderdetailsListHolder(View itemView, Activity context)
+        public OrderdetailsListHolder(View itemView, Android.App.Activity context)
             : base(itemView)
         {
             try

@@ -1,0 +1,22 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using Android.Content;
+
+namespace CalleRix.Droid.Helper
+{
+    /// <summary>
+    /// The 11-character app hash that the SMS retriever expects at the end of the verification SMS.
+    /// </summary>
+    public static class AppHashKeyHelper
+    {
+        public static string GetAppHashKey(Context context)
+        {
+            using (var sha = SHA256.Create())
+            {
+                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(context.PackageName + " "));
+                return Convert.ToBase64String(hash, 0, 9).Substring(0, 11);
+            }
+        }
+    }
+}
