@@ -19,9 +19,13 @@ namespace CalleRix.Droid.DependencyInjection
             builder.Show();
         }
 
-        public static void ShowAlertWithTwoButton(this Context context, string message, string okText, string cancelText, Action<bool> callback)
+        public static void ShowAlertWithTwoButton(this Context context, string message, string okText, string cancelText, Action<bool> callback, string title = null)
         {
             var builder = new AlertDialog.Builder(context);
+            if (!string.IsNullOrEmpty(title))
+            {
+                builder.SetTitle(title);
+            }
             builder.SetMessage(message);
             builder.SetCancelable(false);
             builder.SetPositiveButton(okText, (sender, e) => callback?.Invoke(true));

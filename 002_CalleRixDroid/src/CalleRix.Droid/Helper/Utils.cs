@@ -82,7 +82,7 @@ namespace CalleRix.Droid.Helper
 
         public static bool IsNetworkAvailable => ConnectivityHelper.Instance.IsNetworkAvailable(true);
 
-        public static int DpToPixels(this int dp)
+        public static int DpToPixels(int dp)
         {
             return (int)(dp * Application.Context.Resources.DisplayMetrics.Density + 0.5f);
         }
@@ -154,7 +154,7 @@ namespace CalleRix.Droid.Helper
             }
         }
 
-        public static void SetRemoteImage(this ImageView imageView, string url, bool isCircle = false, bool isCenterCrop = false, Drawable placeholder = null, int width = 0, int height = 0, int borderWidth = 3, int borderColor = 0, Action onLoaded = null)
+        public static void SetRemoteImage(this ImageView imageView, string url, bool isCircle = false, bool isCenterCrop = false, Drawable placeholder = null, int width = 0, int height = 0, int radious = 3, int borderColor = 0, Action onLoaded = null)
         {
             if (string.IsNullOrEmpty(url))
             {
@@ -172,7 +172,7 @@ namespace CalleRix.Droid.Helper
             }
             if (isCircle)
             {
-                request = request.Transform(new CircleTransform(true, borderWidth, null, borderColor));
+                request = request.Transform(new CircleTransform(true, radious, null, borderColor));
             }
             request.Into(imageView);
             onLoaded?.Invoke();

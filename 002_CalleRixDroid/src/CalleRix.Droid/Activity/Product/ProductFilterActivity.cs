@@ -108,7 +108,7 @@ namespace CalleRix.Droid.Activity.Product
                 imgClose.Click += ImgClose_Click;
                 txtReset.Click += TxtReset_Click;
                 btnApply.Click += BtnApply_Click;
-                await _productFilterViewModel.GetProductFilterCategory();
+                _productFilterViewModel.GetProductFilterCategory();
                 BindData();
             }
             catch (Exception e)

@@ -1,7 +1,8 @@
 using System;
+using CalleRix.Helpers;
 using Newtonsoft.Json.Linq;
 
-namespace CalleRix.Helpers
+namespace CalleRix
 {
     public static class StringExtension
     {
