@@ -19,7 +19,7 @@ namespace CalleRix.Services
 			{
 				var query = string.Empty;
 
-				query = string.Format("?offset={0}&limit={1}&profileId={2}", 0, 30);
+				query = string.Format("?offset={0}&limit={1}&profileId={2}", 0, 30, Settings.User.UserId);
 
 				if (aPIGetType == APIGetType.LocalFirst)
 				{

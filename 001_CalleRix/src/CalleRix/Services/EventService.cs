@@ -68,7 +68,7 @@ namespace CalleRix.Services
 					if (dbdata != null && dbdata.Count > 0)
 					{
 						var dateTimeCl = dbdata.Min(x => x.JoinDate).ToLocalDateStringFormat();
-						query = string.Format("/EventMember?offset={0}&limit={1}&profileId={2}&earlierThan={3}", 0, 30, dateTimeCl);
+						query = string.Format("/EventMember?offset={0}&limit={1}&profileId={2}&earlierThan={3}", 0, 30, Settings.User.UserId, dateTimeCl);
 					}
 				}
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using SQLite;
 
 namespace CalleRix.Helpers
@@ -20,7 +21,7 @@ namespace CalleRix.Helpers
 
         public void DeleteAllDbData()
         {
-            foreach (var table in Connection.TableMappings)
+            foreach (var table in Connection.TableMappings.Where(x => x.MappedType.Assembly != typeof(SQLiteConnection).Assembly))
             {
                 Connection.DeleteAll(table);
             }

@@ -36,7 +36,7 @@ namespace CalleRix.Services
                     additionalParam = string.Format("?offset={0}&limit={1}&id={2}&isCombo={3}", offset, limit, ProductId, false);
                 }
 
-                if (aPIGetType == APIGetType.FirstTime)
+                if (aPIGetType == APIGetType.FirstTime && ProductId == 0 && OrderInfoId == 0)
                 {
                     List<ProductModel> localData = DataManager<ProductModel>.Instance.GetAll().ToList();
                     if (localData != null && localData.Count > 0)
