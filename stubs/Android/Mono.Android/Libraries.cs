@@ -728,6 +728,21 @@ namespace Xamarin.Essentials
     }
 
     /// <summary>The device is where CALLERIX_LAT / CALLERIX_LON say (default: Ahmedabad, 23.0225, 72.5714).</summary>
+    public enum NetworkAccess
+    {
+        Unknown,
+        None,
+        Local,
+        ConstrainedInternet,
+        Internet
+    }
+
+    /// <summary>The device is online: it reaches the servers on this machine.</summary>
+    public static class Connectivity
+    {
+        public static NetworkAccess NetworkAccess => NetworkAccess.Internet;
+    }
+
     public static class Geolocation
     {
         private static Location Current()

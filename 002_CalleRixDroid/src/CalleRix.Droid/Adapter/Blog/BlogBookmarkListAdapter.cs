@@ -233,7 +233,7 @@ namespace CalleRix.Droid.Adapter.Blog
             {
                 await (_context as BlogBookmarkActivity)._blogBookmarkViewModel.SetBookmark(Item.BlogId, !Item.IsBookmark);
 
-                (_context as BlogBookmarkActivity).LoadApi(isLoading: false, apiGetType: APIGetType.ForceLoadCallApi);
+                (_context as BlogBookmarkActivity).LoadApi(showLoader: false, apiGetType: APIGetType.ForceLoadCallApi);
             }
             catch (Exception ex)
             {
@@ -247,7 +247,7 @@ namespace CalleRix.Droid.Adapter.Blog
             {
                 await (_context as BlogBookmarkActivity)._blogBookmarkViewModel.SetLike(Item.BlogId, !Item.IsLike);
 
-                (_context as BlogBookmarkActivity).LoadApi(isLoading: false, apiGetType: APIGetType.ForceLoadCallApi);
+                (_context as BlogBookmarkActivity).LoadApi(showLoader: false, apiGetType: APIGetType.ForceLoadCallApi);
             }
             catch (Exception ex)
             {
