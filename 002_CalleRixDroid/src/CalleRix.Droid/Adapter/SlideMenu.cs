@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.App;
 using Android.Graphics;
 using Android.Support.V4.Content;
@@ -17,6 +18,74 @@ using static Android.Widget.AdapterView;
 
 namespace CalleRix.Droid.Adapter
 {
+    public class SlideMenuAdapter : Android.Support.V7.Widget.RecyclerView.Adapter
+    {
+        Android.App.Activity _context;
+        List<CalleRix.Models.SideMenuModel> _lstSideMenu;
+
+        public SlideMenuAdapter(Android.App.Activity context, List<CalleRix.Models.SideMenuModel> lstSideMenu)
+        {
+            try
+            {
+                _context = context;
+                _lstSideMenu = lstSideMenu;
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public override int ItemCount => _lstSideMenu.Count;
+
+        public override void OnBindViewHolder(Android.Support.V7.Widget.RecyclerView.ViewHolder holder, int position)
+        {
+            try
+            {
+                var viewHolder = holder as SideMenuViewHolder;
+                viewHolder.materialViewSideMenuMain.Tag = position;
+                viewHolder.BindData(_lstSideMenu[position], position);
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public override Android.Support.V7.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            View view = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_slide_menu, parent, false);
+            return new SideMenuViewHolder(view, _context);
+        }
+
+        public void UpdateItem(List<CalleRix.Models.SideMenuModel> lstSideMenu)
+        {
+            try
+            {
+                _lstSideMenu = lstSideMenu;
+                NotifyDataSetChanged();
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public void SetSelection(bool isSelected, int position)
+        {
+            try
+            {
+                _lstSideMenu.ForEach(x => x.IsSelected = false);
+                _lstSideMenu[position].IsSelected = isSelected;
+                NotifyDataSetChanged();
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+    }
+
     public class SideMenuViewHolder : Android.Support.V7.Widget.RecyclerView.ViewHolder
     {
         Android.App.Activity _context;
@@ -406,7 +475,7 @@ namespace CalleRix.Droid.Adapter
         {
             try
             {
-                int id = (int)(sender as RelativeLayout).Tag;
+                int id = (int)(sender as View).Tag;
                 if (Item.Title == LocalizationResources.Dashboard_DealerTitle)
                 {
                     if (Item.IsExpand)
@@ -423,7 +492,7 @@ namespace CalleRix.Droid.Adapter
                         imgExpand.SetImageResource(Resource.Drawable.Downvector);
                         lnrExpand.Visibility = ViewStates.Visible;
                     }
-                    (_context as MainActivity).HeaderListClick(Item.Title, id);
+                    (_context as MainActivity).HeaderListClick(Item.Title, id, false);
                 }
                 else
                 {
