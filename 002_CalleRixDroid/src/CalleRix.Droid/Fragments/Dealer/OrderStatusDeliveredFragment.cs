@@ -1,0 +1,243 @@
+using Android.Graphics;
+using Android.OS;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using CalleRix.Droid.Adapter.Dealer;
+using CalleRix.Droid.Helper;
+using CalleRix.Helpers;
+using CalleRix.LocalizeStrings;
+using CalleRix.Models;
+using CalleRix.Utilities;
+using CalleRix.ViewModels;
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace CalleRix.Droid.Fragments.Dealer
+{
+    public class OrderStatusDeliveredFragment : BaseFragment
+    {
+        OrderStatusFragment _orderStatusFragment;
+        LinearLayout lnrOrderStatusDelivered;
+        LinearLayout lnrLoader;
+        LinearLayout lnrEmptyView;
+
+        Android.Support.V4.Widget.SwipeRefreshLayout orderStatusDeliveredSwipeRefreshLayout;
+        Android.Support.V7.Widget.RecyclerView orderStatusDeliveredRecyclerView;
+        bool refreshInProgress = false;
+        OrderStatusDeliveredAdapter orderStatusDeliveredAdapter;
+        public OrderStatusViewModel orderStatusViewModel;
+        List<DealerOrderModel> lstOrderStatusDelivered;
+        int _currentCount;
+        int previousCount;
+
+        public OrderStatusDeliveredFragment(OrderStatusFragment orderStatusFragment)
+        {
+            try
+            {
+                _orderStatusFragment = orderStatusFragment;
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            View view = inflater.Inflate(Resource.Layout.fragment_order_status_delivered, container, false);
+            return view;
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            try
+            {
+                base.OnViewCreated(view, savedInstanceState);
+
+                lnrEmptyView = view.FindViewById<LinearLayout>(Resource.Id.lnrEmptyView);
+                lnrOrderStatusDelivered = view.FindViewById<LinearLayout>(Resource.Id.lnrOrderStatusDelivered);
+                orderStatusDeliveredSwipeRefreshLayout = view.FindViewById<Android.Support.V4.Widget.SwipeRefreshLayout>(Resource.Id.orderStatusDeliveredSwipeRefreshLayout);
+                orderStatusDeliveredSwipeRefreshLayout.SetColorSchemeColors(Utils.colorSchemes);
+                lnrLoader = view.FindViewById<LinearLayout>(Resource.Id.productLoader);
+                ProgressBar progressBar = (ProgressBar)view.FindViewById<ProgressBar>(Resource.Id.progressLoader);
+                progressBar.IndeterminateDrawable.SetColorFilter(Utils.TopNavBackgroundColor, Android.Graphics.PorterDuff.Mode.Multiply);
+
+                TextView txtEmptyTitle = (TextView)view.FindViewById<TextView>(Resource.Id.txtEmptyTitle);
+                txtEmptyTitle.SetTypeface(FontFactory.GetGothaProBold(Activity), TypefaceStyle.Normal);
+                txtEmptyTitle.Text = LocalizationResources.Global_NoOrderStatusAvailable;
+
+                TextView txtEmptyDescription = (TextView)view.FindViewById<TextView>(Resource.Id.txtEmptyDescription);
+                txtEmptyDescription.SetTypeface(FontFactory.GetGothaProRegular(Activity), TypefaceStyle.Normal);
+                txtEmptyDescription.Text = LocalizationResources.Global_NoOrderStatusDescription;
+
+                ImageView productImageView = (ImageView)view.FindViewById<ImageView>(Resource.Id.productImageView);
+                productImageView.SetImageResource(Resource.Drawable.order_status);
+
+                orderStatusDeliveredRecyclerView = view.FindViewById<Android.Support.V7.Widget.RecyclerView>(Resource.Id.orderStatusDeliveredRecyclerView);
+
+                orderStatusViewModel = new OrderStatusViewModel();
+
+                LinearLayoutManager layoutMgr = new LinearLayoutManager(Activity);
+                orderStatusDeliveredRecyclerView.SetLayoutManager(layoutMgr);
+                RecyclerEndlessScrollListener scrollListener = new RecyclerEndlessScrollListener(layoutMgr, orderStatusDeliveredSwipeRefreshLayout, Activity);
+                orderStatusDeliveredRecyclerView.AddOnScrollListener(scrollListener);
+                scrollListener.LoadMore += (obj) => { LoadMore(); };
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public async override void OnResume()
+        {
+            try
+            {
+                base.OnResume();
+                orderStatusDeliveredSwipeRefreshLayout.Refresh += OrderStatusDeliveredSwipeRefreshLayout_Refresh;
+                if (orderStatusViewModel.Items.Count == 0)
+                {
+                    lnrLoader.Visibility = ViewStates.Visible;
+                    await LoadApi(true, APIGetType.NewApiCall);
+                }
+                else
+                {
+                    BindData(APIGetType.RefreshCall);
+                    LoadApi(false, APIGetType.SmallPageSize);
+                }
+            }
+            catch (Exception ex)
+            {
+                lnrLoader.Visibility = ViewStates.Gone;
+                ex.LogException();
+            }
+        }
+
+        public override void OnPause()
+        {
+            try
+            {
+                base.OnPause();
+                orderStatusDeliveredSwipeRefreshLayout.Refresh -= OrderStatusDeliveredSwipeRefreshLayout_Refresh;
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        private async void OrderStatusDeliveredSwipeRefreshLayout_Refresh(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!refreshInProgress)
+                {
+                    refreshInProgress = true;
+                    orderStatusDeliveredSwipeRefreshLayout.Refreshing = true;
+                    try
+                    {
+                        if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                        {
+                            BindData(APIGetType.RefreshCall);
+                            refreshInProgress = false;
+                            orderStatusDeliveredSwipeRefreshLayout.Refreshing = false;
+                            return;
+                        }
+
+                        await LoadApi(false, APIGetType.RefreshCall);
+                        refreshInProgress = false;
+                        if (orderStatusDeliveredSwipeRefreshLayout != null)
+                        {
+                            orderStatusDeliveredSwipeRefreshLayout.Refreshing = false;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        ex.LogException();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        public async System.Threading.Tasks.Task LoadApi(bool showLoader = true, APIGetType apiGetType = APIGetType.NewApiCall)
+        {
+            try
+            {
+                if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
+                {
+                    BindData();
+                    return;
+                }
+
+                if (showLoader)
+                {
+                    lnrLoader.Visibility = ViewStates.Visible;
+                }
+                await orderStatusViewModel.LoadAPIAsync(apiGetType);
+                previousCount = orderStatusViewModel.Items.Count;
+                lnrLoader.Visibility = ViewStates.Gone;
+                BindData(apiGetType);
+            }
+            catch (Exception ex)
+            {
+                lnrLoader.Visibility = ViewStates.Gone;
+                ex.LogException();
+            }
+        }
+
+        public void BindData(Helpers.APIGetType aPIGetType = Helpers.APIGetType.NewApiCall)
+        {
+            try
+            {
+                lstOrderStatusDelivered = orderStatusViewModel.Items.Where(x => x.CurrentStatus == "Delivered" ||
+                    x.CurrentStatus == "CustomerConfirm").ToList();
+                if (aPIGetType != APIGetType.RefreshCall && previousCount != _currentCount && previousCount > _currentCount)
+                {
+                    lstOrderStatusDelivered.Add(new DealerOrderModel());
+                }
+                if (lstOrderStatusDelivered.Count > 0)
+                {
+                    lnrEmptyView.Visibility = ViewStates.Gone;
+                    lnrOrderStatusDelivered.Visibility = ViewStates.Visible;
+                    if (orderStatusDeliveredAdapter == null)
+                    {
+                        orderStatusDeliveredAdapter = new OrderStatusDeliveredAdapter(Activity, lstOrderStatusDelivered, this);
+                        orderStatusDeliveredRecyclerView.SetAdapter(orderStatusDeliveredAdapter);
+                    }
+                    else
+                    {
+                        orderStatusDeliveredAdapter.UpdateItem(lstOrderStatusDelivered, this);
+                    }
+                }
+                else
+                {
+                    lnrEmptyView.Visibility = ViewStates.Visible;
+                    lnrOrderStatusDelivered.Visibility = ViewStates.Gone;
+                }
+                _currentCount = orderStatusViewModel.Items.Count;
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+
+        private async void LoadMore()
+        {
+            try
+            {
+                await LoadApi(false, APIGetType.SmallPageSize);
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
+    }
+}
