@@ -53,6 +53,11 @@ namespace Android.Support.V4.App
 
         public bool IsAdded => FragmentManager != null && State > Initial;
 
+        /// <summary>The fragment takes part in the options menu: items the activity leaves unhandled reach OnOptionsItemSelected.</summary>
+        public bool HasOptionsMenu { get; set; }
+
+        public virtual bool OnOptionsItemSelected(Android.Views.IMenuItem item) => false;
+
         public bool IsResumed => State == Resumed;
 
         public Resources Resources => Activity?.Resources ?? Resources.Instance;
@@ -613,6 +618,11 @@ namespace Android.Support.V4.App
         public FragmentManager SupportFragmentManager => _fragments ?? (_fragments = new FragmentManager(this));
 
         internal override void DispatchToFragments(Lifecycle phase) => _fragments?.DispatchHost(phase);
+
+        internal override bool DispatchOptionsItemSelected(Android.Views.IMenuItem item)
+        {
+            return base.DispatchOptionsItemSelected(item) || (_fragments != null && _fragments.Fragments.Any(f => f.IsAdded && f.HasOptionsMenu && f.OnOptionsItemSelected(item)));
+        }
 
         public override void OnBackPressed()
         {

@@ -33,12 +33,12 @@ namespace CalleRix.Runner
                 {
                     continue;
                 }
-                Console.WriteLine("> " + line);
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (words[0] == "exit")
                 {
                     break;
                 }
+                Console.WriteLine("> " + line);
                 if (words[0] == "intent")
                 {
                     AddExtras(words.Skip(1));
