@@ -11,14 +11,15 @@ namespace CalleRix.Tests
         [Fact]
         public void FreshInstallChoosesLanguageThenRegisters()
         {
-            var app = new AppRunner();
+            using var app = new AppRunner();
 
-            app.Run("screen", "wait 2500");
+            Assert.Contains("== SplashActivity", app.Send("screen"));
+            app.Send("wait 2500");
             Assert.Equal("LanguageActivity", app.Screen);
             Assert.Contains("#imgEnglish", app.LastScreen);
             Assert.Contains("#imgGujarati", app.LastScreen);
 
-            app.Run("wait 2500", "tap imgHindi");
+            app.Send("tap imgHindi");
             Assert.Equal("RegisterActivity", app.Screen);
             Assert.Equal("hindi", app.Setting<string>("SelectedLanguage"));
         }
@@ -26,7 +27,7 @@ namespace CalleRix.Tests
         [Fact]
         public void InviteLinkOpensRegisterWithItsChainCode()
         {
-            var app = new AppRunner();
+            using var app = new AppRunner();
 
             app.Run("intent data=http://admin.farmportal.example/Base/Index1?ChainCode=CHAIN42", "wait 2500");
 

@@ -42,6 +42,7 @@ namespace CalleRix.Runner
                 if (words[0] == "intent")
                 {
                     AddExtras(words.Skip(1));
+                    Console.WriteLine();
                     continue;
                 }
                 if (!started)
@@ -58,6 +59,7 @@ namespace CalleRix.Runner
                 }
                 Device.PumpUntilIdle(5000);
                 PrintScreen();
+                Console.WriteLine();
                 if (Device.AppClosed)
                 {
                     Console.WriteLine("(the app is closed)");
@@ -176,12 +178,12 @@ namespace CalleRix.Runner
             }
             foreach (var dialog in Device.Dialogs)
             {
-                Console.WriteLine($"== dialog {dialog}" + (dialog is AlertDialog alert && alert.Message != null ? $": {alert.Message}" : string.Empty));
+                Console.WriteLine($"== dialog {dialog}" + (dialog is AlertDialog alert && alert.Message != null ? $": {alert.Message.Replace("\n", "\\n")}" : string.Empty));
                 PrintTree(dialog.DecorView, "  ");
             }
             foreach (var toast in Device.TakeToasts())
             {
-                Console.WriteLine($"toast: {toast.Text}");
+                Console.WriteLine($"toast: {toast.Text?.Replace("\n", "\\n")}");
             }
             foreach (var intent in Device.OutsideIntents.Skip(outsideShown))
             {
@@ -244,7 +246,7 @@ namespace CalleRix.Runner
             }
             if (!string.IsNullOrEmpty(text))
             {
-                line.Append(" \"").Append(text).Append('"');
+                line.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
             }
             if (view is CompoundButton button && button.Checked)
             {
