@@ -333,7 +333,7 @@ namespace CalleRix.Droid.Fragments.Events
                     if (_lstEvents.Count > 0)
                         _lstEvents.Insert(0, new EventsModel
                         {
-                            Key = EventsCellKey.TopShow,
+                            Key = EventsCellKey.Recommended,
                             Title = LocalizationResources.Event_Recommended
                         });
 

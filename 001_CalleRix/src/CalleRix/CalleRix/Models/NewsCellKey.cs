@@ -2,7 +2,7 @@ namespace CalleRix.Models
 {
     public enum NewsCellKey
     {
-        TrendingNews,
-        ViewAll
+        ViewAll,
+        TrendingNews
     }
 }

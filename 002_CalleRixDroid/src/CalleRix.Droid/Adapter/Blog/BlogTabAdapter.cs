@@ -39,10 +39,10 @@ namespace CalleRix.Droid.Adapter.Blog
                     frag = new BlogTabListFragment(BlogType.All);
                     break;
                 case 1:
-                    frag = new BlogTabListFragment(BlogType.MyBlog);
+                    frag = new BlogTabListFragment(BlogType.Popular);
                     break;
                 case 2:
-                    frag = new BlogTabListFragment(BlogType.Bookmarked);
+                    frag = new BlogTabListFragment(BlogType.Tranding);
                     break;
             }
             return frag;

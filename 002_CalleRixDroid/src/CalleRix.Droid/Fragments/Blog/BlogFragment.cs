@@ -38,8 +38,8 @@ namespace CalleRix.Droid.Fragments.Blog
                 tabsBlog.SetupWithViewPager(viewPagerBlog);
                 tabsBlog.SetBackgroundColor(new Android.Graphics.Color(Android.Resource.Color.White));
                 tabsBlog.GetTabAt(0).SetText(Resources.GetString(Resource.String.blog_tab_all));
-                tabsBlog.GetTabAt(1).SetText(Resources.GetString(Resource.String.blog_tab_my_blog));
-                tabsBlog.GetTabAt(2).SetText(LocalizationResources.Global_Bookmark);
+                tabsBlog.GetTabAt(1).SetText(Resources.GetString(Resource.String.blog_tab_popular));
+                tabsBlog.GetTabAt(2).SetText(Resources.GetString(Resource.String.blog_tab_trending));
                 viewPagerBlog.CurrentItem = 0;
                 tabsBlog.SetTabTextColors(ContextCompat.GetColor(Activity, Resource.Color.tab_text_color_normal), (int)Utils.TopNavBackgroundColor);
                 tabsBlog.SetSelectedTabIndicatorColor(Utils.TopNavBackgroundColor.ToArgb());
