@@ -449,8 +449,8 @@ namespace CalleRixApi
                 CurrentStatus = o.Status, PaymentBy = o.IsCod ? "Cash" : o.OrderType == "Gift Redeem" ? "Gift" : "Online", PaymentMode = o.IsCod ? "COD" : o.OrderType == "Gift Redeem" ? "Free" : "Online",
                 BillingVillageId = o.BillingVillageId, BillingZipCode = o.BillingZipCode, BillingAddress = o.BillingAddress, ShippingVillageId = o.ShippingVillageId, ShippingZipCode = o.ShippingZipCode,
                 ShippingAddress = o.ShippingAddress, IsBillingAddress = o.IsBillingAddress, CustomerName = customer?.Name, DealerId = o.DealerId, DealerName = s.NameOf(o.DealerId),
-                ProductItem = o.Lines.Count, ShippingVillage = s.Village(o.ShippingVillageId)?.Name, BillingVillage = s.Village(o.BillingVillageId)?.Name, ProfileImage = customer?.User.ProfileImage,
-                CanConfirm = o.Status == "Dispatched", OrderType = o.OrderType
+                ProductItem = o.Lines.Count, ReturnQuantity = "0", ShippingVillage = s.Village(o.ShippingVillageId)?.Name, BillingVillage = s.Village(o.BillingVillageId)?.Name, ProfileImage = customer?.User.ProfileImage,
+                CanConfirm = o.Status == "Confirmed" || o.Status == "Dispatched", OrderType = o.OrderType
             };
             var lines = o.Lines.Select(l =>
             {

@@ -148,7 +148,7 @@ namespace CalleRix.Services
                 objUserModel = await this.PutAsync<ServiceResult<bool>>(additionalParam, string.Empty);
                 if (objUserModel != null && objUserModel.Status == StatusType.Success && objUserModel.Result)
                 {
-                    await GetDealerOrderListData(APIGetType.FirstTime);
+                    await GetDealerOrderListData(APIGetType.PullToRefresh);
                 }
             }
             catch (Exception ex)

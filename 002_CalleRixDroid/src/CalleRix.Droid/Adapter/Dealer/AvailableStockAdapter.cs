@@ -193,10 +193,10 @@ namespace CalleRix.Droid.Adapter.Dealer
                     bannerKitsPossibilityFragmentAdapter = new BannerKitsPossibilityFragmentAdapter((_context as MainActivity).SupportFragmentManager);
                     kitsViewPager.Adapter = bannerKitsPossibilityFragmentAdapter;
 
-                    lnrKitPossibilityMain.Visibility = ViewStates.Gone;
-                    txtKitPossibilityTitle.Visibility = ViewStates.Gone;
-                    txtKitPossibilityDescription.Visibility = ViewStates.Gone;
-                    kitsViewPager.Visibility = ViewStates.Gone;
+                    lnrKitPossibilityMain.Visibility = ViewStates.Visible;
+                    txtKitPossibilityTitle.Visibility = ViewStates.Visible;
+                    txtKitPossibilityDescription.Visibility = ViewStates.Visible;
+                    kitsViewPager.Visibility = ViewStates.Visible;
 
                     if (_lstCompositeProduct.Count > 1)
                     {
