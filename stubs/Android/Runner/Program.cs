@@ -1,6 +1,7 @@
 // Stand-in for the Android device and its user: starts CalleRix.Droid on the device stand-in (stubs/Android/Mono.Android),
 // reads commands (one a line, from standard input or the file named as the first argument) and prints the screen after each.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -23,6 +24,8 @@ namespace CalleRix.Runner
         public static int Main(string[] args)
         {
             Console.OutputEncoding = Encoding.UTF8;
+            // The device's locale, as a phone always has one.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = new CultureInfo("en-US");
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Device.Install();
             string line;
