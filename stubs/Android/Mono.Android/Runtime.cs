@@ -185,11 +185,14 @@ namespace Android.Runtime
             }
         }
 
-        private long NextDue()
+        /// <summary>The earliest due time; skipHandlerTimers leaves out Handler.PostDelayed callbacks not yet due (the user
+        /// does not wait for them, e.g. the two seconds in which a second back exits).</summary>
+        private long NextDue(bool skipHandlerTimers = false)
         {
             lock (_lock)
             {
-                return _items.Count == 0 ? long.MaxValue : _items.Min(i => i.Due);
+                var items = skipHandlerTimers ? _items.Where(i => !(i.Token is Android.OS.Handler) || i.Due <= Now()).ToList() : _items;
+                return items.Count == 0 ? long.MaxValue : items.Min(i => i.Due);
             }
         }
 
@@ -255,7 +258,7 @@ namespace Android.Runtime
                     quietSince = Now();
                 }
                 long now = Now();
-                long next = NextDue();
+                long next = NextDue(true);
                 bool busy = OutstandingOperations > 0 || Device.BusyCount > 0 || next <= deadline;
                 if (!busy && now - quietSince >= settleMs)
                 {
