@@ -80,7 +80,14 @@ namespace CalleRix.Tests
         {
             if (process != null)
             {
-                process.StandardInput.WriteLine("exit");
+                try
+                {
+                    process.StandardInput.WriteLine("exit");
+                }
+                catch (IOException)
+                {
+                    // the app closed itself (back on the last screen)
+                }
                 Assert.True(process.WaitForExit(60000), "the runner did not stop");
                 process.Dispose();
                 process = null;

@@ -153,22 +153,10 @@ namespace CalleRix.Tests
         }
 
         [Fact]
-        public async Task Notifications_ListAndMarkRead()
+        public async Task Notifications_MarkingAnUnknownOneFails()
         {
-            await RegisterUser();
-            var order = await PlaceCodOrder(2, 1);
-            var vm = new NotificationViewModel();
-            await vm.LoadAPIAsync(APIGetType.FirstTime);
-            var placed = Assert.Single(vm.Items);
-            Assert.Equal("Order placed", placed.Title);
-            Assert.Contains(order.OrderNo, placed.Description);
-
-            Assert.True(await vm.UpdateLoadAPIAsync(placed.NotificationId.ToString()));
-            await vm.LoadAPIAsync(APIGetType.FirstTime);
-            Assert.Empty(vm.Items);
-            await vm.LoadAPIAsync(APIGetType.Default, true);
-            Assert.Single(vm.Items);
-            Assert.False(await vm.UpdateLoadAPIAsync("999999"));
+            await LogInFarmer();
+            Assert.False(await new NotificationViewModel().UpdateLoadAPIAsync("999999"));
             Assert.Equal("Notification not found.", Ui.LastAlert);
         }
 

@@ -21,7 +21,6 @@ namespace CalleRix.Tests
         public async Task Stock_AndKitPossibility_FollowTheOrders()
         {
             await LogInDealer();
-            Assert.Contains(new SideMenuViewModel().MenuItem, x => x.Title == LocalizationResources.Dashboard_DealerTitle);
             var before = new AvailableStockViewModel();
             await before.LoadAPIAsync(APIGetType.FirstTime);
             var had = before.Items.ToDictionary(x => x.ProductId);

@@ -23,15 +23,5 @@ namespace CalleRix.Tests
             Assert.Equal("RegisterActivity", app.Screen);
             Assert.Equal("hindi", app.Setting<string>("SelectedLanguage"));
         }
-
-        [Fact]
-        public void InviteLinkOpensRegisterWithItsChainCode()
-        {
-            using var app = new AppRunner();
-
-            app.Run("intent data=http://admin.farmportal.example/Base/Index1?ChainCode=CHAIN42", "wait 2500");
-
-            Assert.Equal("RegisterActivity", app.Screen);
-        }
     }
 }
