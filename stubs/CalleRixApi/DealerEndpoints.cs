@@ -215,7 +215,7 @@ namespace CalleRixApi
                 }
                 order.Status = "Dispatched";
                 order.Modified = DateTime.UtcNow;
-                s.Notify(order.UserId, "Order dispatched", $"Your order {order.OrderNo} is on its way.", "Order");
+                s.Notify(order.UserId, "Order dispatched", $"Your order {order.OrderNo} is on its way.", "OrderStatus");
                 return Api.Ok(true);
             });
 
@@ -232,7 +232,7 @@ namespace CalleRixApi
                     }
                     ret.Status = "Returned";
                     ret.Modified = DateTime.UtcNow;
-                    s.Notify(ret.Item.UserId, "Return picked up", $"The return of {ret.Item.OrderNo} was picked up.", "Order");
+                    s.Notify(ret.Item.UserId, "Return picked up", $"The return of {ret.Item.OrderNo} was picked up.", "OrderStatus");
                     return Api.Ok(true);
                 }
                 var order = s.Orders.FirstOrDefault(o => o.DealerId == c.UserId && o.ForDealer && (o.OrderInfoId == id || (main != 0 && o.OrderInfoId == main)));
@@ -254,7 +254,7 @@ namespace CalleRixApi
                 order.PaymentStatus = order.IsCod ? "Paid" : order.PaymentStatus;
                 order.Modified = DateTime.UtcNow;
                 ShopEndpoints.MarkPurchased(s, order.UserId);
-                s.Notify(order.UserId, "Order delivered", $"Your order {order.OrderNo} has been delivered.", "Order");
+                s.Notify(order.UserId, "Order delivered", $"Your order {order.OrderNo} has been delivered.", "OrderStatus");
                 return Api.Ok(true);
             });
 

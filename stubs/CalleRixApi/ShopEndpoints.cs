@@ -166,7 +166,7 @@ namespace CalleRixApi
                 order.Modified = DateTime.UtcNow;
                 if (order.DealerId != null && order.ForDealer)
                 {
-                    s.Notify(order.DealerId, "Order cancelled", $"{order.OrderNo} was cancelled: {order.CancelReason}", "Order");
+                    s.Notify(order.DealerId, "Order cancelled", $"{order.OrderNo} was cancelled: {order.CancelReason}", "OrderStatus");
                 }
                 return Api.Ok($"Your order {order.OrderNo} has been cancelled." + (c.Bool("CanDeductCharge") ? " A cancellation charge may be deducted from the refund." : ""));
             });
@@ -243,7 +243,7 @@ namespace CalleRixApi
                             AttachmentCount = string.IsNullOrWhiteSpace(request.Attachment) ? 0 : request.Attachment.Split(',').Length
                         }
                     });
-                    s.Notify(order.DealerId, "Return requested", $"{order.OrderNo}: {request.Quantity} to pick up", "Order");
+                    s.Notify(order.DealerId, "Return requested", $"{order.OrderNo}: {request.Quantity} to pick up", "OrderStatus");
                 }
                 return Api.Ok(true);
             });
@@ -374,8 +374,8 @@ namespace CalleRixApi
                 s.Carts[order.UserId] = new CartRecord { CartInfoId = s.NextId("Cart") };
             }
             var customer = s.UserById(order.UserId);
-            s.Notify(order.UserId, "Order placed", $"Your order {order.OrderNo} of Rs {order.Amount.ToString(CultureInfo.InvariantCulture)} is confirmed.", "Order");
-            s.Notify(order.DealerId, "New order", $"{order.OrderNo} from {customer?.Name} to deliver.", "Order");
+            s.Notify(order.UserId, "Order placed", $"Your order {order.OrderNo} of Rs {order.Amount.ToString(CultureInfo.InvariantCulture)} is confirmed.", "OrderStatus");
+            s.Notify(order.DealerId, "New order", $"{order.OrderNo} from {customer?.Name} to deliver.", "OrderStatus");
             s.Sms(customer?.User.Mobile, $"Your order {order.OrderNo} is confirmed. Give the code {order.VerificationCode} to the dealer on delivery.");
         }
 

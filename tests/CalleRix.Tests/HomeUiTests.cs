@@ -113,6 +113,11 @@ namespace CalleRix.Tests
             var unread = new NotificationViewModel();
             await unread.LoadAPIAsync(APIGetType.FirstTime);
             Assert.Empty(unread.Items);
+
+            app.Send("item notificationRecyclerView 0 materialRippleLayout");
+
+            Assert.Equal("MainActivity", app.Screen);
+            Assert.Equal(new[] { "My Order" }, Texts(app.LastScreen, "txtTitleToolbar"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using Android.App;
+using Android.Content;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
@@ -40,6 +41,7 @@ namespace CalleRix.Droid.Adapter.Dashboard
                 txtName.SetTypeface(FontFactory.GetGothaProMedium(_activity), Android.Graphics.TypefaceStyle.Normal);
                 txtType.SetTypeface(FontFactory.GetGothaProRegular(_activity), Android.Graphics.TypefaceStyle.Normal);
                 txtDescription.SetTypeface(FontFactory.GetGothaProRegular(_activity), Android.Graphics.TypefaceStyle.Normal);
+                materialRippleLayout.Click += MaterialRippleLayout_Click;
             }
             catch (Exception ex)
             {
@@ -77,7 +79,24 @@ namespace CalleRix.Droid.Adapter.Dashboard
 
         #region UI EVENTS
 
-
+        private async void MaterialRippleLayout_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                await new ViewModels.NotificationViewModel().UpdateLoadAPIAsync(Item.NotificationId.ToString());
+                var notification = new PushNotification { Alert = Item.LocaleTitle, ItemType = Item.NotificationType, RefId = Item.NotificationId.ToString() };
+                Intent _Intent = new Intent(_activity, typeof(MainActivity));
+                _Intent.AddFlags(ActivityFlags.ClearTop);
+                _Intent.PutExtra("IsNotification", true);
+                _Intent.PutExtra("Notification", notification.Serialize());
+                _activity.StartActivity(_Intent);
+                _activity.Finish();
+            }
+            catch (Exception ex)
+            {
+                ex.LogException();
+            }
+        }
 
         #endregion
     }
