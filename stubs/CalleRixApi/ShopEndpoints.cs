@@ -240,6 +240,7 @@ namespace CalleRixApi
                             ReturnRequestId = id, OrderNo = order.OrderNo, OrderInfoId = order.OrderInfoId, OrderLineId = line.OrderLineId, UserId = order.UserId, DealerId = order.DealerId,
                             ProductId = line.ProductId, OrderDate = order.OrderDate, ReasonToReturn = request.ReasonToReturn, RequestDate = s.Now, Quantity = request.Quantity,
                             ProductName = s.Product(line.ProductId).Item.Name, Status = "Requested", ReturnType = request.ReturnType,
+                            InnerProductName = request.ProductId != 0 && request.ProductId != line.ProductId ? s.Product(request.ProductId)?.Item.Name : null,
                             AttachmentCount = string.IsNullOrWhiteSpace(request.Attachment) ? 0 : request.Attachment.Split(',').Length
                         }
                     });

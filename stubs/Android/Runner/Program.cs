@@ -14,7 +14,7 @@ namespace CalleRix.Runner
 {
     public static class Program
     {
-        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
+        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | link WEBVIEW TEXT | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
 
         static Intent launchIntent = new Intent(Intent.ActionMain);
         static bool started;
@@ -113,6 +113,9 @@ namespace CalleRix.Runner
                     break;
                 case "menu":
                     done = Need(words, 2) && Device.Menu(words[1]);
+                    break;
+                case "link":
+                    done = Need(words, 3) && View(words[1]) is Android.Webkit.WebView web && Device.CanAct(web) && web.ClickLink(line.Substring(line.IndexOf(words[1], line.IndexOf(' ')) + words[1].Length).Trim());
                     break;
                 case "up":
                     done = Device.Up();
@@ -234,7 +237,7 @@ namespace CalleRix.Runner
         static string Describe(View view)
         {
             var name = Device.IdName(view.Id);
-            var text = (view as TextView)?.Text;
+            var text = (view as TextView)?.Text ?? (view as Android.Webkit.WebView)?.Text;
             if (name == null && string.IsNullOrEmpty(text))
             {
                 return null;
