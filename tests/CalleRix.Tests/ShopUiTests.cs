@@ -210,7 +210,9 @@ namespace CalleRix.Tests
             Assert.Contains("#txtProductContentName \"Cattle feed 50 kg\" | TextView #txtProductContentValue \"2\"", dispute);
             Assert.Contains("#txtProductContentName \"Mineral mixture 1 kg\" | TextView #txtProductContentValue \"1\"", dispute);
             app.Send("item disputeItemRecyclerView 0 rltPlusNew");
-            Assert.Contains("#txtReason \"Wrong product delivered\"", app.Send("item disputeItemRecyclerView 0 rltTypeValue"));
+            var types = app.Send("item disputeItemRecyclerView 0 rltTypeValue");
+            Assert.Contains("#txtReason \"Wrong product delivered\"", types);
+            Assert.DoesNotContain("No data found", types);
             Assert.Contains("#txtTypeValue \"Wrong product delivered\"", app.Send("item lstState 1"));
             app.Send("type edtDescriptionValue Bag torn");
             app.Send("item disputeItemRecyclerView 0 lnrAttachmentValue");
