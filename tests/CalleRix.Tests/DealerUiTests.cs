@@ -216,12 +216,12 @@ namespace CalleRix.Tests
         }
 
         /// <summary>
-        /// A fresh install: English, sign in as the seeded dealer, open the side menu.
+        /// A fresh install: English, sign in as the seeded dealer, open the side menu and its Dealer entry.
         /// </summary>
         static AppRunner SignInDealer()
         {
             var app = new AppRunner();
-            foreach (var command in new[] { "wait 2500", "tap imgEnglish", "tap txtLoginRegister", $"type edtPhoneSignIn {ApiFixture.DealerMobile}", $"type edtPasswordSignIn {ApiFixture.DealerPassword}", "tap btnLogin", "wait 2000", "up" })
+            foreach (var command in new[] { "wait 2500", "tap imgEnglish", "tap txtLoginRegister", $"type edtPhoneSignIn {ApiFixture.DealerMobile}", $"type edtPasswordSignIn {ApiFixture.DealerPassword}", "tap btnLogin", "wait 2000", "up", "item recyclerSideMenu 1 materialViewSideMenuMain" })
             {
                 app.Send(command);
             }

@@ -59,7 +59,7 @@ namespace CalleRix.Tests
             app.Send("item recyclerSideMenu 1");
             app.Send("item productRecyclerView 0");
             Assert.Contains("#txtQty \"2\"", app.Send("tap materialPlusNew"));
-            Assert.Contains("toast: Addto cart successfully", app.Send("tap materialAddToCart"));
+            Assert.Contains("toast: Add to cart successfully", app.Send("tap materialAddToCart"));
             Assert.Equal(1, app.Setting<int>("CartCount"));
             app.Send("back");
             app.Send("item productRecyclerView 1");
