@@ -1139,6 +1139,7 @@ namespace Android.Runtime
             var activity = (Activity)Activator.CreateInstance(type);
             activity.Attach(intent, requestCode >= 0 ? caller : null, requestCode);
             _activities.Add(activity);
+            AppClosed = false;
             try
             {
                 activity.PerformCreate();

@@ -234,7 +234,7 @@ namespace CalleRix.Runner
         static string Describe(View view)
         {
             var name = Device.IdName(view.Id);
-            var text = (view as TextView)?.Text;
+            var text = (view as TextView)?.Text ?? (view as Android.Webkit.WebView)?.Text;
             if (name == null && string.IsNullOrEmpty(text))
             {
                 return null;
