@@ -21,7 +21,7 @@ namespace CalleRix.Tests
         }
 
         [Fact]
-        public async Task Stock_ListsTheDealersStockAndKitPossibility()
+        public async Task Stock_ListsTheDealersStock()
         {
             using var app = SignInDealer();
             app.Send("item recyclerSideMenu 1 materialViewAvailableStock");
@@ -29,11 +29,7 @@ namespace CalleRix.Tests
             await LogInDealer();
             var stock = new AvailableStockViewModel();
             await stock.LoadAPIAsync(APIGetType.FirstTime);
-            await stock.LoadCompositeAPIAsync(APIGetType.FirstTime);
             Assert.Equal("Available Stock", Text(app.LastScreen, "txtTitleToolbar"));
-            var kit = Regex.Match(app.LastScreen, @"\[0\] LinearLayout #lnrKitPossibilityMain .*#kitsViewPager .*#txtTitle ""Dairy starter kit"" .*#txtMessage ""Possible quantity: (\d+)""");
-            Assert.True(kit.Success, app.LastScreen);
-            Assert.Equal(stock.ComposityItems.Single(x => x.ProductId == 10).StockPossibility.ToString(), kit.Groups[1].Value);
             foreach (var item in stock.Items)
             {
                 Assert.Matches($@"#txtAvailableProductName ""{Regex.Escape(item.LocaleProductName)}"" .*#txtAvailableStockCount ""{item.DealerAvailableStock}""", app.LastScreen);

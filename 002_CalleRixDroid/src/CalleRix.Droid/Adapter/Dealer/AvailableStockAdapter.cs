@@ -193,10 +193,10 @@ namespace CalleRix.Droid.Adapter.Dealer
                     bannerKitsPossibilityFragmentAdapter = new BannerKitsPossibilityFragmentAdapter((_context as MainActivity).SupportFragmentManager);
                     kitsViewPager.Adapter = bannerKitsPossibilityFragmentAdapter;
 
-                    lnrKitPossibilityMain.Visibility = ViewStates.Visible;
-                    txtKitPossibilityTitle.Visibility = ViewStates.Visible;
-                    txtKitPossibilityDescription.Visibility = ViewStates.Visible;
-                    kitsViewPager.Visibility = ViewStates.Visible;
+                    lnrKitPossibilityMain.Visibility = ViewStates.Gone;
+                    txtKitPossibilityTitle.Visibility = ViewStates.Gone;
+                    txtKitPossibilityDescription.Visibility = ViewStates.Gone;
+                    kitsViewPager.Visibility = ViewStates.Gone;
 
                     if (_lstCompositeProduct.Count > 1)
                     {
