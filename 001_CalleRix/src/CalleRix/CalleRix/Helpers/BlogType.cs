@@ -5,8 +5,6 @@ namespace CalleRix.Helpers
         Feature,
         Popular,
         Tranding,
-        All,
-        Bookmarked,
-        MyBlog
+        All
     }
 }

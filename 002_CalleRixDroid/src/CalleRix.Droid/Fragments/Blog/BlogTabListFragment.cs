@@ -65,7 +65,7 @@ namespace CalleRix.Droid.Fragments.Blog
                 lnrEmptyView = view.FindViewById<LinearLayout>(Resource.Id.lnrEmptyView);
                 TextView txtTitle = view.FindViewById<TextView>(Resource.Id.txtTitle);
                 txtTitle.SetTypeface(FontFactory.GetGothaProBold(Activity), TypefaceStyle.Normal);
-                txtTitle.Text = _blogType == BlogType.Bookmarked ? LocalizationResources.Global_NoBookmarkAvailable : LocalizationResources.Global_NoDataFound;
+                txtTitle.Text = LocalizationResources.Global_NoDataFound;
 
                 ImageView imgEmpty = view.FindViewById<ImageView>(Resource.Id.imgEmpty);
                 imgEmpty.SetImageResource(Resource.Drawable.icon_no_blog);
@@ -201,10 +201,6 @@ namespace CalleRix.Droid.Fragments.Blog
             {
                 _blogViewModel.FilterBlogData(_blogType);
                 _lstBlog = _blogViewModel.FilterItem.ToList();
-                if (_blogType == BlogType.Bookmarked)
-                {
-                    _lstBlog = _lstBlog.Where(x => x.IsBookmark).ToList();
-                }
 
                 if (_lstBlog.Count > 0)
                 {
