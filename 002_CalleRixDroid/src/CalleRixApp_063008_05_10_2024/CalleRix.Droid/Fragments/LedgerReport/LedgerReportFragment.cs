@@ -200,6 +200,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 base.OnResume();
                 lnrFrom.Click += LnrFrom_Click;
+                lnrTo.Click += LnrTo_Click;
                 imgCheck.Click += ImgCheck_Click;
             }
             catch (Exception ex)
@@ -214,6 +215,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 base.OnPause();
                 lnrFrom.Click -= LnrFrom_Click;
+                lnrTo.Click -= LnrTo_Click;
                 imgCheck.Click -= ImgCheck_Click;
 
             }
