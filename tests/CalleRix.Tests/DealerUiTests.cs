@@ -162,6 +162,11 @@ namespace CalleRix.Tests
             app.Send("back");
             app.Send("up");
             app.Send("item recyclerSideMenu 1 materialViewLedgerReport");
+            app.Send("tap lnrFrom");
+            app.Send($"date {DateTime.Today.AddMonths(-1):yyyy-MM-dd}");
+            app.Send("tap lnrTo");
+            app.Send($"date {DateTime.Today:yyyy-MM-dd}");
+            Assert.Equal((DateTime.Today.AddMonths(-1).ToString("dd MMM"), DateTime.Today.ToString("dd MMM")), (Text(app.LastScreen, "txtFromDate"), Text(app.LastScreen, "txtToDate")));
             app.Send("tap imgCheck");
             Assert.Equal("Ledger Report", Text(app.LastScreen, "txtTitleToolbar"));
             Assert.Contains(DateTime.Today.ToString("dd MMM yyyy"), Texts(app.LastScreen, "txtCodTransactionLedgerTransferDateValue"));

@@ -15,7 +15,7 @@ namespace CalleRix.Runner
 {
     public static class Program
     {
-        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | link WEBVIEW TEXT | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
+        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | link WEBVIEW TEXT | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | date YYYY-MM-DD | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
 
         static Intent launchIntent = new Intent(Intent.ActionMain);
         static bool started;
@@ -137,6 +137,14 @@ namespace CalleRix.Runner
                     break;
                 case "more":
                     done = Need(words, 2) && Device.ScrollToEnd(View(words[1]));
+                    break;
+                case "date":
+                    DateTime date = default;
+                    done = Need(words, 2) && Device.TopDialog is DatePickerDialog && DateTime.TryParse(words[1], CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+                    if (done)
+                    {
+                        ((DatePickerDialog)Device.TopDialog).PickDate(date.Year, date.Month - 1, date.Day);
+                    }
                     break;
                 case "pick":
                     done = Need(words, 2) && Device.PickFile(words[1]);
