@@ -413,15 +413,13 @@ namespace CalleRixApi
             };
         }
 
-        static string LineStatus(OrderRecord o, OrderLine l) => l.ReturnRequested ? "ReturnRequested" : o.Status;
-
         static OrderProduct LineShape(Store s, OrderRecord o, OrderLine l)
         {
             var product = s.Product(l.ProductId).Item;
             return new OrderProduct
             {
                 OrderLineId = l.OrderLineId, OrderInfoId = o.OrderInfoId, ProductId = l.ProductId, OrderNo = o.OrderNo, ProductName = product.Name, CategoryName = product.CategoryName,
-                Quantity = l.Quantity, ProductAmount = l.Price, TotalAmount = l.Price * l.Quantity, CurrentStatus = LineStatus(o, l), ProductImage = product.FileUrl, UserId = o.UserId,
+                Quantity = l.Quantity, ProductAmount = l.Price, TotalAmount = l.Price * l.Quantity, CurrentStatus = o.Status, ProductImage = product.FileUrl, UserId = o.UserId,
                 IsPremium = product.IsPremium, IsFree = o.OrderType == "Gift Redeem"
             };
         }
@@ -432,7 +430,7 @@ namespace CalleRixApi
             return new OrderListModel
             {
                 OrderLineId = l.OrderLineId, OrderInfoId = o.OrderInfoId, ProductId = l.ProductId, OrderNo = o.OrderNo, ProductName = product.Name, CategoryName = product.CategoryName,
-                Quantity = l.Quantity, ProductAmount = l.Price, TotalAmount = l.Price * l.Quantity, CurrentStatus = LineStatus(o, l), OrderType = o.OrderType, UserId = o.UserId,
+                Quantity = l.Quantity, ProductAmount = l.Price, TotalAmount = l.Price * l.Quantity, CurrentStatus = o.Status, OrderType = o.OrderType, UserId = o.UserId,
                 ProductImage = product.FileUrl, UpdatedDate = o.Modified.ToLocalTime(), IsReturnRequest = l.ReturnRequested, IsPremium = product.IsPremium, IsFree = o.OrderType == "Gift Redeem"
             };
         }

@@ -378,6 +378,7 @@ namespace CalleRixApi
                     var product = s.Product(info.ProductId).Item;
                     info.ProductName = product.Name;
                     info.FileUrl = product.FileUrl;
+                    info.ProductInfo = JArray.FromObject(s.Product(info.ProductId).Content).ToObject<List<ProductInfo>>();
                 }
                 challan.Item.ChallanInfo = infos;
             }

@@ -342,6 +342,7 @@ namespace CalleRix.Services
                         else if (response.Result is List<ExportModel>)
                         {
                             List<ExportModel> lstExportList = response.Result as List<ExportModel>;
+                            DataManager<ExportModel>.Instance.DeleteAll();
                             if (lstExportList.Count > 0)
                             {
                                 DataManager<ExportModel>.Instance.InsertOrReplaceAll(lstExportList);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using Android.App;
 using Android.Content;
@@ -15,7 +14,6 @@ using Android.Widget;
 using CalleRix.Helpers;
 using CalleRix.LocalizeStrings;
 using CalleRix.Models;
-using CalleRix.Utilities.Extensions;
 using Com.Theartofdev.Edmodo.Cropper;
 using Square.Picasso;
 using Plugin.CurrentActivity;
@@ -180,9 +178,8 @@ namespace CalleRix.Droid.Helper
 
         public static void ToFullScreen(Android.App.Activity activity, string imageUrl)
         {
-            var intent = new Intent(activity, typeof(Activity.ImageScalePagerActivity));
-            intent.PutExtra("photo", new List<string> { imageUrl }.Serialize());
-            intent.PutExtra("position", 0);
+            var intent = new Intent(activity, typeof(Activity.FullScreenImageViewActivity));
+            intent.PutExtra("photo", imageUrl);
             activity.StartActivity(intent);
         }
 

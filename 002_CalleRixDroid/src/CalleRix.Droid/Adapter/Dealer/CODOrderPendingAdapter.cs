@@ -50,7 +50,7 @@ namespace CalleRix.Droid.Adapter.Dealer
                 }
                 else if (type == CODOrderPendingAdapter.LAYOUT_LOADER)
                 {
-                    ((OrderStatusPendingLoadViewHolder)(object)holder).lnrLoader.Visibility = ViewStates.Visible;
+                    ((CODOrderPendingLoadViewHolder)(object)holder).lnrLoader.Visibility = ViewStates.Visible;
                 }
             }
             catch (Exception ex)

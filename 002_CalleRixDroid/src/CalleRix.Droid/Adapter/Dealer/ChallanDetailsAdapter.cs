@@ -246,7 +246,7 @@ namespace CalleRix.Droid.Adapter.Dealer
         {
             try
             {
-                var position = (int)(sender as LinearLayout).Tag;
+                var position = AdapterPosition;
                 (_context as CalleRix.Droid.Activity.Dealer.ChallanDetailsActivity).Attachment(position);
             }
             catch (Exception ex)
