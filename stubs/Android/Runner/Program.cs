@@ -15,7 +15,7 @@ namespace CalleRix.Runner
 {
     public static class Program
     {
-        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | link WEBVIEW TEXT | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | date YYYY-MM-DD | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
+        const string Help = "commands: screen | tap ID | type ID TEXT | item LIST POS [ID] | menu ID | link WEBVIEW TEXT | up | back | check ID on|off | page PAGER POS | refresh ID | more LIST | drag SLIDER MIN MAX | date YYYY-MM-DD | pick FILE | wait [MS] | intent EXTRA=VALUE... (data=URI) | exit";
 
         static Intent launchIntent = new Intent(Intent.ActionMain);
         static bool started;
@@ -137,6 +137,16 @@ namespace CalleRix.Runner
                     break;
                 case "more":
                     done = Need(words, 2) && Device.ScrollToEnd(View(words[1]));
+                    break;
+                case "drag":
+                    if (Need(words, 4) && View(words[1]) is Xamarin.RangeSlider.RangeSliderControl slider && Device.CanAct(slider))
+                    {
+                        slider.Drag(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    }
+                    else
+                    {
+                        done = false;
+                    }
                     break;
                 case "date":
                     DateTime date = default;

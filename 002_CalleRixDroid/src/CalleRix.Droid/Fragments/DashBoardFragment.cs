@@ -289,14 +289,18 @@ namespace CalleRix.Droid.Fragments
                 List<AdvertisementModel> lstAdvertisement = _dashboardViewModel.FilterAdverticementItems;
                 rltAdvertisement.Visibility = lstAdvertisement.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 latestProductPagerAdapter.SetProductItems(lstAdvertisement);
+                // the pager adapters keep the pages they built: setting each adapter again builds them from the new rows
+                View.FindViewById<ViewPager>(Resource.Id.viewPagerAdvertisement).Adapter = latestProductPagerAdapter;
 
                 List<DailyForecast> lstDailyForecast = _dashboardViewModel.WeatherItems?.DailyForecasts ?? new List<DailyForecast>();
                 lnrWeather.Visibility = lstDailyForecast.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 weatherForecastPagerAdapter.SetWeatherItems(lstDailyForecast, _dashboardViewModel.WeatherCityName);
+                View.FindViewById<ViewPager>(Resource.Id.viewPagerWeather).Adapter = weatherForecastPagerAdapter;
 
                 List<DashboardProductModel> lstTopProduct = _dashboardViewModel.ProductItems;
                 lnrTopProduct.Visibility = lstTopProduct.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 latestListProductPagerAdapter.SetProductListItems(lstTopProduct);
+                View.FindViewById<ViewPager>(Resource.Id.viewPagerTopProduct).Adapter = latestListProductPagerAdapter;
 
                 List<MarketProduct> lstMarket = _dashboardViewModel.LatestMarketItems;
                 lnrLatestMarket.Visibility = lstMarket.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
@@ -313,10 +317,12 @@ namespace CalleRix.Droid.Fragments
                 List<EventsModel> lstEvent = _dashboardViewModel.LatestEventItems;
                 lnrLatestEvent.Visibility = lstEvent.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 latestEventPagerAdapter.SetEventItems(lstEvent);
+                View.FindViewById<ViewPager>(Resource.Id.viewPagerLatestEvent).Adapter = latestEventPagerAdapter;
 
                 List<NewsModel> lstNews = _dashboardViewModel.LatestNewsItems;
                 lnrLatestNews.Visibility = lstNews.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 latestNewsPagerAdapter.SetNewsItems(lstNews);
+                View.FindViewById<ViewPager>(Resource.Id.viewPagerLatestNews).Adapter = latestNewsPagerAdapter;
 
                 if (isDealer)
                 {

@@ -109,6 +109,11 @@ namespace CalleRix.Droid.Fragments.Product
                 {
                     await LoadApi(true, APIGetType.FirstTime);
                 }
+                else if (productAdapter == null)
+                {
+                    // the first visit loads the list in full: the cache may hold no more than a product whose details were opened
+                    await LoadApi(true, APIGetType.Refresh);
+                }
                 else
                 {
                     BindData(APIGetType.Refresh);
