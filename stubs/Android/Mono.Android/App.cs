@@ -18,21 +18,16 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        Ok = -1,
-        FirstUser = 1
+        Ok = -1
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class ActivityAttribute : Attribute
     {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public string Icon { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
         public bool AllowTaskReparenting { get; set; }
-        public bool Exported { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
@@ -41,14 +36,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Name { get; set; }
-        public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
-        public bool AllowBackup { get; set; }
-        public bool Debuggable { get; set; }
-        public bool LargeHeap { get; set; }
-        public bool UsesCleartextTraffic { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -64,9 +51,6 @@ namespace Android.App
         public string DataScheme { get; set; }
         public string DataHost { get; set; }
         public string DataPathPrefix { get; set; }
-        public string Label { get; set; }
-        public int Priority { get; set; }
-        public bool AutoVerify { get; set; }
     }
 
     public class ActivityManager : Java.Lang.Object
@@ -113,12 +97,6 @@ namespace Android.App
         public virtual void OnCreate()
         {
         }
-
-        public virtual void OnTerminate()
-        {
-        }
-
-        public override Context ApplicationContext => this;
     }
 
     /// <summary>An activity: Device creates it from an intent and drives OnCreate, OnStart, OnResume, OnPause, ...</summary>
@@ -135,11 +113,6 @@ namespace Android.App
         {
         }
 
-        protected Activity(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
         public Intent Intent { get; set; }
 
         /// <summary>The title (Title property; AppCompatActivity also shows its SupportActionBar title).</summary>
@@ -151,10 +124,6 @@ namespace Android.App
 
         /// <summary>True between OnResume and OnPause.</summary>
         public bool IsResumed => _resumed;
-
-        public Application Application => (Application)Application.Context;
-
-        public override Context ApplicationContext => Application.Context;
 
         internal Activity ResultTo { get; private set; }
         internal int RequestCode { get; private set; } = -1;
@@ -185,18 +154,10 @@ namespace Android.App
 
         public virtual MenuInflater MenuInflater => new MenuInflater(this);
 
-        public View CurrentFocus => View.FocusedView != null && Device.Walk(DecorView).Contains(View.FocusedView) ? View.FocusedView : null;
-
         public virtual void SetContentView(int layoutResID)
         {
             DecorView.RemoveAllViews();
             LayoutInflater.Inflate(layoutResID, DecorView, true);
-        }
-
-        public virtual void SetContentView(View view)
-        {
-            DecorView.RemoveAllViews();
-            DecorView.AddView(view);
         }
 
         public View FindViewById(int id) => DecorView.FindViewById(id);
@@ -216,8 +177,6 @@ namespace Android.App
         public override void StartActivity(Intent intent) => Device.RequestLaunch(this, intent, -1);
 
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Device.RequestLaunch(this, intent, requestCode);
-
-        public void SetResult(Result resultCode) => SetResult(resultCode, null);
 
         public void SetResult(Result resultCode, Intent data)
         {
@@ -247,8 +206,6 @@ namespace Android.App
             var results = permissions.Select(_ => Permission.Granted).ToArray();
             Device.Post(() => OnRequestPermissionsResult(requestCode, permissions, results));
         }
-
-        public bool ShouldShowRequestPermissionRationale(string permission) => false;
 
         public virtual void InvalidateOptionsMenu()
         {
@@ -419,11 +376,6 @@ namespace Android.App
 
         internal void DispatchNewIntent(Intent intent) => OnNewIntent(intent);
 
-        internal void DispatchRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
-        {
-            OnRequestPermissionsResult(requestCode, permissions, grantResults);
-        }
-
         internal virtual bool DispatchOptionsItemSelected(IMenuItem item) => OnOptionsItemSelected(item);
 
         private void BuildOptionsMenu()
@@ -447,7 +399,7 @@ namespace Android.App
         Destroyed
     }
 
-    /// <summary>A dialog window: its content is Device.ScreenRoot while it is the top dialog.</summary>
+    /// <summary>A dialog window: its content is what the user sees while it is the top dialog (Device.TopDialog).</summary>
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
         private readonly FrameLayout _decor;
@@ -477,7 +429,6 @@ namespace Android.App
         public Window Window { get; }
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
-        public bool CanceledOnTouchOutside { get; private set; } = true;
 
         /// <summary>Title shown on top (AlertDialog, ProgressDialog), for screen dumps.</summary>
         public string Title { get; protected set; }
@@ -487,8 +438,6 @@ namespace Android.App
 
         internal Action OnDismissed;
 
-        public LayoutInflater LayoutInflater => new LayoutInflater(Context);
-
         public void SetTitle(string title) => Title = title;
 
         public void SetContentView(View view)
@@ -497,21 +446,9 @@ namespace Android.App
             _decor.AddView(view);
         }
 
-        public void SetContentView(int layoutResID)
-        {
-            _decor.RemoveAllViews();
-            LayoutInflater.Inflate(layoutResID, _decor, true);
-        }
-
         public View FindViewById(int id) => _decor.FindViewById(id);
 
-        public T FindViewById<T>(int id) where T : View => _decor.FindViewById<T>(id);
-
-        public bool RequestWindowFeature(int featureId) => true;
-
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel) => CanceledOnTouchOutside = cancel;
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -564,18 +501,10 @@ namespace Android.App
         public override string ToString() => GetType().Name + (Title == null ? string.Empty : " \"" + Title + "\"");
     }
 
-    public enum DialogButtonType
-    {
-        Positive = -1,
-        Negative = -2,
-        Neutral = -3
-    }
-
-    /// <summary>Title, message, optional view and up to three buttons (ids android:button1/2/3).</summary>
+    /// <summary>Title, message and up to three buttons (ids android:button1/2/3).</summary>
     public class AlertDialog : Dialog
     {
         private readonly Dictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> _buttons = new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
-        private View _customView;
         private bool _built;
 
         protected AlertDialog(Context context)
@@ -598,8 +527,6 @@ namespace Android.App
                 text.Text = message;
             }
         }
-
-        public void SetView(View view) => _customView = view;
 
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => _buttons[whichButton] = (text, handler);
 
@@ -630,10 +557,6 @@ namespace Android.App
                 root.AddView(new TextView(Context) { Id = Android.Resource.Id.Message, Text = Message });
             }
             AddExtraContent(root);
-            if (_customView != null)
-            {
-                root.AddView(_customView);
-            }
             foreach (var which in new[] { -1, -2, -3 })
             {
                 if (!_buttons.TryGetValue(which, out var button))
@@ -668,7 +591,6 @@ namespace Android.App
             private string _title;
             private string _message;
             private bool _cancelable = true;
-            private View _view;
             private readonly Dictionary<int, (string, EventHandler<DialogClickEventArgs>)> _buttons = new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
 
             public Builder(Context context)
@@ -688,25 +610,15 @@ namespace Android.App
                 return this;
             }
 
-            public Builder SetTitle(int titleId) => SetTitle(_context.GetString(titleId));
-
             public Builder SetMessage(string message)
             {
                 _message = message;
                 return this;
             }
 
-            public Builder SetMessage(int messageId) => SetMessage(_context.GetString(messageId));
-
             public Builder SetCancelable(bool cancelable)
             {
                 _cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetView(View view)
-            {
-                _view = view;
                 return this;
             }
 
@@ -722,19 +634,12 @@ namespace Android.App
                 return this;
             }
 
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                _buttons[-3] = (text, handler);
-                return this;
-            }
-
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(_context, _theme);
                 dialog.SetTitle(_title);
                 dialog.Message = _message;
                 dialog.SetCancelable(_cancelable);
-                dialog._customView = _view;
                 foreach (var pair in _buttons)
                 {
                     dialog._buttons[pair.Key] = pair.Value;
@@ -759,13 +664,6 @@ namespace Android.App
         {
         }
 
-        public ProgressDialog(Context context, int theme)
-            : base(context, theme)
-        {
-        }
-
-        public bool Indeterminate { get; set; } = true;
-
         public static ProgressDialog Show(Context context, string title, string message)
         {
             var dialog = new ProgressDialog(context);
@@ -789,11 +687,6 @@ namespace Android.App
         public interface IOnDateSetListener
         {
             void OnDateSet(DatePicker view, int year, int month, int dayOfMonth);
-        }
-
-        public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int month, int dayOfMonth)
-            : this(context, 0, listener, year, month, dayOfMonth)
-        {
         }
 
         public DatePickerDialog(Context context, int themeResId, IOnDateSetListener listener, int year, int month, int dayOfMonth)

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Android.App;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.OS;
@@ -58,11 +57,6 @@ namespace Android.Content
             get { return Device.PackageName; }
         }
 
-        public virtual Context ApplicationContext
-        {
-            get { return Application.Context; }
-        }
-
         public string GetString(int resId) => Resources.GetString(resId);
 
         public virtual Java.Lang.Object GetSystemService(string name)
@@ -90,11 +84,6 @@ namespace Android.Content
         {
             BroadcastReceiver.Register(this, receiver, filter);
             return null;
-        }
-
-        public virtual void UnregisterReceiver(BroadcastReceiver receiver)
-        {
-            BroadcastReceiver.Unregister(receiver);
         }
     }
 
@@ -176,17 +165,6 @@ namespace Android.Content
         public string Package { get; set; }
         public ActivityFlags Flags { get; set; }
 
-        public ICollection<string> Categories
-        {
-            get { return _categories; }
-        }
-
-        /// <summary>A copy of the extras, or null when there are none (as Android).</summary>
-        public Bundle Extras
-        {
-            get { return _extras.Size() == 0 ? null : new Bundle(_extras); }
-        }
-
         public Intent SetClassType(System.Type type)
         {
             ComponentType = type;
@@ -229,25 +207,12 @@ namespace Android.Content
             return this;
         }
 
-        public Intent AddCategory(string category)
-        {
-            _categories.Add(category);
-            return this;
-        }
-
-        public bool HasExtra(string name) => _extras.ContainsKey(name);
-
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
         public Intent PutExtra(string name, double value) => Put(name, value);
         public Intent PutExtra(string name, string[] value) => Put(name, value);
         public Intent PutExtra(string name, IParcelable value) => Put(name, value);
-        public Intent PutExtras(Bundle extras)
-        {
-            _extras.PutAll(extras);
-            return this;
-        }
 
         private Intent Put(string name, object value)
         {
@@ -256,7 +221,6 @@ namespace Android.Content
         }
 
         public string GetStringExtra(string name) => _extras.Get(name) as string;
-        public string[] GetStringArrayExtra(string name) => _extras.Get(name) as string[];
         public int GetIntExtra(string name, int defaultValue) => _extras.Get(name) is int v ? v : defaultValue;
         public bool GetBooleanExtra(string name, bool defaultValue) => _extras.Get(name) is bool v ? v : defaultValue;
         public double GetDoubleExtra(string name, double defaultValue) => _extras.Get(name) is double v ? v : defaultValue;
@@ -305,20 +269,10 @@ namespace Android.Content
     {
         private readonly List<string> _actions = new List<string>();
 
-        public IntentFilter()
-        {
-        }
-
         public IntentFilter(string action)
         {
             _actions.Add(action);
         }
-
-        public int Priority { get; set; }
-
-        public void AddAction(string action) => _actions.Add(action);
-
-        public bool HasAction(string action) => _actions.Contains(action);
     }
 
     public abstract class BroadcastReceiver : Java.Lang.Object
@@ -332,22 +286,6 @@ namespace Android.Content
             lock (_registered)
             {
                 _registered.Add((context, receiver, filter));
-            }
-        }
-
-        internal static void Clear()
-        {
-            lock (_registered)
-            {
-                _registered.Clear();
-            }
-        }
-
-        internal static void Unregister(BroadcastReceiver receiver)
-        {
-            lock (_registered)
-            {
-                _registered.RemoveAll(r => r.Receiver == receiver);
             }
         }
     }
@@ -378,8 +316,6 @@ namespace Android.Content
 
     public interface IDialogInterface
     {
-        void Dismiss();
-        void Cancel();
     }
 
     public class DialogClickEventArgs : EventArgs
@@ -397,20 +333,16 @@ namespace Android.Content.PM
 {
     public enum Permission
     {
-        Denied = -1,
         Granted = 0
     }
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1
     }
 
     public enum LaunchMode
     {
-        Multiple = 0,
         SingleTop = 1,
         SingleTask = 2,
         SingleInstance = 3
@@ -425,8 +357,6 @@ namespace Android.Content.PM
     public class PackageInfo : Java.Lang.Object
     {
         public string PackageName { get; set; }
-        public string VersionName { get; set; } = "1.0";
-        public int VersionCode { get; set; } = 1;
     }
 
     /// <summary>Knows the app itself and the packages in Device.InstalledPackages.</summary>
@@ -460,11 +390,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Lollipop = 21,
-        LollipopMr1 = 22,
         M = 23,
-        N = 24,
-        O = 26,
         P = 28
     }
 
@@ -485,14 +411,7 @@ namespace Android.OS
         {
         }
 
-        public Bundle(Bundle other)
-        {
-            PutAll(other);
-        }
-
         public int Size() => _values.Count;
-
-        public ICollection<string> KeySet() => _values.Keys.ToList();
 
         public bool ContainsKey(string key) => key != null && _values.ContainsKey(key);
 
@@ -515,15 +434,9 @@ namespace Android.OS
 
         public void PutString(string key, string value) => _values[key] = value;
         public void PutInt(string key, int value) => _values[key] = value;
-        public void PutBoolean(string key, bool value) => _values[key] = value;
-        public void PutDouble(string key, double value) => _values[key] = value;
         public string GetString(string key) => Get(key) as string;
-        public string GetString(string key, string defaultValue) => Get(key) as string ?? defaultValue;
         public int GetInt(string key) => GetInt(key, 0);
         public int GetInt(string key, int defaultValue) => Get(key) is int v ? v : defaultValue;
-        public bool GetBoolean(string key) => GetBoolean(key, false);
-        public bool GetBoolean(string key, bool defaultValue) => Get(key) is bool v ? v : defaultValue;
-        public double GetDouble(string key) => Get(key) is double v ? v : 0d;
         public override string ToString()
         {
             return "{" + string.Join(", ", _values.Select(p => p.Key + "=" + (p.Value is string[] a ? "[" + string.Join(",", a) + "]" : Convert.ToString(p.Value, CultureInfo.InvariantCulture)))) + "}";
@@ -541,21 +454,10 @@ namespace Android.OS
         {
         }
 
-        public bool Post(Action action)
-        {
-            Device.Looper.PostDelayed(action, 0, this);
-            return true;
-        }
-
         public bool PostDelayed(Action action, long delayMillis)
         {
             Device.Looper.PostDelayed(action, delayMillis, this);
             return true;
-        }
-
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token)
-        {
-            Device.Looper.Remove(this);
         }
     }
 
@@ -609,15 +511,6 @@ namespace Android.Net
 
         public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
 
-        public string Scheme
-        {
-            get
-            {
-                int colon = _text.IndexOf(':');
-                return colon > 0 ? _text.Substring(0, colon) : null;
-            }
-        }
-
         /// <summary>The path part ("file:///x/y.jpg" gives "/x/y.jpg").</summary>
         public string Path
         {
@@ -629,25 +522,6 @@ namespace Android.Net
                 }
                 return _text;
             }
-        }
-
-        public string GetQueryParameter(string key)
-        {
-            int q = _text.IndexOf('?');
-            if (q < 0)
-            {
-                return null;
-            }
-            foreach (var pair in _text.Substring(q + 1).Split('&'))
-            {
-                int eq = pair.IndexOf('=');
-                string name = eq < 0 ? pair : pair.Substring(0, eq);
-                if (System.Uri.UnescapeDataString(name) == key)
-                {
-                    return eq < 0 ? string.Empty : System.Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' '));
-                }
-            }
-            return null;
         }
 
         public override string ToString() => _text;

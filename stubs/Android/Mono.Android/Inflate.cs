@@ -390,17 +390,6 @@ namespace Android.Views
             {
                 _attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToList();
             }
-
-            public int AttributeCount => _attributes.Count;
-
-            public string GetAttributeName(int index) => _attributes[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => _attributes[index].Value;
-
-            public string GetAttributeValue(string namespaceUri, string name)
-            {
-                return _attributes.FirstOrDefault(a => a.Name.LocalName == name && (namespaceUri == null || a.Name.NamespaceName == namespaceUri))?.Value;
-            }
         }
     }
 }

@@ -12,15 +12,6 @@ namespace Java.Lang
         {
         }
 
-        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer)
-        {
-        }
-
-        public IntPtr Handle
-        {
-            get { return IntPtr.Zero; }
-        }
-
         public void Dispose()
         {
             Dispose(true);
@@ -31,23 +22,10 @@ namespace Java.Lang
         {
         }
 
-        /// <summary>The .NET value a boxed object carries, or the object itself.</summary>
-        public static object Unwrap(Object value)
-        {
-            return value is Boxed boxed ? boxed.Value : value;
-        }
-
         public static implicit operator Object(int value) => new Boxed(value);
-        public static implicit operator Object(long value) => new Boxed(value);
-        public static implicit operator Object(bool value) => new Boxed(value);
-        public static implicit operator Object(double value) => new Boxed(value);
-        public static implicit operator Object(float value) => new Boxed(value);
         public static implicit operator Object(string value) => value == null ? null : new Boxed(value);
 
         public static explicit operator int(Object value) => Convert.ToInt32(ValueOf(value), CultureInfo.InvariantCulture);
-        public static explicit operator long(Object value) => Convert.ToInt64(ValueOf(value), CultureInfo.InvariantCulture);
-        public static explicit operator bool(Object value) => Convert.ToBoolean(ValueOf(value), CultureInfo.InvariantCulture);
-        public static explicit operator string(Object value) => value?.ToString();
 
         private static object ValueOf(Object value)
         {
@@ -76,7 +54,6 @@ namespace Java.Lang
     /// <summary>Text that Java hands around (TextView.TextFormatted, spans).</summary>
     public interface ICharSequence
     {
-        int Length();
         string ToString();
     }
 
@@ -139,7 +116,6 @@ namespace Java.Util
         Year = 1,
         Month = 2,
         Date = 5,
-        DayOfMonth = 5,
         HourOfDay = 11,
         Minute = 12,
         Second = 13
@@ -148,11 +124,6 @@ namespace Java.Util
     /// <summary>A point in time, in milliseconds since 1970 (UTC).</summary>
     public class Date : Java.Lang.Object
     {
-        public Date()
-            : this(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds())
-        {
-        }
-
         public Date(long milliseconds)
         {
             Time = milliseconds;

@@ -23,17 +23,12 @@ namespace Android.Webkit
     {
         public enum LayoutAlgorithm
         {
-            Normal = 0,
-            SingleColumn = 1,
-            NarrowColumns = 2,
             TextAutosizing = 3
         }
 
         public enum RenderPriority
         {
-            Normal = 0,
-            High = 1,
-            Low = 2
+            High = 1
         }
 
         public bool JavaScriptEnabled { get; set; }
@@ -87,11 +82,6 @@ namespace Android.Webkit
         private static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(30) };
         private WebViewClient _client = new WebViewClient();
         private int _generation;
-
-        public WebView(Context context)
-            : base(context)
-        {
-        }
 
         public WebView(Context context, IAttributeSet attrs)
             : base(context, attrs)
@@ -304,8 +294,6 @@ namespace Android.Media
 
         public void Pause() => IsPlaying = false;
 
-        public void Stop() => IsPlaying = false;
-
         public void Prepare()
         {
         }
@@ -371,9 +359,6 @@ namespace Android.Gms.Tasks
 {
     public class Task : Java.Lang.Object
     {
-        public bool IsComplete => true;
-
-        public bool IsSuccessful => true;
     }
 }
 
@@ -407,7 +392,7 @@ namespace Square.Picasso
         Bitmap Transform(Bitmap source);
     }
 
-    /// <summary>Loads nothing: the image view shows "url:..." and the request is listed in Picasso.Requests.</summary>
+    /// <summary>Loads nothing: the image view shows "url:...".</summary>
     public class Picasso : Java.Lang.Object
     {
         private static readonly Picasso Instance = new Picasso();
@@ -415,21 +400,7 @@ namespace Square.Picasso
 
         public static Picasso With(Context context) => Instance;
 
-        /// <summary>Images asked for, oldest first.</summary>
-        public static IReadOnlyList<string> Requests
-        {
-            get
-            {
-                lock (_requests)
-                {
-                    return _requests.ToList();
-                }
-            }
-        }
-
         public RequestCreator Load(string path) => new RequestCreator("url:" + path);
-
-        public RequestCreator Load(Android.Net.Uri uri) => new RequestCreator("url:" + uri);
 
         internal static void Record(string request)
         {
@@ -485,10 +456,6 @@ namespace Square.Picasso
 
         public RequestCreator Resize(int targetWidth, int targetHeight) => this;
 
-        public RequestCreator CenterCrop() => this;
-
-        public RequestCreator Fit() => this;
-
         public void Into(ImageView target)
         {
             Picasso.Record(_source);
@@ -504,11 +471,6 @@ namespace Com.Balysv.Materialripple
 {
     public class MaterialRippleLayout : FrameLayout
     {
-        public MaterialRippleLayout(Context context)
-            : base(context)
-        {
-        }
-
         public MaterialRippleLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -520,7 +482,6 @@ namespace Com.Google.Android.Flexbox
 {
     public static class AlignContent
     {
-        public const int FlexStart = 0;
         public const int SpaceAround = 4;
     }
 
@@ -531,19 +492,12 @@ namespace Com.Google.Android.Flexbox
 
     public static class FlexWrap
     {
-        public const int Nowrap = 0;
         public const int Wrap = 1;
     }
 
     public class FlexboxLayout : ViewGroup
     {
-        public const int ShowDividerNone = 0;
         public const int ShowDividerMiddle = 2;
-
-        public FlexboxLayout(Context context)
-            : base(context)
-        {
-        }
 
         public FlexboxLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
@@ -595,8 +549,6 @@ namespace Com.Theartofdev.Edmodo.Cropper
             }
 
             public Android.Net.Uri Uri { get; }
-
-            public bool IsSuccessful => Uri != null;
         }
 
         public class ActivityBuilder : Java.Lang.Object
@@ -607,10 +559,6 @@ namespace Com.Theartofdev.Edmodo.Cropper
             {
                 _source = source;
             }
-
-            public ActivityBuilder SetAspectRatio(int aspectRatioX, int aspectRatioY) => this;
-
-            public ActivityBuilder SetFixAspectRatio(bool fixAspectRatio) => this;
 
             public void Start(Android.App.Activity activity)
             {
@@ -627,18 +575,7 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Unknown = 0,
-        Camera = 2,
-        Location = 4,
-        Storage = 11
-    }
-}
-
-namespace Plugin.Permissions
-{
-    /// <summary>Placeholder: CalleRix.Droid imports Plugin.Permissions (uses Plugin.Permissions.Abstractions only).</summary>
-    public static class NamespacePlaceholder
-    {
+        Location = 4
     }
 }
 
@@ -655,8 +592,6 @@ namespace Plugin.CurrentActivity
     public interface ICurrentActivity
     {
         Android.App.Activity Activity { get; set; }
-        Context AppContext { get; }
-        void Init(Application application);
     }
 
     /// <summary>The current activity is the device's top activity.</summary>
@@ -673,12 +608,6 @@ namespace Plugin.CurrentActivity
                 get { return Device.TopActivity ?? _set; }
                 set { _set = value; }
             }
-
-            public Context AppContext => Application.Context;
-
-            public void Init(Application application)
-            {
-            }
         }
     }
 }
@@ -687,12 +616,7 @@ namespace Xamarin.Essentials
 {
     public enum GeolocationAccuracy
     {
-        Default = 0,
-        Lowest = 1,
-        Low = 2,
-        Medium = 3,
-        High = 4,
-        Best = 5
+        Medium = 3
     }
 
     public class Location
@@ -713,10 +637,6 @@ namespace Xamarin.Essentials
 
     public class GeolocationRequest
     {
-        public GeolocationRequest()
-        {
-        }
-
         public GeolocationRequest(GeolocationAccuracy accuracy, TimeSpan timeout)
         {
             DesiredAccuracy = accuracy;
@@ -730,11 +650,7 @@ namespace Xamarin.Essentials
     /// <summary>The device is where CALLERIX_LAT / CALLERIX_LON say (default: Ahmedabad, 23.0225, 72.5714).</summary>
     public enum NetworkAccess
     {
-        Unknown,
-        None,
-        Local,
-        ConstrainedInternet,
-        Internet
+        Internet = 4
     }
 
     /// <summary>The device is online: it reaches the servers on this machine.</summary>
@@ -769,11 +685,6 @@ namespace Xamarin.RangeSlider
     /// <summary>A min/max range; Device code or a runner moves it with Drag, which raises DragCompleted.</summary>
     public class RangeSliderControl : View
     {
-        public RangeSliderControl(Context context)
-            : base(context)
-        {
-        }
-
         public RangeSliderControl(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -782,10 +693,6 @@ namespace Xamarin.RangeSlider
         public event EventHandler DragCompleted;
 
         public Color ActiveColor { get; set; }
-
-        public float AbsoluteMinValue { get; set; }
-
-        public float AbsoluteMaxValue { get; set; } = 100000f;
 
         private float _min;
         private float _max;

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Android.Graphics;
-using Android.Graphics.Drawables;
 using Android.Runtime;
 
 namespace Android
@@ -382,11 +381,6 @@ namespace Android.Content.Res
             }
         }
 
-        public static Resources System
-        {
-            get { return Instance; }
-        }
-
         public Android.Util.DisplayMetrics DisplayMetrics
         {
             get { return Android.Util.DisplayMetrics.Device; }
@@ -395,8 +389,6 @@ namespace Android.Content.Res
         public string GetString(int id) => ResourceTable.GetString(id);
 
         public Color GetColor(int id) => new Color(ResourceTable.GetColor(id));
-
-        public Drawable GetDrawable(int id) => Drawable.FromResource(id);
     }
 
     public class ColorStateList : Java.Lang.Object
@@ -419,8 +411,6 @@ namespace Android.Content.Res
         internal static readonly AssetManager Instance = new AssetManager();
 
         public static string Directory { get; set; } = Path.Combine(AppContext.BaseDirectory, "Assets");
-
-        public Stream Open(string fileName) => File.OpenRead(Path.Combine(Directory, fileName));
     }
 }
 
@@ -429,12 +419,7 @@ namespace Android.Util
 {
     public enum ComplexUnitType
     {
-        Px = 0,
-        Dip = 1,
-        Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5
+        Sp = 2
     }
 
     /// <summary>The stand-in device's screen: 1080 x 1920 px at density 3.</summary>
@@ -443,8 +428,6 @@ namespace Android.Util
         internal static readonly DisplayMetrics Device = new DisplayMetrics();
 
         public float Density { get; set; } = 3f;
-        public float ScaledDensity { get; set; } = 3f;
-        public int DensityDpi { get; set; } = 480;
         public int WidthPixels { get; set; } = 1080;
         public int HeightPixels { get; set; } = 1920;
     }
@@ -452,9 +435,5 @@ namespace Android.Util
     /// <summary>The XML attributes of a view being inflated.</summary>
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
-        string GetAttributeValue(string namespaceUri, string name);
     }
 }

@@ -6,12 +6,11 @@
 //       (layout/, menu/, values/); Start does it with AppContext.BaseDirectory/Resources when not done before.
 //   Install()                       makes the calling thread the UI thread (single-threaded SynchronizationContext).
 //   Start(appAssembly, intent)      creates the [Application] class (OnCreate), then the [Activity(MainLauncher = true)] one.
-//   StartActivity(type, intent)     starts any activity on top.  Reset() forgets everything (tests).
+//   StartActivity(type, intent)     starts any activity on top.
 //   RunPending() / Pump(ms) / PumpUntilIdle(maxMs)   run the UI queue (posts, Handler.PostDelayed, async continuations).
-//   Activities, TopActivity, Dialogs, TopDialog, Toasts, TakeToasts(), OutsideIntents, LastOutsideIntent,
+//   TopActivity, Dialogs, TopDialog, TakeToasts(), OutsideIntents,
 //   PendingOutsideRequest, AppClosed, Messages (reports: unknown tags, missing layouts, refused actions), Errors.
-//   ScreenRoot (top dialog's content, else top activity's), Walk(view), Rows(list), IsShown(view), IdName(id) (framework
-//   ids as "android:home"), IdOf(name), Find(idName).
+//   Walk(view), Rows(list), IsShown(view), IdName(id) (framework ids as "android:home"), IdOf(name), Find(idName).
 //   User actions (false when the view is hidden, disabled or not in the top window): Tap(view), Type(view, text),
 //   SetChecked(view, bool), PickItem(list, pos[, childIdName]), SelectPage(pager, pos), ScrollToEnd(list), Refresh(view),
 //   Menu(idName), Up(), Back(), PickFile(path) / AnswerOutside(result, data) (camera, gallery).
@@ -31,26 +30,12 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
+        DoNotTransfer = 0
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Property)]
     public sealed class GeneratedEnumAttribute : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor | AttributeTargets.Field)]
-    public sealed class RegisterAttribute : Attribute
-    {
-        public RegisterAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-        public bool DoNotGenerateAcw { get; set; }
     }
 
     /// <summary>The UI thread's queue: a single-threaded SynchronizationContext that the runner pumps.</summary>
@@ -86,17 +71,6 @@ namespace Android.Runtime
         public int OutstandingOperations
         {
             get { return Volatile.Read(ref _operations); }
-        }
-
-        public int QueuedCount
-        {
-            get
-            {
-                lock (_lock)
-                {
-                    return _items.Count;
-                }
-            }
         }
 
         public override SynchronizationContext CreateCopy() => this;
@@ -143,15 +117,6 @@ namespace Android.Runtime
         public void Post(Action action) => Enqueue(_ => action(), null, 0, null);
 
         public void PostDelayed(Action action, long delayMillis, object token = null) => Enqueue(_ => action(), null, Math.Max(0, delayMillis), token);
-
-        /// <summary>Removes queued callbacks posted with this token (Handler.RemoveCallbacks...).</summary>
-        public void Remove(object token)
-        {
-            lock (_lock)
-            {
-                _items.RemoveAll(i => i.Token != null && ReferenceEquals(i.Token, token));
-            }
-        }
 
         private void Enqueue(SendOrPostCallback d, object state, long delayMillis, object token)
         {
@@ -288,14 +253,6 @@ namespace Android.Runtime
                 Monitor.Wait(_lock, (int)Math.Min(milliseconds, int.MaxValue));
             }
         }
-
-        internal void Clear()
-        {
-            lock (_lock)
-            {
-                _items.Clear();
-            }
-        }
     }
 
     /// <summary>A request the app sent to an outside app (camera, gallery, cropper...) and waits an answer for.</summary>
@@ -375,8 +332,6 @@ namespace Android.Runtime
         }
 
         public static void Post(Action action) => Looper.Post(action);
-
-        public static void PostDelayed(Action action, long delayMillis, object token = null) => Looper.PostDelayed(action, delayMillis, token);
 
         /// <summary>Runs the action now when on the UI thread, else queues it there.</summary>
         public static void RunOnUi(Action action)
@@ -470,21 +425,11 @@ namespace Android.Runtime
             ResourceTable.Load(resourceClass, resourcesDir);
         }
 
-        public static bool ResourcesRegistered
-        {
-            get { return ResourceTable.Loaded; }
-        }
-
         /// <summary>Name of an id (e.g. "txtTitle", or "android:home" for framework ids); null when unknown.</summary>
         public static string IdName(int id) => ResourceTable.NameOf("id", id);
 
         /// <summary>Id value of an id name; 0 when unknown.</summary>
         public static int IdOf(string name) => ResourceTable.ValueOf("id", name);
-
-        /// <summary>Name of any resource value of a kind ("layout", "drawable", "color", "string", "menu", ...).</summary>
-        public static string ResourceName(string kind, int value) => ResourceTable.NameOf(kind, value);
-
-        public static int ResourceValue(string kind, string name) => ResourceTable.ValueOf(kind, name);
 
         // ------------------------------------------------------------------ start
 
@@ -545,31 +490,7 @@ namespace Android.Runtime
             return started;
         }
 
-        /// <summary>Forgets the activity stack, dialogs, toasts, outside intents, focus, receivers, queued work and reports (for tests).</summary>
-        public static void Reset()
-        {
-            _activities.Clear();
-            _dialogs.Clear();
-            lock (_toasts)
-            {
-                _toasts.Clear();
-            }
-            _outside.Clear();
-            PendingOutsideRequest = null;
-            AppClosed = false;
-            _looper?.Clear();
-            View.ResetFocus();
-            BroadcastReceiver.Clear();
-            ClearReports();
-        }
-
         // ------------------------------------------------------------------ screen state
-
-        /// <summary>The back stack, bottom first.</summary>
-        public static IReadOnlyList<Activity> Activities
-        {
-            get { return _activities.ToList(); }
-        }
 
         public static Activity TopActivity
         {
@@ -585,18 +506,6 @@ namespace Android.Runtime
         public static Dialog TopDialog
         {
             get { return _dialogs.Count == 0 ? null : _dialogs[_dialogs.Count - 1]; }
-        }
-
-        /// <summary>Toasts shown and not cancelled or taken yet, oldest first.</summary>
-        public static IReadOnlyList<Toast> Toasts
-        {
-            get
-            {
-                lock (_toasts)
-                {
-                    return _toasts.ToList();
-                }
-            }
         }
 
         /// <summary>Returns the toasts shown so far and forgets them.</summary>
@@ -616,27 +525,8 @@ namespace Android.Runtime
             get { return _outside.ToList(); }
         }
 
-        public static Intent LastOutsideIntent
-        {
-            get { return _outside.Count == 0 ? null : _outside[_outside.Count - 1]; }
-        }
-
         /// <summary>The last outside request that waits for a result (camera, gallery, cropper); answered by PickFile/AnswerOutside.</summary>
         public static OutsideRequest PendingOutsideRequest { get; private set; }
-
-        /// <summary>The tree the user sees: the top dialog's content, else the top activity's content.</summary>
-        public static View ScreenRoot
-        {
-            get
-            {
-                var dialog = TopDialog;
-                if (dialog != null)
-                {
-                    return dialog.DecorView;
-                }
-                return TopActivity?.DecorView;
-            }
-        }
 
         /// <summary>Depth-first walk of a view tree, root first.</summary>
         public static IEnumerable<View> Walk(View root)
@@ -1048,14 +938,6 @@ namespace Android.Runtime
             lock (_toasts)
             {
                 _toasts.Add(toast);
-            }
-        }
-
-        internal static void RemoveToast(Toast toast)
-        {
-            lock (_toasts)
-            {
-                _toasts.Remove(toast);
             }
         }
 

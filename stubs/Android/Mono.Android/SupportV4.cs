@@ -41,8 +41,6 @@ namespace Android.Support.V4.App
 
         public FragmentActivity Activity { get; internal set; }
 
-        public Context Context => Activity;
-
         public FragmentManager FragmentManager { get; internal set; }
 
         public View View { get; private set; }
@@ -57,8 +55,6 @@ namespace Android.Support.V4.App
         public bool HasOptionsMenu { get; set; }
 
         public virtual bool OnOptionsItemSelected(Android.Views.IMenuItem item) => false;
-
-        public bool IsResumed => State == Resumed;
 
         public Resources Resources => Activity?.Resources ?? Resources.Instance;
 
@@ -241,14 +237,6 @@ namespace Android.Support.V4.App
 
         public int Theme { get; private set; }
 
-        public void SetStyle(int style, int theme) => Theme = theme;
-
-        public void SetCancelable(bool cancelable)
-        {
-            Cancelable = cancelable;
-            Dialog?.SetCancelable(cancelable);
-        }
-
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity, Theme);
 
         public virtual void OnDismiss(IDialogInterface dialog)
@@ -259,18 +247,6 @@ namespace Android.Support.V4.App
         {
             transaction.Add(this, tag);
             transaction.Commit();
-        }
-
-        public void Show(FragmentManager manager, string tag)
-        {
-            var transaction = manager.BeginTransaction();
-            transaction.Add(this, tag);
-            transaction.Commit();
-        }
-
-        public virtual void Dismiss()
-        {
-            DismissInternal();
         }
 
         internal override void CreateView()
@@ -349,13 +325,9 @@ namespace Android.Support.V4.App
         /// <summary>Fragments added (containers, dialogs and pager pages), in order.</summary>
         public IList<Fragment> Fragments => _active.ToList();
 
-        public int BackStackEntryCount => _backStack.Count;
-
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
         public Fragment FindFragmentByTag(string tag) => _active.LastOrDefault(f => f.Tag == tag && tag != null);
-
-        public void PopBackStack() => Device.Post(() => PopBackStackImmediate());
 
         public bool PopBackStackImmediate()
         {
@@ -564,10 +536,6 @@ namespace Android.Support.V4.App
 
         public FragmentTransaction Add(Fragment fragment, string tag) => AddOp(OpKind.Add, fragment, 0, tag);
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => AddOp(OpKind.Add, fragment, containerViewId, null);
-
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => AddOp(OpKind.Add, fragment, containerViewId, tag);
-
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => AddOp(OpKind.Replace, fragment, containerViewId, null);
 
         public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => AddOp(OpKind.Replace, fragment, containerViewId, tag);
@@ -600,8 +568,6 @@ namespace Android.Support.V4.App
             Device.Post(() => _manager.Execute(this));
             return 0;
         }
-
-        public int CommitAllowingStateLoss() => Commit();
     }
 
     /// <summary>An activity with fragments (SupportFragmentManager).</summary>
@@ -711,25 +677,6 @@ namespace Android.Support.V4.App
 
         public override bool IsViewFromObject(View view, Java.Lang.Object @object) => @object is Fragment fragment && fragment.View == view;
     }
-
-    /// <summary>As FragmentStatePagerAdapter (pages from GetItem, attached while the pager shows them).</summary>
-    public abstract class FragmentPagerAdapter : PagerAdapter
-    {
-        private readonly FragmentPages _pages;
-
-        protected FragmentPagerAdapter(FragmentManager fm)
-        {
-            _pages = new FragmentPages(fm);
-        }
-
-        public abstract Fragment GetItem(int position);
-
-        public override Java.Lang.Object InstantiateItem(ViewGroup container, int position) => _pages.Instantiate(container, position, GetItem);
-
-        public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => _pages.Destroy(position, @object);
-
-        public override bool IsViewFromObject(View view, Java.Lang.Object @object) => @object is Fragment fragment && fragment.View == view;
-    }
 }
 
 namespace Android.Support.V4.Content
@@ -740,10 +687,6 @@ namespace Android.Support.V4.Content
         public static int GetColor(Context context, int id) => ResourceTable.GetColor(id);
 
         public static Drawable GetDrawable(Context context, int id) => Drawable.FromResource(id);
-
-        public static ColorStateList GetColorStateList(Context context, int id) => new ColorStateList(new Android.Graphics.Color(ResourceTable.GetColor(id)));
-
-        public static Permission CheckSelfPermission(Context context, string permission) => Permission.Granted;
     }
 }
 
@@ -836,11 +779,6 @@ namespace Android.Support.V4.View
             public int Position { get; }
         }
 
-        public ViewPager(Context context)
-            : base(context)
-        {
-        }
-
         public ViewPager(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -911,15 +849,6 @@ namespace Android.Support.V4.View
         public void AddOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Add(listener);
 
         public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Remove(listener);
-
-        public void SetOnPageChangeListener(IOnPageChangeListener listener)
-        {
-            _listeners.Clear();
-            if (listener != null)
-            {
-                _listeners.Add(listener);
-            }
-        }
 
         /// <summary>The page views instantiated now, by position.</summary>
         public IReadOnlyList<(int Position, Android.Views.View View)> Pages
@@ -1028,11 +957,6 @@ namespace Android.Support.V4.Widget
             void OnDrawerStateChanged(int newState);
         }
 
-        public DrawerLayout(Context context)
-            : base(context)
-        {
-        }
-
         public DrawerLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -1042,17 +966,9 @@ namespace Android.Support.V4.Widget
 
         public void AddDrawerListener(IDrawerListener listener) => _listeners.Add(listener);
 
-        public void RemoveDrawerListener(IDrawerListener listener) => _listeners.Remove(listener);
-
         public void SetDrawerListener(IDrawerListener listener) => _listener = listener;
 
-        public bool IsDrawerOpen(int gravity) => IsOpen;
-
-        public void OpenDrawer(int gravity) => SetOpen(true);
-
         public void CloseDrawer(int gravity) => SetOpen(false);
-
-        public void CloseDrawers() => SetOpen(false);
 
         /// <summary>Opens or closes the drawer (listeners told), as the drawer toggle does.</summary>
         public void SetOpen(bool open)
@@ -1082,18 +998,6 @@ namespace Android.Support.V4.Widget
     /// <summary>Pull to refresh: Device.Refresh sets Refreshing and raises Refresh.</summary>
     public class SwipeRefreshLayout : ViewGroup
     {
-        private IOnRefreshListener _listener;
-
-        public interface IOnRefreshListener
-        {
-            void OnRefresh();
-        }
-
-        public SwipeRefreshLayout(Context context)
-            : base(context)
-        {
-        }
-
         public SwipeRefreshLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -1107,8 +1011,6 @@ namespace Android.Support.V4.Widget
 
         public void SetColorSchemeColors(params int[] colors) => ColorScheme = colors;
 
-        public void SetOnRefreshListener(IOnRefreshListener listener) => _listener = listener;
-
         /// <summary>The user pulls to refresh (ignored while disabled).</summary>
         public bool PerformRefresh()
         {
@@ -1117,7 +1019,6 @@ namespace Android.Support.V4.Widget
                 return false;
             }
             Refreshing = true;
-            _listener?.OnRefresh();
             Refresh?.Invoke(this, EventArgs.Empty);
             return true;
         }

@@ -10,7 +10,6 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.OS;
 using Android.Runtime;
 using Android.Support.V4.App;
 using Android.Support.V4.View;
@@ -96,13 +95,6 @@ namespace Android.Support.V7.App
             }
         }
 
-        public ActionBarDrawerToggle(Android.App.Activity activity, DrawerLayout drawerLayout, int openDrawerContentDescRes, int closeDrawerContentDescRes)
-            : this(activity, drawerLayout, null, openDrawerContentDescRes, closeDrawerContentDescRes)
-        {
-        }
-
-        public bool DrawerIndicatorEnabled { get; set; } = true;
-
         private void Toggle()
         {
             _drawer?.SetOpen(!_drawer.IsOpen);
@@ -114,16 +106,6 @@ namespace Android.Support.V7.App
 
         public void OnConfigurationChanged(Configuration newConfig)
         {
-        }
-
-        public bool OnOptionsItemSelected(IMenuItem item)
-        {
-            if (item != null && item.ItemId == Android.Resource.Id.Home && DrawerIndicatorEnabled)
-            {
-                Toggle();
-                return true;
-            }
-            return false;
         }
 
         public void OnDrawerClosed(View drawerView)
@@ -145,19 +127,10 @@ namespace Android.Support.V7.App
 
     public class AppCompatDialog : Dialog
     {
-        public AppCompatDialog(Context context)
-            : base(context)
-        {
-        }
-
         public AppCompatDialog(Context context, int theme)
             : base(context, theme)
         {
         }
-    }
-
-    public class AppCompatDialogFragment : DialogFragment
-    {
     }
 }
 
@@ -180,11 +153,6 @@ namespace Android.Support.V7.Widget
         private readonly List<OnScrollListener> _scrollListeners = new List<OnScrollListener>();
         private bool _binding;
         private bool _rebindQueued;
-
-        public RecyclerView(Context context)
-            : base(context)
-        {
-        }
 
         public RecyclerView(Context context, IAttributeSet attrs)
             : base(context, attrs)
@@ -232,15 +200,7 @@ namespace Android.Support.V7.Widget
 
         public void AddOnScrollListener(OnScrollListener listener) => _scrollListeners.Add(listener);
 
-        public void RemoveOnScrollListener(OnScrollListener listener) => _scrollListeners.Remove(listener);
-
-        public void ClearOnScrollListeners() => _scrollListeners.Clear();
-
         public int GetChildAdapterPosition(View child) => _holders.FirstOrDefault(h => h.ItemView == child)?.AdapterPosition ?? -1;
-
-        public void ScrollToPosition(int position) => ScrollTo(position, false);
-
-        public void SmoothScrollToPosition(int position) => ScrollTo(position, true);
 
         /// <summary>Scrolls so that the last rows are on screen; scroll listeners get OnScrolled (the app's load-more).</summary>
         public void ScrollToEnd() => ScrollTo(Math.Max(0, (_adapter?.ItemCount ?? 0) - VisibleRowCount), true);
@@ -391,17 +351,11 @@ namespace Android.Support.V7.Widget
 
             public virtual int GetItemViewType(int position) => 0;
 
-            public virtual long GetItemId(int position) => -1;
-
             public void NotifyDataSetChanged() => Changed();
 
             public void NotifyItemChanged(int position) => Changed();
 
             public void NotifyItemRangeChanged(int positionStart, int itemCount) => Changed();
-
-            public void NotifyItemInserted(int position) => Changed();
-
-            public void NotifyItemRemoved(int position) => Changed();
 
             private void Changed()
             {
@@ -427,10 +381,6 @@ namespace Android.Support.V7.Widget
 
             public int AdapterPosition { get; internal set; } = -1;
 
-            public int LayoutPosition => AdapterPosition;
-
-            public int Position => AdapterPosition;
-
             public int ItemViewType { get; internal set; }
 
             internal RecyclerView Owner { get; set; }
@@ -447,10 +397,6 @@ namespace Android.Support.V7.Widget
             public View GetChildAt(int index) => Owner?.GetChildAt(index);
 
             public virtual bool CanScrollVertically() => true;
-
-            public virtual bool CanScrollHorizontally() => false;
-
-            public virtual void ScrollToPosition(int position) => Owner?.ScrollToPosition(position);
         }
 
         public abstract class OnScrollListener : Java.Lang.Object
@@ -477,7 +423,6 @@ namespace Android.Support.V7.Widget
 
         public class State : Java.Lang.Object
         {
-            public int ItemCount { get; internal set; }
         }
     }
 
@@ -491,7 +436,6 @@ namespace Android.Support.V7.Widget
     /// <summary>Rows in a list; the visible positions are the RecyclerView's screen window.</summary>
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
 
         public LinearLayoutManager(Context context)
@@ -511,13 +455,9 @@ namespace Android.Support.V7.Widget
 
         public override bool CanScrollVertically() => Orientation == Vertical;
 
-        public override bool CanScrollHorizontally() => Orientation == Horizontal;
-
         public int FindFirstVisibleItemPosition() => Owner?.FirstVisible ?? -1;
 
         public int FindFirstCompletelyVisibleItemPosition() => Owner?.FirstVisible ?? -1;
-
-        public int FindLastVisibleItemPosition() => Owner?.LastVisible ?? -1;
 
         public int FindLastCompletelyVisibleItemPosition() => Owner?.LastVisible ?? -1;
     }
@@ -530,29 +470,12 @@ namespace Android.Support.V7.Widget
             SpanCount = spanCount;
         }
 
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout)
-            : base(context, orientation, reverseLayout)
-        {
-            SpanCount = spanCount;
-        }
-
         public int SpanCount { get; set; }
     }
 
     public class StaggeredGridLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
-        public const int Vertical = 1;
-
-        public StaggeredGridLayoutManager(int spanCount, int orientation)
-        {
-            SpanCount = spanCount;
-            Orientation = orientation;
-        }
-
         public int SpanCount { get; set; }
-
-        public int Orientation { get; set; }
 
         public int[] FindFirstVisibleItemPositions(int[] into)
         {
@@ -569,9 +492,6 @@ namespace Android.Support.V7.Widget
     /// <summary>Layout manager of the Flexbox binding (CalleRix.Droid aliases it); rows as a list.</summary>
     public class FlexboxLayoutManager : RecyclerView.LayoutManager
     {
-        public FlexboxLayoutManager(Context context)
-        {
-        }
     }
 
     /// <summary>Row bounds on the RecyclerView's screen window (rows are 100 px high, the screen VisibleRowCount rows).</summary>
@@ -614,82 +534,36 @@ namespace Android.Support.V7.Widget
 
     public class CardView : FrameLayout
     {
-        public CardView(Context context)
-            : base(context)
-        {
-        }
-
         public CardView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
         }
-
-        public float Radius { get; set; }
-
-        public float CardElevation { get; set; }
-
-        public void SetCardBackgroundColor(Color color) => SetBackgroundColor(color);
     }
 
-    /// <summary>The app bar: title and colours as set (its children come from the layout).</summary>
+    /// <summary>The app bar: colours as set (its children come from the layout).</summary>
     public class Toolbar : ViewGroup
     {
-        public Toolbar(Context context)
-            : base(context)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
         }
 
-        public string Title { get; set; }
-
         public int? TitleTextColor { get; private set; }
 
-        public string NavigationIcon { get; private set; }
-
         public void SetTitleTextColor(int color) => TitleTextColor = color;
-
-        public void SetNavigationIcon(int resId) => NavigationIcon = Drawable.FromResource(resId).Description;
     }
 
     public class AppCompatRadioButton : RadioButton
     {
-        public AppCompatRadioButton(Context context)
-            : base(context)
-        {
-        }
-
         public AppCompatRadioButton(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
         }
     }
 
-    /// <summary>A popup menu on an anchor view: the menu it inflated and whether it is shown.</summary>
+    /// <summary>Popup menu of the support library (CalleRix.Droid aliases it but uses nothing of it).</summary>
     public class PopupMenu : Java.Lang.Object
     {
-        private readonly Context _context;
-
-        public PopupMenu(Context context, View anchor)
-        {
-            _context = context;
-            Anchor = anchor;
-        }
-
-        public View Anchor { get; }
-
-        public IMenu Menu { get; } = new StandInMenu();
-
-        public bool IsShowing { get; private set; }
-
-        public void Inflate(int menuRes) => new MenuInflater(_context).Inflate(menuRes, Menu);
-
-        public void Show() => IsShowing = true;
-
-        public void Dismiss() => IsShowing = false;
     }
 }
 
@@ -727,11 +601,6 @@ namespace Android.Support.Design.Widget
             public int VerticalOffset { get; }
         }
 
-        public AppBarLayout(Context context)
-            : base(context)
-        {
-        }
-
         public AppBarLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -751,9 +620,7 @@ namespace Android.Support.Design.Widget
 
     public class BottomSheetBehavior : Java.Lang.Object
     {
-        public const int StateExpanded = 3;
         public const int StateCollapsed = 4;
-        public const int StateHidden = 5;
 
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, BottomSheetBehavior> _behaviors = new System.Runtime.CompilerServices.ConditionalWeakTable<View, BottomSheetBehavior>();
 
@@ -764,20 +631,10 @@ namespace Android.Support.Design.Widget
 
     public class BottomSheetDialog : Android.Support.V7.App.AppCompatDialog
     {
-        public BottomSheetDialog(Context context)
-            : base(context)
-        {
-        }
-
         public BottomSheetDialog(Context context, int theme)
             : base(context, theme)
         {
         }
-    }
-
-    public class BottomSheetDialogFragment : Android.Support.V7.App.AppCompatDialogFragment
-    {
-        public override Dialog OnCreateDialog(Bundle savedInstanceState) => new BottomSheetDialog(Activity, Theme);
     }
 
     /// <summary>Tabs as child views (tap one to select it); tied to a ViewPager by SetupWithViewPager.</summary>
@@ -800,26 +657,13 @@ namespace Android.Support.Design.Widget
             /// <summary>The tab's view in the TabLayout (a TextView with the tab text).</summary>
             public TextView View { get; }
 
-            public string Text => View.Text;
-
-            public int Position => Parent._tabs.IndexOf(this);
-
-            public bool IsSelected => Parent.SelectedTabPosition == Position;
-
             public Tab SetText(string text)
             {
                 View.Text = text;
                 return this;
             }
 
-            public Tab SetText(Java.Lang.ICharSequence text) => SetText(text?.ToString());
-
             public void Select() => Parent.SelectTab(this);
-        }
-
-        public TabLayout(Context context)
-            : base(context)
-        {
         }
 
         public TabLayout(Context context, IAttributeSet attrs)
@@ -909,11 +753,6 @@ namespace Android.Support.Design.Widget
 
     public class TextInputEditText : EditText
     {
-        public TextInputEditText(Context context)
-            : base(context)
-        {
-        }
-
         public TextInputEditText(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {

@@ -22,24 +22,13 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0,
-        CenterHorizontal = 1,
-        Left = 3,
-        Right = 5,
-        CenterVertical = 16,
-        Center = 17,
-        Top = 48,
-        Bottom = 80,
-        Start = 8388611,
-        End = 8388613
+        Left = 3
     }
 
     public enum MotionEventActions
     {
         Down = 0,
         Up = 1,
-        Move = 2,
-        Cancel = 3,
         Mask = 255
     }
 
@@ -56,17 +45,10 @@ namespace Android.Views
         private readonly float _y;
 
         public MotionEventActions Action { get; }
-
-        public MotionEventActions ActionMasked => Action & MotionEventActions.Mask;
-
-        public float GetX() => _x;
-
-        public float GetY() => _y;
     }
 
     public interface IViewParent
     {
-        IViewParent Parent { get; }
         void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
     }
 
@@ -103,15 +85,6 @@ namespace Android.Views
         {
         }
 
-        public View(Context context, IAttributeSet attrs, int defStyleAttr)
-            : this(context)
-        {
-        }
-
-        protected View(IntPtr javaReference, JniHandleOwnership transfer)
-        {
-        }
-
         public event EventHandler Click;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
@@ -131,8 +104,6 @@ namespace Android.Views
         public virtual bool Enabled { get; set; } = true;
 
         public bool Clickable { get; set; }
-
-        public bool Selected { get; set; }
 
         public bool Focusable
         {
@@ -160,10 +131,6 @@ namespace Android.Views
         public int Top { get; set; }
         public int Right { get; set; }
         public int Bottom { get; set; }
-
-        public int Width => LayoutParameters != null && LayoutParameters.Width > 0 ? LayoutParameters.Width : 0;
-
-        public int Height => LayoutParameters != null && LayoutParameters.Height > 0 ? LayoutParameters.Height : 0;
 
         public int PaddingLeft { get; private set; }
         public int PaddingTop { get; private set; }
@@ -197,28 +164,10 @@ namespace Android.Views
 
         public bool IsFocused => _focused == this;
 
-        public bool HasFocus => _focused != null && (_focused == this || (this is ViewGroup && Device.Walk(this).Contains(_focused)));
-
-        internal static View FocusedView => _focused;
-
-        internal static void ResetFocus() => _focused = null;
-
-        public bool IsShown => Device.IsShown(this);
-
         public void SetBackgroundColor(Color color)
         {
             _background = new ColorDrawable(color);
             BackgroundColor = color.ToArgb();
-        }
-
-        public void SetBackgroundResource(int resid)
-        {
-            Background = Drawable.FromResource(resid);
-        }
-
-        public void SetBackgroundDrawable(Drawable drawable)
-        {
-            Background = drawable;
         }
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
@@ -256,15 +205,6 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus()
-        {
-            if (_focused == this)
-            {
-                _focused = null;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-            }
-        }
-
         public View FindViewById(int id)
         {
             if (id == -1)
@@ -288,20 +228,8 @@ namespace Android.Views
             throw new InvalidCastException("View " + (Device.IdName(id) ?? id.ToString()) + " is " + view.GetType().FullName + ", not " + typeof(T).FullName);
         }
 
-        public bool Post(Action action)
-        {
-            Device.Looper.Post(action);
-            return true;
-        }
-
         public void Invalidate()
         {
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Device.Looper.PostDelayed(action, delayMillis);
-            return true;
         }
 
         public override string ToString()
@@ -332,12 +260,6 @@ namespace Android.Views
                 Height = height;
             }
 
-            public LayoutParams(LayoutParams source)
-            {
-                Width = source.Width;
-                Height = source.Height;
-            }
-
             public int Width { get; set; }
             public int Height { get; set; }
         }
@@ -347,15 +269,6 @@ namespace Android.Views
             public MarginLayoutParams(int width, int height)
                 : base(width, height)
             {
-            }
-
-            public MarginLayoutParams(LayoutParams source)
-                : base(source)
-            {
-                if (source is MarginLayoutParams margins)
-                {
-                    SetMargins(margins.LeftMargin, margins.TopMargin, margins.RightMargin, margins.BottomMargin);
-                }
             }
 
             public int LeftMargin { get; set; }
@@ -382,8 +295,6 @@ namespace Android.Views
         {
         }
 
-        IViewParent IViewParent.Parent => Parent;
-
         public int ChildCount => _children.Count;
 
         public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
@@ -395,10 +306,6 @@ namespace Android.Views
         }
 
         public void AddView(View child) => AddView(child, -1, null);
-
-        public void AddView(View child, int index) => AddView(child, index, null);
-
-        public void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
 
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
@@ -457,9 +364,6 @@ namespace Android.Views
 
     public enum SoftInput
     {
-        StateUnspecified = 0,
-        StateHidden = 2,
-        StateAlwaysHidden = 3,
         AdjustResize = 16,
         AdjustPan = 32,
         AdjustNothing = 48
@@ -468,17 +372,13 @@ namespace Android.Views
     [Flags]
     public enum WindowManagerFlags
     {
-        KeepScreenOn = 0x00000080,
-        LayoutNoLimits = 0x00000200,
-        Fullscreen = 0x00000400,
         TranslucentStatus = 0x04000000,
         DrawsSystemBarBackgrounds = unchecked((int)0x80000000)
     }
 
     public enum WindowFeatures
     {
-        NoTitle = 1,
-        ActionBar = 8
+        NoTitle = 1
     }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
@@ -502,10 +402,7 @@ namespace Android.Views
         public WindowManagerFlags Flags { get; private set; }
         public Drawable Background { get; private set; }
         public int? StatusBarColor { get; private set; }
-        public SoftInput SoftInputMode { get; private set; }
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
-
-        public View DecorView => _decor();
 
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
 
@@ -520,24 +417,16 @@ namespace Android.Views
         }
 
         public void SetStatusBarColor(Color color) => StatusBarColor = color.ToArgb();
-
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
     }
 
     public interface IMenuItem
     {
         int ItemId { get; }
         View ActionView { get; }
-        Java.Lang.ICharSequence TitleFormatted { get; }
         bool IsVisible { get; }
-        bool IsEnabled { get; }
         IMenuItem SetIcon(int iconRes);
-        IMenuItem SetIcon(Drawable icon);
-        IMenuItem SetTitle(string title);
         IMenuItem SetTitle(Java.Lang.ICharSequence title);
         IMenuItem SetVisible(bool visible);
-        IMenuItem SetEnabled(bool enabled);
-        IMenuItem SetActionView(View view);
     }
 
     public interface IMenu
@@ -546,7 +435,6 @@ namespace Android.Views
         IMenuItem GetItem(int index);
         int Size();
         IMenuItem Add(int groupId, int itemId, int order, string title);
-        void Clear();
     }
 
     /// <summary>An options-menu item (from menu XML or the up button).</summary>
@@ -565,25 +453,10 @@ namespace Android.Views
         public string Icon { get; private set; }
         public View ActionView { get; private set; }
         public bool IsVisible { get; private set; } = true;
-        public bool IsEnabled { get; private set; } = true;
-
-        public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Android.Text.SpannableString(Title);
 
         public IMenuItem SetIcon(int iconRes)
         {
             Icon = Drawable.FromResource(iconRes).Description;
-            return this;
-        }
-
-        public IMenuItem SetIcon(Drawable icon)
-        {
-            Icon = icon?.Description;
-            return this;
-        }
-
-        public IMenuItem SetTitle(string title)
-        {
-            Title = title;
             return this;
         }
 
@@ -596,12 +469,6 @@ namespace Android.Views
         public IMenuItem SetVisible(bool visible)
         {
             IsVisible = visible;
-            return this;
-        }
-
-        public IMenuItem SetEnabled(bool enabled)
-        {
-            IsEnabled = enabled;
             return this;
         }
 
@@ -635,8 +502,6 @@ namespace Android.Views
             _items.Add(item);
             return item;
         }
-
-        public void Clear() => _items.Clear();
 
         internal StandInMenuItem AddItem(int id, string title)
         {
@@ -722,9 +587,7 @@ namespace Android.Views.InputMethods
 {
     public enum HideSoftInputFlags
     {
-        None = 0,
-        ImplicitOnly = 1,
-        NotAlways = 2
+        None = 0
     }
 
     /// <summary>The soft keyboard: only whether it is shown.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Android.Widget (Mono.Android): text, buttons, checkable buttons, images, layouts, ListView with
-// BaseAdapter (rows built by GetView and rebuilt on NotifyDataSetChanged), Toast (listed in Device.Toasts), DatePicker.
+// BaseAdapter (rows built by GetView and rebuilt on NotifyDataSetChanged), Toast (kept for Device.TakeToasts), DatePicker.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -117,8 +117,6 @@ namespace Android.Widget
 
         public void SetTextColor(Color color) => CurrentTextColor = color.ToArgb();
 
-        public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors?.DefaultColor;
-
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
 
         public void SetTypeface(Typeface tf, TypefaceStyle style)
@@ -139,28 +137,10 @@ namespace Android.Widget
             }
             return base.PerformClick();
         }
-
-        /// <summary>The user taps link number index of the text.</summary>
-        public bool ClickSpan(int index)
-        {
-            var spans = ClickableSpans;
-            if (index < 0 || index >= spans.Count)
-            {
-                return false;
-            }
-            spans[index].OnClick(this);
-            return true;
-        }
     }
 
     public class EditText : TextView
     {
-        public EditText(Context context)
-            : base(context)
-        {
-            Init();
-        }
-
         public EditText(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -214,11 +194,6 @@ namespace Android.Widget
             public bool IsChecked { get; }
         }
 
-        public CompoundButton(Context context)
-            : base(context)
-        {
-        }
-
         public CompoundButton(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -262,11 +237,6 @@ namespace Android.Widget
 
     public class CheckBox : CompoundButton
     {
-        public CheckBox(Context context)
-            : base(context)
-        {
-        }
-
         public CheckBox(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -275,11 +245,6 @@ namespace Android.Widget
 
     public class Switch : CompoundButton
     {
-        public Switch(Context context)
-            : base(context)
-        {
-        }
-
         public Switch(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -289,11 +254,6 @@ namespace Android.Widget
     /// <summary>A tap only checks it; inside a RadioGroup the others get unchecked.</summary>
     public class RadioButton : CompoundButton
     {
-        public RadioButton(Context context)
-            : base(context)
-        {
-        }
-
         public RadioButton(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -325,11 +285,6 @@ namespace Android.Widget
             void OnCheckedChanged(RadioGroup group, int checkedId);
         }
 
-        public RadioGroup(Context context)
-            : base(context)
-        {
-        }
-
         public RadioGroup(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -338,26 +293,6 @@ namespace Android.Widget
         public int CheckedRadioButtonId { get; private set; } = -1;
 
         public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
-
-        public void Check(int id)
-        {
-            if (FindViewById(id) is RadioButton button)
-            {
-                button.Checked = true;
-            }
-        }
-
-        public void ClearCheck()
-        {
-            for (int i = 0; i < ChildCount; i++)
-            {
-                if (GetChildAt(i) is RadioButton button)
-                {
-                    button.Checked = false;
-                }
-            }
-            CheckedRadioButtonId = -1;
-        }
 
         internal void OnChildChecked(RadioButton checkedButton)
         {
@@ -405,21 +340,7 @@ namespace Android.Widget
             Image = drawable?.Description;
         }
 
-        public void SetImageBitmap(Bitmap bitmap)
-        {
-            Drawable = null;
-            Image = bitmap?.Source;
-        }
-
-        public void SetImageURI(Android.Net.Uri uri)
-        {
-            Drawable = null;
-            Image = uri?.ToString();
-        }
-
         public void SetColorFilter(Color color) => ColorFilter = color.ToArgb();
-
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) => ColorFilter = color.ToArgb();
 
         public void ClearColorFilter() => ColorFilter = null;
     }
@@ -439,12 +360,6 @@ namespace Android.Widget
         public Drawable IndeterminateDrawable { get; set; } = Drawable.FromName("progress");
 
         public ColorStateList IndeterminateTintList { get; set; }
-
-        public bool Indeterminate { get; set; } = true;
-
-        public int Progress { get; set; }
-
-        public int Max { get; set; } = 100;
     }
 
     public class FrameLayout : ViewGroup
@@ -465,8 +380,6 @@ namespace Android.Widget
                 : base(width, height)
             {
             }
-
-            public GravityFlags Gravity { get; set; }
         }
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
@@ -493,15 +406,7 @@ namespace Android.Widget
             {
             }
 
-            public LayoutParams(int width, int height, float weight)
-                : base(width, height)
-            {
-                Weight = weight;
-            }
-
             public float Weight { get; set; }
-
-            public GravityFlags Gravity { get; set; }
         }
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
@@ -509,11 +414,6 @@ namespace Android.Widget
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context)
-            : base(context)
-        {
-        }
-
         public RelativeLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -532,26 +432,7 @@ namespace Android.Widget
 
     public class ScrollView : FrameLayout
     {
-        public ScrollView(Context context)
-            : base(context)
-        {
-        }
-
         public ScrollView(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-    }
-
-    /// <summary>Android.Widget.Toolbar (the framework one; the app uses Android.Support.V7.Widget.Toolbar).</summary>
-    public class Toolbar : ViewGroup
-    {
-        public Toolbar(Context context)
-            : base(context)
-        {
-        }
-
-        public Toolbar(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
         }
@@ -575,11 +456,6 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public AdapterView(Context context)
-            : base(context)
-        {
-        }
-
         public AdapterView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
@@ -591,11 +467,6 @@ namespace Android.Widget
     {
         private BaseAdapter _adapter;
         private readonly List<View> _rows = new List<View>();
-
-        public ListView(Context context)
-            : base(context)
-        {
-        }
 
         public ListView(Context context, IAttributeSet attrs)
             : base(context, attrs)
@@ -680,12 +551,6 @@ namespace Android.Widget
 
         public abstract View GetView(int position, View convertView, ViewGroup parent);
 
-        public virtual int ViewTypeCount => 1;
-
-        public virtual int GetItemViewType(int position) => 0;
-
-        public virtual bool IsEmpty => Count == 0;
-
         public virtual void NotifyDataSetChanged()
         {
             foreach (var list in _observers.ToList())
@@ -704,7 +569,7 @@ namespace Android.Widget
         public abstract T this[int position] { get; }
     }
 
-    /// <summary>A toast: listed in Device.Toasts from Show until Cancel or Device.TakeToasts.</summary>
+    /// <summary>A toast: kept from Show until Device.TakeToasts.</summary>
     public class Toast : Java.Lang.Object
     {
         private Toast(Context context, string text, ToastLength duration)
@@ -720,13 +585,7 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(context, text, duration);
 
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context, context.GetString(resId), duration);
-
-        public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration) => new Toast(context, text?.ToString(), duration);
-
         public void Show() => Device.RunOnUi(() => Device.AddToast(this));
-
-        public void Cancel() => Device.RemoveToast(this);
 
         public override string ToString() => Text;
     }
@@ -739,11 +598,6 @@ namespace Android.Widget
         {
             var today = DateTime.Today;
             UpdateDate(today.Year, today.Month - 1, today.Day);
-        }
-
-        public DatePicker(Context context, IAttributeSet attrs)
-            : this(context)
-        {
         }
 
         public int Year { get; private set; }
@@ -783,8 +637,6 @@ namespace Android.Text
     [Flags]
     public enum SpanTypes
     {
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
         ExclusiveExclusive = 33,
         ExclusiveInclusive = 34
     }
@@ -802,15 +654,6 @@ namespace Android.Text
         public SpannableString(string source)
         {
             _text = source ?? string.Empty;
-        }
-
-        public SpannableString(Java.Lang.ICharSequence source)
-        {
-            _text = source?.ToString() ?? string.Empty;
-            if (source is SpannableString other)
-            {
-                _spans.AddRange(other._spans);
-            }
         }
 
         public IReadOnlyList<(Java.Lang.Object Span, int Start, int End)> Spans => _spans;
@@ -845,11 +688,7 @@ namespace Android.Text
     {
         public enum TruncateAt
         {
-            None = -1,
-            Start = 0,
-            Middle = 1,
-            End = 2,
-            Marquee = 3
+            End = 2
         }
     }
 
@@ -870,7 +709,6 @@ namespace Android.Text.Method
 
     public class LinkMovementMethod : Java.Lang.Object, IMovementMethod
     {
-        public static LinkMovementMethod Instance { get; } = new LinkMovementMethod();
     }
 
     public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
@@ -885,7 +723,7 @@ namespace Android.Text.Style
     {
     }
 
-    /// <summary>A link in text: TextView.ClickSpan (or a tap on the TextView) calls OnClick.</summary>
+    /// <summary>A link in text: a tap on the TextView calls OnClick.</summary>
     public abstract class ClickableSpan : CharacterStyle
     {
         public abstract void OnClick(View widget);
