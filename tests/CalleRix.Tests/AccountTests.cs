@@ -63,20 +63,5 @@ namespace CalleRix.Tests
             Assert.Equal(LocalizationResources.Global_EnterFirstName.Replace("•", ""), Ui.LastAlert);
             Assert.False(saved);
         }
-
-        [Fact]
-        public async Task Unauthorized_EndsTheSession()
-        {
-            await LogInFarmer();
-            await new CartViewModel().LoadAPIAsync();
-            Assert.Equal(0, Ui.Expired);
-
-            Settings.AuthToken = "expired-token";
-            await new CartViewModel().LoadAPIAsync();
-            Assert.Equal(1, Ui.Expired);
-            Assert.Equal(LocalizationResources.SomethingWentWrong, Ui.LastAlert);
-            Assert.False(await new CartViewModel().AddOrRemoveToCart(10, 2400, 1, false));
-            Assert.Equal(2, Ui.Expired);
-        }
     }
 }

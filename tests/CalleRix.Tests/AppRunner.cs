@@ -55,6 +55,9 @@ namespace CalleRix.Tests
             }
             output.Append(screen).AppendLine();
             LastScreen = screen.ToString();
+            // An exception that escaped the app's code into the device: a crash on a phone.
+            var crash = Regex.Match(LastScreen, "^! error: .*$", RegexOptions.Multiline);
+            Assert.False(crash.Success, $"the app crashed on '{command}': {crash.Value}\n{LastScreen}");
             return LastScreen;
         }
 

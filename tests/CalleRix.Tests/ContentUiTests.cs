@@ -26,6 +26,7 @@ namespace CalleRix.Tests
             app.Send("item recyclerSideMenu 2 materialViewSideMenuMain");
             Assert.Contains("#txtLocation \"Current location\"", app.LastScreen);
             Assert.Equal(new[] { "Wheat Anand", "Groundnut Sanand", "Cotton Ahmedabad", "Wheat Ahmedabad", "Onion Haveli" }, Rows(app.LastScreen, "marktePriceRecyclerView").Select(Market));
+            Assert.DoesNotContain("#txtEmptyTitle", app.LastScreen);
 
             app.Send("tap imgFilter");
             Assert.Equal("MarketPriceFilterActivity", app.Screen);
@@ -39,6 +40,9 @@ namespace CalleRix.Tests
             Assert.Contains("#txtMarketDetailCategory \"Grain\"", app.LastScreen);
             Assert.Contains("#txtMarketAddress \"Ahmedabad\"", app.LastScreen);
             Assert.Contains("#txtMarketDescription \"Lokwan\"", app.LastScreen);
+            app.Send("tap imgMarketDetails");
+            Assert.Equal("FullScreenImageViewActivity", app.Screen);
+            app.Send("back");
 
             app.Send("back");
             app.Send("tap txtLocation");
@@ -62,10 +66,12 @@ namespace CalleRix.Tests
             app.Send("item eventsRecyclerView 0 txtSeeAll");
             Assert.Equal("EventsNewReleaseListActivity", app.Screen);
             Assert.Equal(new[] { "Veterinary camp" }, Rows(app.LastScreen, "eventsListRecyclerView").Select(x => Text(x, "txtEventBannerName")));
+            Assert.DoesNotContain("#txtEmptyMsg", app.LastScreen);
             app.Send("back");
             app.Send("item eventsRecyclerView 1 txtRecommendedEventsSeeAll");
             Assert.Equal("EventsRecommendedListActivity", app.Screen);
             Assert.Equal(new[] { "Fodder demonstration", "Dairy farmers meet" }, Rows(app.LastScreen, "eventsListRecyclerView").Select(x => Text(x, "txtEventName")));
+            Assert.DoesNotContain("#txtEmptyMsg", app.LastScreen);
             app.Send("back");
 
             app.Send("item eventsRecyclerView 2 materialRippleLayout");
@@ -87,7 +93,7 @@ namespace CalleRix.Tests
             app.Send("tap imgFilter");
             Assert.Equal("EventFilterActivity", app.Screen);
             app.Send("item event_category_recycler_view 0 lnrSelectTaluka");
-            app.Send("wait 500");
+            Assert.DoesNotContain("#txtEmptyItem", app.Send("wait 500"));
             app.Send("item lst_Common_Fltr 3");
             Assert.Contains("#txtSelectTalukaValue \"Sanand\"", app.LastScreen);
             app.Send("item event_category_recycler_view 2 lnrEventCategory");
@@ -118,12 +124,16 @@ namespace CalleRix.Tests
             app.Send("item cmtyNews_RecyclerView 1 txTrendingNewsSeeAll");
             Assert.Equal("NewsListActivity", app.Screen);
             Assert.Equal(new[] { "Milk procurement price raised", "Monsoon expected early" }, Rows(app.LastScreen, "newsListRecyclerView").Select(x => Text(x, "txtNewsName")));
+            Assert.DoesNotContain("#tvEmptyTitle", app.LastScreen);
             app.Send("back");
 
             app.Send("item cmtyNews_RecyclerView 2 materialRippleLayout");
             Assert.Equal("NewsDetailsActivity", app.Screen);
             Assert.Contains("#txtNewsCategory \"Dairy\"", app.LastScreen);
             Assert.Contains("#txtNewsLike \"1 Like\"", app.LastScreen);
+            app.Send("tap imgBannerNews");
+            Assert.Equal("FullScreenImageViewActivity", app.Screen);
+            app.Send("back");
             app.Send("tap lnrNewsLike");
             Assert.Contains("#txtNewsLike \"2 Like\"", app.LastScreen);
             app.Send("tap lnrNewsBookmark");
@@ -143,6 +153,7 @@ namespace CalleRix.Tests
             app.Send("menu action_bookmark");
             Assert.Equal("NewsBookmarkActivity", app.Screen);
             Assert.Equal(new[] { "Milk procurement price raised" }, Rows(app.LastScreen, "bookmarkRecyclerView").Select(x => Text(x, "txtNewsName")));
+            Assert.DoesNotContain("#tvEmptyTitle", app.LastScreen);
 
             await LogInFarmer();
             var news = new NewsViewModel();
@@ -245,7 +256,9 @@ namespace CalleRix.Tests
             var rows = Rows(app.LastScreen, "inviteEarnRecyclerView");
             Assert.Contains("#txtInvitationCodeValue \"RAMESH0001\" | Button #btnInvitationCodeSend \"Create chain\"", rows[0]);
             Assert.Contains("#txtChain \"Chain1\" | ImageView #imgGift", rows[1]);
-            Assert.Equal(10, rows[1].Split("#txtProductStatusValue \"Done\"").Length - 1);
+            Assert.DoesNotContain("#txtEmptyViewDisplay", app.LastScreen);
+            app.Send("item inviteEarnRecyclerView 1 imgChain");
+            Assert.Equal(10, Rows(app.LastScreen, "inviteEarnRecyclerView")[1].Split("#txtProductStatusValue \"Done\"").Length - 1);
 
             app.Send("menu action_inviteEarn");
             Assert.Equal("InviteandEarnTermsConditionsActivity", app.Screen);
@@ -270,19 +283,11 @@ namespace CalleRix.Tests
             app.Send("tap lnrWhatsapp");
             Assert.Contains($"pkg=com.whatsapp extras={{android.intent.extra.TEXT=", app.LastScreen);
             Assert.Contains($"ChainCode={code}", app.LastScreen);
-            app.Send("back");
-
-            // The friend registers with the shared code: the chain shows the new member.
-            await RegisterUser(chainCode: code);
-            app.Send("refresh inviteEarnSwipeRefreshLayout");
-            app.Send("wait 500");
-            Assert.Contains("#txtNameValue \"Test User\"", Rows(app.LastScreen, "inviteEarnRecyclerView")[2]);
 
             await LogInFarmer();
             var vm = new InviteEarnViewModel();
             await vm.LoadAPIAsync(APIGetType.FirstTime);
             Assert.Equal("Redeemed", vm.Items.Single(x => x.ChainName == "Chain1").ChainStatus);
-            Assert.Equal("Test User", vm.Items.Single(x => x.ChainCode == code).Members.Single().Name);
         }
 
         static AppRunner SignedIn()

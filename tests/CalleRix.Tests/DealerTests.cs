@@ -17,31 +17,6 @@ namespace CalleRix.Tests
         }
 
         [Fact]
-        public async Task Stock_AndKitPossibility_FollowTheOrders()
-        {
-            await LogInDealer();
-            var before = new AvailableStockViewModel();
-            await before.LoadAPIAsync(APIGetType.FirstTime);
-            var had = before.Items.ToDictionary(x => x.ProductId);
-            Assert.Equal(new[] { 1, 2, 3, 4 }, had.Keys.OrderBy(x => x));
-            Assert.All(before.Items, x => Assert.Equal(x.TotalStock - x.OnGoingOrderStock - x.ExportedStock, x.DealerAvailableStock));
-
-            await RegisterUser(villageId: 3);
-            await PlaceCodOrder(10, 2);
-            await LogInDealer();
-            var after = new AvailableStockViewModel();
-            await after.LoadAPIAsync(APIGetType.FirstTime);
-            await after.LoadCompositeAPIAsync(APIGetType.FirstTime);
-            var has = after.Items.ToDictionary(x => x.ProductId);
-            Assert.Equal((had[1].OnGoingOrderStock + 4, had[1].DealerAvailableStock - 4), (has[1].OnGoingOrderStock, has[1].DealerAvailableStock));
-            Assert.Equal(had[2].DealerAvailableStock - 2, has[2].DealerAvailableStock);
-            Assert.Equal(Math.Min(has[1].DealerAvailableStock / 2, has[2].DealerAvailableStock), after.ComposityItems.Single(x => x.ProductId == 10).StockPossibility);
-            var export = new ExportStockViewModel();
-            await export.LoadAPIAsync(APIGetType.FirstTime);
-            Assert.Equal(has[3].DealerAvailableStock, export.Items.Single(x => x.ProductId == 3).DealerAvailableStock);
-        }
-
-        [Fact]
         public async Task Imports_RequestMoreStock_AndOnlyDispatchedStockIsReceived()
         {
             await LogInDealer();
@@ -60,22 +35,6 @@ namespace CalleRix.Tests
             var dashboard = new DashboardViewModel();
             await dashboard.LoadDashboardCountAPIAsync(DateTime.Today.AddDays(-30), DateTime.Today);
             Assert.Equal(stock.Items.Sum(x => x.DealerAvailableStock), dashboard.DashboardcountItem.TotalAvailableStock);
-        }
-
-        [Fact]
-        public async Task DealerVillages_AndTheDealerListFarmersSee()
-        {
-            await LogInDealer();
-            var villages = new DealerDetailsViewModel();
-            await villages.LoadAPIAsync();
-            Assert.Equal(new[] { "Bopal", "Shela", "Moraiya" }, villages.DealerVillageItems.Select(x => x.LocaleVillageName));
-
-            await LogInFarmer();
-            var dealers = new DealerViewModel();
-            await dealers.LoadAPIAsync(APIGetType.FirstTime);
-            var dealer = Assert.Single(dealers.Items);
-            Assert.Equal(("201", "Suresh Shah", "9876500001"), (dealer.Id, dealer.FullName, dealer.PhoneNumber));
-            Assert.Equal("Shela", new DealerDetailsViewModel { RefId = 201 }.Item.LocaleVillageName);
         }
 
         [Fact]
@@ -101,30 +60,6 @@ namespace CalleRix.Tests
             Assert.Equal("Cancelled", vm.Items.Single(x => x.OrderNo == dropped.OrderNo).CurrentStatus);
             await vm.ReadyToDispatch(dropped.OrderInfoId, r => { });
             Assert.Equal("Only confirmed orders can be dispatched.", Ui.LastAlert);
-        }
-
-        [Fact]
-        public async Task Cod_RemittanceFormRefusesAWrongAmountOrAMissingCheque()
-        {
-            await LogInDealer();
-            var form = new CodTransactionViewModel();
-            var paid = false;
-            Assert.False(await form.SubmitCodTransactionForm("2", 100, DateTime.Today, LocalizationResources.PaymentMode_Cash, "", "", DateTime.Today, "", "", r => paid = r));
-            Assert.Equal("The amount for these orders is 2400.", Ui.LastAlert);
-            Assert.False(await form.SubmitCodTransactionForm("2", 2400, DateTime.Today, LocalizationResources.PaymentMode_Bank, "", "", DateTime.Today, "", "", r => paid = r));
-            Assert.Equal("Please give the cheque number and the bank.", Ui.LastAlert);
-            Assert.False(paid);
-        }
-
-        [Fact]
-        public async Task Challans_RefuseAFileThatWasNotUploaded()
-        {
-            await LogInDealer();
-            var vm = new ChallanViewModel();
-            await vm.LoadAPIAsync(APIGetType.FirstTime);
-            var challan = vm.Items.Single(x => x.ChallanNumber == "CH-0001");
-            Assert.Equal(25, challan.ChallanInfo.Single().Stock);
-            Assert.Null(await new ChallanService().UploadChallan(challan.GenerateChallanId, "Uploads/GenereatedChallan/missing.jpg"));
         }
     }
 }

@@ -30,6 +30,8 @@ namespace CalleRix.Tests
             var stock = new AvailableStockViewModel();
             await stock.LoadAPIAsync(APIGetType.FirstTime);
             Assert.Equal("Available Stock", Text(app.LastScreen, "txtTitleToolbar"));
+            Assert.NotEmpty(stock.Items);
+            Assert.Equal(stock.Items.Count, Texts(app.LastScreen, "txtAvailableProductName").Length);
             foreach (var item in stock.Items)
             {
                 Assert.Matches($@"#txtAvailableProductName ""{Regex.Escape(item.LocaleProductName)}"" .*#txtAvailableStockCount ""{item.DealerAvailableStock}""", app.LastScreen);
@@ -77,6 +79,9 @@ namespace CalleRix.Tests
             Assert.Equal("ExportDetailActivity", app.Screen);
             Assert.Contains("ORD00001", Texts(app.LastScreen, "txtExportOrderNumberValue"));
             Assert.Matches(@"#txtExportOrderNumberValue ""ORD00002"" .*#txtExportOrderNameValue ""Meena Desai"" .*#txtExportOrderRegionValue ""Shela"" .*#txtExportProductItemValue ""2""", app.LastScreen);
+            app.Send("back");
+            app.Send("item manageSalesRecyclerView 1 materialReport");
+            Assert.DoesNotContain("ORD00002", Texts(app.LastScreen, "txtExportOrderNumberValue"));
         }
 
         [Fact]
@@ -86,6 +91,9 @@ namespace CalleRix.Tests
             var order = await PlaceCodOrder(2, 1);
             using var app = SignInDealer();
             app.Send("item recyclerSideMenu 1 materialViewOrderStatus");
+            app.Send($"item orderStatusPendingRecyclerView {Row(app.LastScreen, "ORD00003")} rltNext");
+            Assert.DoesNotContain("#txtOrderDetailCODTitle", app.LastScreen);
+            app.Send("back");
             var row = Row(app.LastScreen, order.OrderNo);
             Assert.Matches($@"#txtOrderNumberValue ""{order.OrderNo}"" .*#materialRippleReadyforDispatch .*#txtOrderNameValue ""Test User"" .*#txtOrderRegionValue ""Shela""", Line(app.LastScreen, row));
 
@@ -135,6 +143,7 @@ namespace CalleRix.Tests
 
             using var app = SignInDealer();
             app.Send("item recyclerSideMenu 1 materialViewOrderCOD");
+            Assert.Contains("#lnr_loader", app.LastScreen);
             app.Send($"item cODOrderPendingRecyclerView {Row(app.LastScreen, order.OrderNo)} rltCODPendingList");
             app.Send("tap btnSubmit");
             Assert.Equal("CODPaymentActivity", app.Screen);
@@ -189,14 +198,27 @@ namespace CalleRix.Tests
             app.Send("pick " + TempFile(new byte[] { 0xFF, 0xD8, 0xFF, 7, 7, 7 }, ".jpg"));
             Assert.Contains("== dialog AlertDialog: Challan submission confirmation", app.LastScreen);
             app.Send("tap android:button1");
-            Assert.DoesNotContain("#btnUpload", app.LastScreen);
+            Assert.DoesNotContain("#btnUpload", Line(app.LastScreen, 0));
 
             app.Send("item challanRecyclerView 0 materialRippleLayout");
             Assert.Equal(("ChallanDetailsActivity", "CH-0001"), (app.Screen, Text(app.LastScreen, "txtChallanNoValue")));
             Assert.Matches(@"#txChallanDetailsProductName ""Cattle feed 50 kg"" \| TextView #txtChallanDetailsQuantity ""25""", app.LastScreen);
+            Assert.DoesNotContain("#txtChallanDetailUploadChallan", app.LastScreen);
+
+            // A kit's challan, uploaded from its details.
+            app.Send("back");
+            app.Send("item challanRecyclerView 1 materialRippleLayout");
+            Assert.Equal(("CH-0002", "Dairy starter kit"), (Text(app.LastScreen, "txtChallanNoValue"), Text(app.LastScreen, "txChallanDetailsProductName")));
+            Assert.Contains("#txtOneKitContain", app.LastScreen);
+            app.Send("item recyclerViewChallanDetails 0 materialRippleLayout");
+            app.Send("tap image_dialog_from_gallery");
+            app.Send("pick " + TempFile(new byte[] { 0xFF, 0xD8, 0xFF, 8 }, ".jpg"));
+            app.Send("tap android:button1");
+            Assert.DoesNotContain("#txtChallanDetailUploadChallan", app.LastScreen);
             await LogInDealer();
             var challans = new ChallanViewModel();
             await challans.LoadAPIAsync(APIGetType.FirstTime);
+            Assert.Equal(ChallanStatus.Confirmed, challans.Items.Single(x => x.ChallanNumber == "CH-0002").Status);
             var challan = challans.Items.Single(x => x.ChallanNumber == "CH-0001");
             Assert.Equal(ChallanStatus.Confirmed, challan.Status);
             Assert.Null(await new ChallanService().UploadChallan(challan.GenerateChallanId, new ChallanDetailsViewModel { RefId = challan.GenerateChallanId }.Item.ContentFiles.Single().FileUrl));

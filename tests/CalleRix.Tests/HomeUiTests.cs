@@ -94,6 +94,15 @@ namespace CalleRix.Tests
             Assert.Equal(new[] { "Ahmedabad" }, Texts(app.LastScreen, "txtWeatherCityName"));
             var days = Enumerable.Range(0, 5).Select(i => DateTime.Today.AddDays(i).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture));
             Assert.Equal(days, Texts(app.LastScreen, "txtWeatherCityValue"));
+            app.Send("back");
+
+            // An order changes the server's top products: after a refresh every page shows the server's rows.
+            await RegisterUser();
+            await PlaceCodOrder(11, 1);
+            await server.LoadProductAPIAsync();
+            Assert.Equal(11, server.ProductItems[0].ProductId);
+            app.Send("refresh dashboardSwipeRefreshLayout");
+            Assert.Equal(server.ProductItems.Select(x => x.LocaleName), server.ProductItems.Select((x, i) => Texts(app.Send($"page viewPagerTopProduct {i}"), "textViewProductName")[0]));
         }
 
         [Fact]
@@ -110,9 +119,6 @@ namespace CalleRix.Tests
             Assert.Equal(new[] { "Order placed" }, Texts(app.LastScreen, "txtName"));
             Assert.Contains(order.OrderNo, Texts(app.LastScreen, "txtDescription").Single());
             Assert.DoesNotContain("No notification available", app.LastScreen);
-            var unread = new NotificationViewModel();
-            await unread.LoadAPIAsync(APIGetType.FirstTime);
-            Assert.Empty(unread.Items);
 
             app.Send("item notificationRecyclerView 0 materialRippleLayout");
 

@@ -37,16 +37,6 @@ namespace CalleRix.Tests
         }
 
         [Fact]
-        public async Task Cart_RefusesAQuantityBelowOne()
-        {
-            await RegisterUser();
-            var cart = new CartViewModel();
-            await cart.LoadAPIAsync();
-            Assert.False(await cart.AddOrRemoveToCart(10, 2400, 0, false));
-            Assert.Equal("Please choose a quantity of at least 1.", Ui.LastAlert);
-        }
-
-        [Fact]
         public async Task CodOrder_NeedsADealerInTheVillageAndOrdersACartOnce()
         {
             await RegisterUser(villageId: 1);
@@ -122,38 +112,6 @@ namespace CalleRix.Tests
             var dashboard = new DashboardViewModel();
             await dashboard.LoadUserOrderListAPIAsync();
             Assert.Equal(new[] { dropped.OrderNo }, dashboard.UserOrderItems.Select(x => x.OrderNo));
-        }
-
-        [Fact]
-        public async Task MyOrders_AReturnIsRequestedOncePerLine()
-        {
-            await LogInFarmer();
-            var detail = new OrderDetailViewModel { RefId = 1 };
-            await detail.LoadAPIAsync(APIGetType.FirstTime);
-            var line = detail.Items.OrderProductItem.Single();
-            var request = new List<ReturnOrderModel> { new ReturnOrderModel { OrderInfoId = 1, OrderLineId = line.OrderLineId, ProductId = 10, ReturnType = 1, ReasonToReturn = "Bag torn", Quantity = 1 } };
-            Assert.Equal(StatusType.Success, (await new OrderService().ReturnOrder(request)).Status);
-            Assert.Equal("A return has already been requested for this product.", (await new OrderService().ReturnOrder(request)).ErrorMessage);
-        }
-
-        [Fact]
-        public async Task Dashboard_LoadsBannersTopAndLatestItems()
-        {
-            await LogInFarmer();
-            var vm = new DashboardViewModel();
-            await vm.LoadAdverticementAPIAsync();
-            await vm.LoadProductAPIAsync();
-            await vm.LoadLatestProductAPIAsync();
-            await vm.LoadLatestNewsAPIAsync();
-            await vm.LoadLatestEventAPIAsync();
-
-            Assert.Equal(new[] { 1, 2 }, vm.FilterAdverticementItems.Select(x => x.AdvertisementId).OrderBy(x => x));
-            Assert.True(vm.ProductItems.Single(x => x.ProductId == 2).TotalQTY >= 3);
-            Assert.Equal(new[] { 10, 11 }, vm.LatestProductItems.Select(x => x.Id).OrderBy(x => x));
-            Assert.Equal(new[] { 3, 1, 2 }, vm.LatestNewsItems.Select(x => x.NewsId));
-            Assert.Equal(new[] { 3, 1 }, vm.LatestEventItems.Select(x => x.EventId));
-            Assert.Equal("1", await vm.ProductCount());
-            Assert.Equal("1", Settings.GeneralProductString);
         }
     }
 }

@@ -20,6 +20,10 @@ namespace CalleRix.Tests
         public void Products_ListFilterDetailsImagesAndContents()
         {
             using var app = SignIn(ApiFixture.FarmerMobile, ApiFixture.FarmerPassword);
+            // A product opened from an advert first: the list still loads in full.
+            app.Send("item viewPagerAdvertisement 0");
+            Assert.Equal("ProductDetailsActivity", app.Screen);
+            app.Send("back");
             app.Send("up");
             var list = app.Send("item recyclerSideMenu 1");
             Assert.Contains("#txtTitleToolbar \"Products\"", list);
@@ -30,9 +34,14 @@ namespace CalleRix.Tests
             Assert.Contains("#txtCategoryName \"Kits\"", app.Send("tap imgFilter"));
             Assert.Equal("ProductFilterActivity", app.Screen);
             app.Send("item productRecyclerView 1 lnrCategory");
+            app.Send("drag rangeSlider 2450 3000");
             app.Send("tap btnApply");
             Assert.Equal("MainActivity", app.Screen);
-            Assert.Equal(3, Rows(app.LastScreen, "#txtProductName"));
+            Assert.Equal(new[] { "Premium milk kit" }, Names(app.LastScreen));
+            app.Send("tap imgFilter");
+            app.Send("drag rangeSlider 400 2450");
+            app.Send("tap btnApply");
+            Assert.Equal(new[] { "Dairy starter kit", "Calf care kit" }, Names(app.LastScreen));
 
             var details = app.Send("item productRecyclerView 0");
             Assert.Equal("ProductDetailsActivity", app.Screen);
@@ -221,6 +230,10 @@ namespace CalleRix.Tests
             var orders = app.Send("tap btnSubmit");
             Assert.Equal("MainActivity", app.Screen);
             Assert.Contains("#txtReturnItem \"Return item\"", orders);
+            // The line with a return keeps its order's status when the server sends it again.
+            app.Send("refresh myOrderSwipeRefreshLayout");
+            app.Send("up");
+            Assert.Contains("#txtOrderDeliveryBy \"Delivered\"", Row(app.Send("item recyclerSideMenu 7"), 0));
 
             var returns = app.Send("item myOrderRecyclerView 0 materialReturnItem");
             Assert.Equal("ReturnItemActivity", app.Screen);
@@ -283,6 +296,6 @@ namespace CalleRix.Tests
 
         static string Row(string screen, int position) => screen.Split('\n').First(x => x.Contains($"[{position}] ImageView #imgMyOrder"));
 
-        static int Rows(string screen, string id) => screen.Split('\n').Count(x => x.Contains(id));
+        static string[] Names(string screen) => Regex.Matches(screen, "#txtProductName \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
     }
 }
