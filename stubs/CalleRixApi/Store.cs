@@ -375,10 +375,10 @@ namespace CalleRixApi
                 var infos = challan.Item.ChallanInfo;
                 foreach (var info in infos)
                 {
-                    var product = s.Product(info.ProductId).Item;
-                    info.ProductName = product.Name;
-                    info.FileUrl = product.FileUrl;
-                    info.ProductInfo = JArray.FromObject(s.Product(info.ProductId).Content).ToObject<List<ProductInfo>>();
+                    var product = s.Product(info.ProductId);
+                    info.ProductName = product.Item.Name;
+                    info.FileUrl = product.Item.FileUrl;
+                    info.ProductInfo = JArray.FromObject(product.Content).ToObject<List<ProductInfo>>();
                 }
                 challan.Item.ChallanInfo = infos;
             }

@@ -157,6 +157,11 @@ namespace CalleRix.Tests
 
         protected Recorder Ui => Api.Ui;
 
+        /// <summary>
+        /// The texts of the views with this id on a screen the runner printed, in order.
+        /// </summary>
+        protected static string[] Texts(string screen, string id) => Regex.Matches(screen, $"#{id} \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
+
         protected async Task LogIn(string mobile, string password)
         {
             var signedIn = false;

@@ -254,8 +254,6 @@ namespace CalleRix.Tests
 
         static string Text(string screen, string id) => Texts(screen, id).First();
 
-        static string[] Texts(string screen, string id) => Regex.Matches(screen, $@"#{id} ""([^""]*)""").Select(x => x.Groups[1].Value).ToArray();
-
         static string Line(string screen, int row) => screen.Split('\n').First(x => x.TrimStart().StartsWith($"[{row}] "));
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using CalleRix.Helpers;
 using CalleRix.ViewModels;
@@ -199,10 +198,5 @@ namespace CalleRix.Tests
             app.Send("tap btnLogin");
             return app.Send("wait 2000");
         }
-
-        /// <summary>
-        /// The texts of the views with this id on the screen, in order.
-        /// </summary>
-        static string[] Texts(string screen, string id) => Regex.Matches(screen, $"#{id} \"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
     }
 }

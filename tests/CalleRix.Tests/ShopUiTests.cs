@@ -37,11 +37,11 @@ namespace CalleRix.Tests
             app.Send("drag rangeSlider 2450 3000");
             app.Send("tap btnApply");
             Assert.Equal("MainActivity", app.Screen);
-            Assert.Equal(new[] { "Premium milk kit" }, Names(app.LastScreen));
+            Assert.Equal(new[] { "Premium milk kit" }, Texts(app.LastScreen, "txtProductName"));
             app.Send("tap imgFilter");
             app.Send("drag rangeSlider 400 2450");
             app.Send("tap btnApply");
-            Assert.Equal(new[] { "Dairy starter kit", "Calf care kit" }, Names(app.LastScreen));
+            Assert.Equal(new[] { "Dairy starter kit", "Calf care kit" }, Texts(app.LastScreen, "txtProductName"));
 
             var details = app.Send("item productRecyclerView 0");
             Assert.Equal("ProductDetailsActivity", app.Screen);
@@ -295,7 +295,5 @@ namespace CalleRix.Tests
         }
 
         static string Row(string screen, int position) => screen.Split('\n').First(x => x.Contains($"[{position}] ImageView #imgMyOrder"));
-
-        static string[] Names(string screen) => Regex.Matches(screen, "#txtProductName \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
     }
 }
