@@ -147,12 +147,13 @@ namespace CalleRix.Tests
             app.Send($"item cODOrderPendingRecyclerView {Row(app.LastScreen, order.OrderNo)} rltCODPendingList");
             app.Send("tap btnSubmit");
             Assert.Equal("CODPaymentActivity", app.Screen);
+            Assert.DoesNotMatch("#lnr_cheque|#lnr_others", app.LastScreen);
             Assert.Equal(("Total selected orders: 1", order.OrderAmount.ToString()), (Text(app.LastScreen, "txt_total_selected_orders"), Text(app.LastScreen, "txt_amount_paid_value")));
             app.Send("tap txt_transfer_date_value");
             app.Send("tap android:button1");
             app.Send("tap lnr_payment_mode");
             Assert.Equal(new[] { "Cash", "Bank", "Others" }, Texts(app.LastScreen, "txt_payment_mode_name"));
-            app.Send("item lstPaymentMode 1 txt_payment_mode_name");
+            Assert.DoesNotContain("#lnr_others", app.Send("item lstPaymentMode 1 txt_payment_mode_name"));
             app.Send("tap txt_cheque_date_value");
             app.Send("tap android:button1");
             app.Send("type txt_cheque_number_value 000777");
@@ -204,6 +205,7 @@ namespace CalleRix.Tests
             Assert.Equal(("ChallanDetailsActivity", "CH-0001"), (app.Screen, Text(app.LastScreen, "txtChallanNoValue")));
             Assert.Matches(@"#txChallanDetailsProductName ""Cattle feed 50 kg"" \| TextView #txtChallanDetailsQuantity ""25""", app.LastScreen);
             Assert.DoesNotContain("#txtChallanDetailUploadChallan", app.LastScreen);
+            Assert.DoesNotMatch("#lnrEmptyView|#lnrLoader", app.LastScreen);
 
             // A kit's challan, uploaded from its details.
             app.Send("back");

@@ -47,6 +47,7 @@ namespace CalleRix.Tests
             Assert.Equal("ProductDetailsActivity", app.Screen);
             Assert.Contains("#txtProductNameDetails \"Dairy starter kit\"", details);
             Assert.Contains("#txtDescriptionValue \"Two bags of cattle feed and a mineral mixture.\"", details);
+            Assert.DoesNotContain("#lnrLoaderBottomBg", details);
             Assert.Contains("[0] RelativeLayout #rltCurdeProtein | ImageView #imgProduct | TextView #txtCrudeProtein \"Cattle feed 50 kg\" | TextView #txtCrudeProteinValue \"2\"", details);
             Assert.Contains("TextView #txtCrudeProtein \"Mineral mixture 1 kg\" | TextView #txtCrudeProteinValue \"1\"", details);
 
@@ -186,7 +187,7 @@ namespace CalleRix.Tests
             app.Send("back");
             app.Send("back");
 
-            app.Send("item myOrderRecyclerView 0 materialRippleCancel");
+            Assert.DoesNotContain("#lnrOthers", app.Send("item myOrderRecyclerView 0 materialRippleCancel"));
             app.Send("check txtNotRequiredNow on");
             orders = app.Send("tap materialRippleLayoutSubmit");
             Assert.DoesNotContain("== dialog", orders);
