@@ -377,7 +377,7 @@ namespace CalleRixApi
                 });
                 chain.RewardStatus = "Requested";
                 chain.Modified = DateTime.UtcNow;
-                s.Notify(dealer.User.UserId, "Gift to deliver", $"{Store.OrderNumber(id)}: the gift of {c.User.Name}'s chain.", "OrderStatus");
+                s.Notify(dealer.User.UserId, "Gift to deliver", $"{Store.OrderNumber(id)}: the gift of {c.User.Name}'s chain.", "DealerExport");
                 return Api.Ok(true);
             });
 

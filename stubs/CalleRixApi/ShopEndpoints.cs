@@ -376,7 +376,7 @@ namespace CalleRixApi
             }
             var customer = s.UserById(order.UserId);
             s.Notify(order.UserId, "Order placed", $"Your order {order.OrderNo} of Rs {order.Amount.ToString(CultureInfo.InvariantCulture)} is confirmed.", "OrderStatus");
-            s.Notify(order.DealerId, "New order", $"{order.OrderNo} from {customer?.Name} to deliver.", "OrderStatus");
+            s.Notify(order.DealerId, "New order", $"{order.OrderNo} from {customer?.Name} to deliver.", "DealerExport");
             s.Sms(customer?.User.Mobile, $"Your order {order.OrderNo} is confirmed. Give the code {order.VerificationCode} to the dealer on delivery.");
         }
 

@@ -144,9 +144,9 @@ namespace CalleRix.Tests
             app.Send("tap imgSend");
             Assert.Contains("== dialog AlertDialog: Please write a comment.", app.LastScreen);
             app.Send("tap android:button1");
-            app.Send("type edtWriteaComment Will share with my village");
+            app.Send("type edtWriteaComment Fat & SNF both up? 100% sure");
             app.Send("tap imgSend");
-            Assert.Contains("#txtCommentUserName \"Ramesh Patel\" | TextView #txtComment \"Will share with my village\"", app.LastScreen);
+            Assert.Contains("#txtCommentUserName \"Ramesh Patel\" | TextView #txtComment \"Fat & SNF both up? 100% sure\"", app.LastScreen);
 
             app.Send("back");
             app.Send("back");
@@ -162,7 +162,7 @@ namespace CalleRix.Tests
             Assert.Equal((2, true, true), (milk.NewsLike, milk.IsLike, milk.IsBookmark));
             var comments = new NewsCommentViewModel { RefId = milk.NewsId };
             await comments.LoadAPIAsync(APIGetType.FirstTime);
-            Assert.Contains(comments.Items, x => x.Comment == "Will share with my village" && x.CommentBy == "Ramesh Patel");
+            Assert.Contains(comments.Items, x => x.Comment == "Fat & SNF both up? 100% sure" && x.CommentBy == "Ramesh Patel");
         }
 
         [Fact]

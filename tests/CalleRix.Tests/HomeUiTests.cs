@@ -123,6 +123,13 @@ namespace CalleRix.Tests
 
             Assert.Equal("MainActivity", app.Screen);
             Assert.Equal(new[] { "My Order" }, Texts(app.LastScreen, "txtTitleToolbar"));
+
+            // The village dealer's notification of the order opens the orders going out.
+            using var dealer = new AppRunner();
+            SignIn(dealer, ApiFixture.DealerMobile, ApiFixture.DealerPassword);
+            dealer.Send("menu action_notification");
+            dealer.Send($"item notificationRecyclerView {Array.IndexOf(Texts(dealer.LastScreen, "txtDescription"), $"{order.OrderNo} from Test User to deliver.")} materialRippleLayout");
+            Assert.Equal(new[] { "Outward Stock" }, Texts(dealer.LastScreen, "txtTitleToolbar"));
         }
 
         [Fact]

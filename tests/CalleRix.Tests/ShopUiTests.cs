@@ -20,8 +20,10 @@ namespace CalleRix.Tests
         public void Products_ListFilterDetailsImagesAndContents()
         {
             using var app = SignIn(ApiFixture.FarmerMobile, ApiFixture.FarmerPassword);
-            // A product opened from an advert first: the list still loads in full.
-            app.Send("item viewPagerAdvertisement 0");
+            // A product that is not a kit opened from the dashboard first: the list still loads in full. The pager holds the
+            // pages beside the current one, so page 2 is its row 1.
+            app.Send("page viewPagerTopProduct 2");
+            app.Send("item viewPagerTopProduct 1");
             Assert.Equal("ProductDetailsActivity", app.Screen);
             app.Send("back");
             app.Send("up");
@@ -39,7 +41,7 @@ namespace CalleRix.Tests
             Assert.Equal("MainActivity", app.Screen);
             Assert.Equal(new[] { "Premium milk kit" }, Texts(app.LastScreen, "txtProductName"));
             app.Send("tap imgFilter");
-            app.Send("drag rangeSlider 400 2450");
+            app.Send("drag rangeSlider 500 2400");
             app.Send("tap btnApply");
             Assert.Equal(new[] { "Dairy starter kit", "Calf care kit" }, Texts(app.LastScreen, "txtProductName"));
 

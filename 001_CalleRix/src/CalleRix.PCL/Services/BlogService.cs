@@ -143,7 +143,7 @@ namespace CalleRix.Services
             try
             {
                 var strParam = String.Format
-                    ("/PostComment?BlogCommentId={0}&BlogId={1}&Comment={2}", 0, BlogId, Comment);
+                    ("/PostComment?BlogCommentId={0}&BlogId={1}&Comment={2}", 0, BlogId, Uri.EscapeDataString(Comment));
 
                 objUserModel = await SaveOrUpdateAsync<BlogCommentModel>(string.Empty, strParam);
                 if (objUserModel != null)

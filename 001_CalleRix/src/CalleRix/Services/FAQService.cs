@@ -53,7 +53,7 @@ namespace CalleRix.Services
 			ServiceResult<FAQModel> entities = null;
 			try
 			{
-				var queryString = $"?FAQId=0&Question={Question}&ParentId=null&IsAudio={IsAudio}";
+				var queryString = $"?FAQId=0&Question={Uri.EscapeDataString(Question)}&ParentId=null&IsAudio={IsAudio}";
 
 				entities = await SaveOrUpdateAsync<FAQModel>(string.Empty, queryString);
 				if (entities != null && entities.Status == StatusType.Success)

@@ -189,7 +189,7 @@ namespace CalleRix.Services
             ServiceResult<NewsCommentModel> objUserModel = null;            
             try
             {                
-                string param = $"/PostComment?NewsCommentId={0}&NewsId={ NewsId}&Comment={Comment}";
+                string param = $"/PostComment?NewsCommentId={0}&NewsId={ NewsId}&Comment={Uri.EscapeDataString(Comment)}";
 
                 objUserModel = await SaveOrUpdateAsync<NewsCommentModel>(payload: string.Empty, Query: param);
 

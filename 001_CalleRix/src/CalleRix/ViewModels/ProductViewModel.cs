@@ -52,7 +52,7 @@ namespace CalleRix.ViewModels
                 }
                 if (MinPrice != 0 && MaxPrice != 0)
                 {
-                    FilterItems = FilterItems.Where(x => Convert.ToDouble(x.Price) > MinPrice && Convert.ToDouble(x.Price) < MaxPrice).OrderBy(x => x.ActualPrice).ToList();
+                    FilterItems = FilterItems.Where(x => Convert.ToDouble(x.Price) >= MinPrice && Convert.ToDouble(x.Price) <= MaxPrice).OrderBy(x => x.ActualPrice).ToList();
                 }
                 if (SelectProductId != 0)
                 {

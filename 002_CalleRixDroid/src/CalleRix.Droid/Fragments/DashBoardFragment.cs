@@ -286,6 +286,11 @@ namespace CalleRix.Droid.Fragments
         {
             try
             {
+                if (View == null)
+                {
+                    // a load that ended after the fragment's view was gone (the session expired at start)
+                    return;
+                }
                 List<AdvertisementModel> lstAdvertisement = _dashboardViewModel.FilterAdverticementItems;
                 rltAdvertisement.Visibility = lstAdvertisement.Count > 0 ? ViewStates.Visible : ViewStates.Gone;
                 latestProductPagerAdapter.SetProductItems(lstAdvertisement);

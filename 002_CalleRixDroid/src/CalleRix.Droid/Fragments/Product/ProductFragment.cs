@@ -105,14 +105,14 @@ namespace CalleRix.Droid.Fragments.Product
                 imgCloseSearch.Click += ImgCloseSearch_Click;
                 imgFilter.Click += ImgFilter_Click;
 
-                if (_productViewModel.Items.Count == 0)
-                {
-                    await LoadApi(true, APIGetType.FirstTime);
-                }
-                else if (productAdapter == null)
+                if (productAdapter == null)
                 {
                     // the first visit loads the list in full: the cache may hold no more than a product whose details were opened
                     await LoadApi(true, APIGetType.Refresh);
+                }
+                else if (_productViewModel.Items.Count == 0)
+                {
+                    await LoadApi(true, APIGetType.FirstTime);
                 }
                 else
                 {
