@@ -101,7 +101,7 @@ namespace CalleRix.Tests
                 app.Send("type edtRetypeRegister Secret@1");
                 Assert.Equal("OtpVerificationActivity", Send(app, "tap btnSubmit"));
                 Assert.Equal(1, OtpCount(mobile));
-                Assert.Contains("TextView #txtResend \"RESENDCODE\"", app.Send("wait 61000"));
+                Assert.Contains("TextView #txtResend \"RESEND CODE\"", app.Send("wait 61000"));
                 app.Send("tap txtResend");
                 Assert.Equal(2, OtpCount(mobile));
                 TypeOtp(app, mobile);

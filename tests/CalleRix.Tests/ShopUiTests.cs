@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -33,9 +34,10 @@ namespace CalleRix.Tests
             Assert.Contains("#txtProductName \"Premium milk kit\"", list);
             Assert.Contains("#txtProductName \"Calf care kit\"", list);
 
-            Assert.Contains("#txtCategoryName \"Kits\"", app.Send("tap imgFilter"));
+            // the categories of the products kept on the phone, after the header row
+            var kits = Array.IndexOf(Texts(app.Send("tap imgFilter"), "txtCategoryName"), "Kits") + 1;
             Assert.Equal("ProductFilterActivity", app.Screen);
-            app.Send("item productRecyclerView 1 lnrCategory");
+            app.Send($"item productRecyclerView {kits} lnrCategory");
             app.Send("drag rangeSlider 2450 3000");
             app.Send("tap btnApply");
             Assert.Equal("MainActivity", app.Screen);
