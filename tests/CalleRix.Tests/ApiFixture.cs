@@ -162,6 +162,16 @@ namespace CalleRix.Tests
         /// </summary>
         protected static string[] Texts(string screen, string id) => Regex.Matches(screen, $"#{id} \"([^\"]*)\"").Select(x => x.Groups[1].Value).ToArray();
 
+        /// <summary>
+        /// The position of the first list row that shows the text.
+        /// </summary>
+        protected static int Row(string screen, string text)
+        {
+            var match = Regex.Match(screen, $@"^\s*\[(\d+)\] .*""{Regex.Escape(text)}""", RegexOptions.Multiline);
+            Assert.True(match.Success, screen);
+            return int.Parse(match.Groups[1].Value);
+        }
+
         protected async Task LogIn(string mobile, string password)
         {
             var signedIn = false;

@@ -257,15 +257,5 @@ namespace CalleRix.Tests
         static string Text(string screen, string id) => Texts(screen, id).First();
 
         static string Line(string screen, int row) => screen.Split('\n').First(x => x.TrimStart().StartsWith($"[{row}] "));
-
-        /// <summary>
-        /// The position of the first list row that shows the text.
-        /// </summary>
-        static int Row(string screen, string text)
-        {
-            var match = Regex.Match(screen, $@"^\s*\[(\d+)\] .*""{Regex.Escape(text)}""", RegexOptions.Multiline);
-            Assert.True(match.Success, screen);
-            return int.Parse(match.Groups[1].Value);
-        }
     }
 }

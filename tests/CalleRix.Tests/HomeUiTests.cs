@@ -128,7 +128,7 @@ namespace CalleRix.Tests
             using var dealer = new AppRunner();
             SignIn(dealer, ApiFixture.DealerMobile, ApiFixture.DealerPassword);
             dealer.Send("menu action_notification");
-            dealer.Send($"item notificationRecyclerView {Array.IndexOf(Texts(dealer.LastScreen, "txtDescription"), $"{order.OrderNo} from Test User to deliver.")} materialRippleLayout");
+            dealer.Send($"item notificationRecyclerView {Row(dealer.LastScreen, $"{order.OrderNo} from Test User to deliver.")} materialRippleLayout");
             Assert.Equal(new[] { "Outward Stock" }, Texts(dealer.LastScreen, "txtTitleToolbar"));
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -34,10 +33,10 @@ namespace CalleRix.Tests
             Assert.Contains("#txtProductName \"Premium milk kit\"", list);
             Assert.Contains("#txtProductName \"Calf care kit\"", list);
 
-            // the categories of the products kept on the phone, after the header row
-            var kits = Array.IndexOf(Texts(app.Send("tap imgFilter"), "txtCategoryName"), "Kits") + 1;
+            // the categories of the products kept on the phone
+            app.Send("tap imgFilter");
             Assert.Equal("ProductFilterActivity", app.Screen);
-            app.Send($"item productRecyclerView {kits} lnrCategory");
+            app.Send($"item productRecyclerView {Row(app.LastScreen, "Kits")} lnrCategory");
             app.Send("drag rangeSlider 2450 3000");
             app.Send("tap btnApply");
             Assert.Equal("MainActivity", app.Screen);
