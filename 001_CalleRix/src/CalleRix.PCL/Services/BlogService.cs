@@ -110,7 +110,7 @@ namespace CalleRix.Services
                 string additionalPath = string.Format("/BlogCommentList?offset={0}&limit={1}&id={2}", 0, 30, BlogId);
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var dbBlogData = DataManager<BlogCommentModel>.Instance.GetAll().ToList();
+                    var dbBlogData = DataManager<BlogCommentModel>.Instance.GetAll().Where(x => x.BlogId == BlogId).ToList();
                     if (dbBlogData != null && dbBlogData.Count > 0)
                     {
                         var minDate = dbBlogData.Min(x => x.CommentedDate).ToLocalDateStringFormat();
