@@ -28,13 +28,13 @@ namespace CalleRix.Services
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}&Comment={4}",
-                                    orderInfoId, amount, transferDateString, paymentType, comment);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType, Uri.EscapeDataString(comment));
                         }
                         else
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}",
-                                    orderInfoId, amount, transferDateString, paymentType);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType);
                         }
                     }
                     else if (paymentType == LocalizeStrings.LocalizationResources.PaymentMode_Bank)
@@ -44,13 +44,13 @@ namespace CalleRix.Services
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}&ChequeNumber={4}&ChequeDate={5}&BankName={6}&Comment={7}",
-                                    orderInfoId, amount, transferDateString, paymentType, chequeNumber, chequeDateString, bankName, comment);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType, chequeNumber, chequeDateString, Uri.EscapeDataString(bankName ?? string.Empty), Uri.EscapeDataString(comment));
                         }
                         else
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}&ChequeNumber={4}&ChequeDate={5}&BankName={6}",
-                                    orderInfoId, amount, transferDateString, paymentType, chequeNumber, chequeDateString, bankName);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType, chequeNumber, chequeDateString, Uri.EscapeDataString(bankName ?? string.Empty));
                         }
                     }
                     else if (paymentType == LocalizeStrings.LocalizationResources.PaymentMode_Others)
@@ -59,13 +59,13 @@ namespace CalleRix.Services
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}&UtrNumber={4}&Comment={5}",
-                                    orderInfoId, amount, transferDateString, paymentType, utrNumber, comment);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType, utrNumber, Uri.EscapeDataString(comment));
                         }
                         else
                         {
                             strParam = String.Format
                                     ("/SubmitCODTransactionForm?OrderInfoId={0}&Amount={1}&TransferDate={2}&PaymentType={3}&UtrNumber={4}",
-                                    orderInfoId, amount, transferDateString, paymentType, utrNumber);
+                                    orderInfoId, amount.ToString(System.Globalization.CultureInfo.InvariantCulture), transferDateString, paymentType, utrNumber);
                         }
                     }
                 }
