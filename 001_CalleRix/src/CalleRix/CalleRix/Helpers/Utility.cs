@@ -114,9 +114,9 @@ namespace CalleRix.Helpers
             var value = amtQty.ToString().Split('.');
             if (value.Length > 1)
             {
-                var qtySecond = value[1];
+                var qtySecond = value[1].Length > 2 ? value[1].Substring(0, 2) : value[1];
                 int Secondvalue = ((60 * Convert.ToInt32(qtySecond)) / (qtySecond.Length == 1 ? 10 : 100));
-                return Convert.ToDouble(value[0] + "." + Secondvalue).ToString("00.00");
+                return Convert.ToDouble(value[0] + "." + Secondvalue.ToString("00")).ToString("00.00");
             }
             return amtQty.ToString("00.00");
         }
