@@ -59,12 +59,14 @@ namespace CalleRix.ViewModels
                 else
                 {
                     NotifierHelper.ShowAlert(LocalizationResources.SomethingWentWrong, LocalizationResources.Ok);
+                    tcs.TrySetResult(string.Empty);
                 }
             }
             catch (Exception ex)
             {
                 LoadingIndicator.Dismiss();
                 ex.LogException();
+                tcs.TrySetResult(string.Empty);
             }
 
             return await tcs.Task;
