@@ -105,6 +105,7 @@ namespace CalleRix.Services
 		{
 			try
 			{
+                Client.DefaultRequestHeaders.Remove("Authorization");
                 var responseMessage = await Client.GetAsync(uri);
 
 				if (responseMessage != null && responseMessage.StatusCode == System.Net.HttpStatusCode.OK && responseMessage.IsSuccessStatusCode)
