@@ -102,7 +102,7 @@ namespace CalleRix.Services
 			ServiceResult<string> entities = null;
 			try
 			{
-				string query = $"/StockRequest?DealerStockImportId={dealerStockImportId}&StockAdded={stockAdded}&ProductId={productId}&Status={status}&Comment={comment}";
+				string query = $"/StockRequest?DealerStockImportId={dealerStockImportId}&StockAdded={stockAdded}&ProductId={productId}&Status={Uri.EscapeDataString(status ?? string.Empty)}&Comment={Uri.EscapeDataString(comment ?? string.Empty)}";
 				entities = await SaveOrUpdateAsync<string>(string.Empty, query);
 			}
 			catch (Exception ex)
