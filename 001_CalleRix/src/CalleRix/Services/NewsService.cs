@@ -147,7 +147,7 @@ namespace CalleRix.Services
 
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var existingMarketProduct = DataManager<NewsCommentModel>.Instance.GetAll().ToList();
+                    var existingMarketProduct = DataManager<NewsCommentModel>.Instance.GetAll().Where(x => x.NewsId.Equals(NewsId)).ToList();
                     if (existingMarketProduct != null && existingMarketProduct.Count > 0)
                     {
                         string lastUpdatedDate = existingMarketProduct.Min(x => x.CommentedDate).ToLocalDateStringFormat();
