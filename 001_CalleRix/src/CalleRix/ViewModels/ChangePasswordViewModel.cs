@@ -67,17 +67,20 @@ namespace CalleRix.ViewModels
                     else
                     {
                         NotifierHelper.ShowAlert(data.ErrorMessage, LocalizationResources.Ok);
+                        tcs.TrySetResult(string.Empty);
                     }
                 }
                 else
                 {
                     NotifierHelper.ShowAlert(LocalizationResources.SomethingWentWrong, LocalizationResources.Ok);
+                    tcs.TrySetResult(string.Empty);
                 }
             }
             catch (Exception ex)
             {
                 LoadingIndicator.Dismiss();
                 ex.LogException();
+                tcs.TrySetResult(string.Empty);
             }
 
             return await tcs.Task;
