@@ -73,7 +73,7 @@ namespace CalleRix.ViewModels
         {
             try
             {
-               _latestproductitems = DataManager<ProductModel>.Instance.GetAll().Where(x => x.CreatedDate.Date >= DateTime.Now.Date.AddDays(-15)).Take(5).ToList();
+               _latestproductitems = DataManager<ProductModel>.Instance.GetAll().Where(x => x.CreatedDate.Date >= DateTime.Now.Date.AddDays(-15)).OrderByDescending(x => x.CreatedDate).Take(5).ToList();
             }
             catch (Exception ex)
             {
