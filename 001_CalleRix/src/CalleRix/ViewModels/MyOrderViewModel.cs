@@ -19,7 +19,7 @@ namespace CalleRix.ViewModels
         {
             get
             {
-                if (_items != null)
+                if (_items == null)
                     GetMyOrder();
                 return _items;
             }
