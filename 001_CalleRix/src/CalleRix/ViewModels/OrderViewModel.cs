@@ -13,7 +13,7 @@ namespace CalleRix.ViewModels
         public List<OrderModel> _items { get; set; }
         public List<OrderModel> Items
         {
-            get { if (_items != null) { GetOrder(); } return _items; }
+            get { if (_items == null) { GetOrder(); } return _items; }
             set { _items = value; }
         }
 
