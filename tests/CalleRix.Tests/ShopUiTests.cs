@@ -42,6 +42,10 @@ namespace CalleRix.Tests
             Assert.Equal("MainActivity", app.Screen);
             Assert.Equal(new[] { "Premium milk kit" }, Texts(app.LastScreen, "txtProductName"));
             app.Send("tap imgFilter");
+            app.Send("drag rangeSlider 0 600");
+            app.Send("tap btnApply");
+            Assert.Equal(new[] { "Calf care kit" }, Texts(app.LastScreen, "txtProductName"));
+            app.Send("tap imgFilter");
             app.Send("drag rangeSlider 500 2400");
             app.Send("tap btnApply");
             Assert.Equal(new[] { "Dairy starter kit", "Calf care kit" }, Texts(app.LastScreen, "txtProductName"));

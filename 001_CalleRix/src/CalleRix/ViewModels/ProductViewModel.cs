@@ -50,7 +50,7 @@ namespace CalleRix.ViewModels
                         .Where(p => CategoryFilterItems.Any(p2 => p2.CategoryId == p.CategoryId)).OrderBy(x => x.ActualPrice)
                         .ToList();
                 }
-                if (MinPrice != 0 && MaxPrice != 0)
+                if (MaxPrice != 0)
                 {
                     FilterItems = FilterItems.Where(x => Convert.ToDouble(x.Price) >= MinPrice && Convert.ToDouble(x.Price) <= MaxPrice).OrderBy(x => x.ActualPrice).ToList();
                 }
