@@ -141,7 +141,7 @@ namespace CalleRix.Services
             {
                 string additionalParam = string.Empty;
                 if (!string.IsNullOrEmpty(CODComment))
-                    additionalParam = string.Format("Order/DealerStatusUpdate?OrderInfoId={0}&VerificationCode={1}&MainOrderInfoId={2}&CODComment={3}", OrderInfoId, VerifyCode, MainOrderInfoId, CODComment);
+                    additionalParam = string.Format("Order/DealerStatusUpdate?OrderInfoId={0}&VerificationCode={1}&MainOrderInfoId={2}&CODComment={3}", OrderInfoId, VerifyCode, MainOrderInfoId, Uri.EscapeDataString(CODComment));
                 else
                     additionalParam = string.Format("Order/DealerStatusUpdate?OrderInfoId={0}&VerificationCode={1}&MainOrderInfoId={2}", OrderInfoId, VerifyCode, MainOrderInfoId);
 
@@ -230,7 +230,7 @@ namespace CalleRix.Services
             ServiceResult<string> objOrderCancel;
             try
             {
-                string additionalParam = string.Format("Order/CancelOrder?OrderInfoId={0}&ReasonToCancel={1}&CanDeductCharge={2}", OrderInfoId, reasonToCancel, canDeductCharge);
+                string additionalParam = string.Format("Order/CancelOrder?OrderInfoId={0}&ReasonToCancel={1}&CanDeductCharge={2}", OrderInfoId, Uri.EscapeDataString(reasonToCancel ?? string.Empty), canDeductCharge);
 
                 objOrderCancel = await this.PostAsync<ServiceResult<string>>(additionalParam, string.Empty);
                 if (objOrderCancel != null && objOrderCancel.Status == StatusType.Success)
