@@ -65,7 +65,7 @@ namespace CalleRix.ViewModels
         {
             try
             {
-                _items = DataManager<NewsModel>.Instance.GetAll().Where(x => x.CreatedDate.Date < DateTime.Now.Date.AddDays(-1)).OrderByDescending(x => x.Date.Date).ToList();
+                _items = DataManager<NewsModel>.Instance.GetAll().Where(x => x.CreatedDate.Date <= DateTime.Now.Date.AddDays(-1)).OrderByDescending(x => x.Date.Date).ToList();
             }
             catch (Exception ex)
             {
