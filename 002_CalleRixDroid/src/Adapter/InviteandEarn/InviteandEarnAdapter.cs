@@ -329,12 +329,12 @@ namespace CalleRix.Droid.Adapter.InviteandEarn
                         if (results.Result)
                         {
                             GiftRedeemRequestModel request = new GiftRedeemRequestModel();
-                            request.ChainId = Convert.ToInt32(_frag._inviteEarnViewModel._items[0].ChainId);
+                            request.ChainId = Convert.ToInt32(Item.ChainId);
                             request.VillageId = Settings.User.VillageId;
                             request.TalukaId = Settings.User.TalukaId;
                             request.Address = Settings.User.Address;
                             request.ZipCode = Settings.User.Zipcode;
-                            request.ChainStatus = _frag._inviteEarnViewModel._items[0].ChainStatus;
+                            request.ChainStatus = Item.ChainStatus;
                             await _frag._inviteEarnViewModel.GiftRedeem(request, (obj) => {
                                 if (obj)
                                 {
