@@ -207,6 +207,7 @@ namespace CalleRix.Droid.Fragments.News
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
