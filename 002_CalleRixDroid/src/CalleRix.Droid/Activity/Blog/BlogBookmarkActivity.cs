@@ -218,6 +218,7 @@ namespace CalleRix.Droid.Activity.Blog
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                 }
                 else
