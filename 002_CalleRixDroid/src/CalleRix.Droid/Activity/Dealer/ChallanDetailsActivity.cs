@@ -188,7 +188,7 @@ namespace CalleRix.Droid.Activity.Dealer
                 };
                 txtTakePhoto.Click += (sender4, e4) =>
                 {
-                    if (Build.VERSION.SdkInt > BuildVersionCodes.M)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                     {
                         try
                         {
@@ -405,6 +405,7 @@ namespace CalleRix.Droid.Activity.Dealer
 
             catch (System.Exception ex)
             {
+                LoadingIndicator.Instance.Dismiss();
                 ex.LogException();
             }
         }
