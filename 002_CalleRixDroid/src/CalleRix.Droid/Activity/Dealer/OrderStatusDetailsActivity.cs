@@ -138,6 +138,7 @@ namespace CalleRix.Droid.Activity.Dealer
 
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
