@@ -275,6 +275,8 @@ namespace Android.Media
 
         public event EventHandler Completion;
 
+        public event EventHandler Prepared;
+
         public string DataSource { get; private set; }
 
         public bool IsPlaying { get; private set; }
@@ -297,6 +299,9 @@ namespace Android.Media
         public void Prepare()
         {
         }
+
+        /// <summary>Prepared follows on the UI queue, as when the stream has loaded.</summary>
+        public void PrepareAsync() => Android.Runtime.Device.Post(() => Prepared?.Invoke(this, EventArgs.Empty));
 
         public void Reset()
         {

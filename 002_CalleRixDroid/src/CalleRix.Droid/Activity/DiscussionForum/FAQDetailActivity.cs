@@ -145,8 +145,8 @@ namespace CalleRix.Droid.Activity.DiscussionForum
                     _player = new MediaPlayer();
                     _player.Reset();
                     _player.SetDataSource(Configuration.BaseImageUrl + fAQModelPerson.Question);
-                    _player.Prepare();
-                    _player.Start();
+                    _player.Prepared += (object sender3, EventArgs e3) => ((MediaPlayer)sender3).Start();
+                    _player.PrepareAsync();
 
                     _player.Completion += (object sender2, EventArgs e2) =>
                     {

@@ -168,8 +168,8 @@ namespace CalleRix.Droid.Adapter.DiscussionForum
 
                         _frg._player.Reset();
                         _frg._player.SetDataSource(Helpers.Configuration.BaseImageUrl + Item.Question);
-                        _frg._player.Prepare();
-                        _frg._player.Start();
+                        _frg._player.Prepared += (sender3, e3) => _frg._player.Start();
+                        _frg._player.PrepareAsync();
                         _frg._player.Completion += (sender2, e2) =>
                         {
                             try

@@ -71,8 +71,8 @@ namespace CalleRix.Droid.Adapter.DiscussionForum
                         _frg.BindPlayData();
                         _frg._player.Reset();
                         _frg._player.SetDataSource(CalleRix.Helpers.Configuration.BaseImageUrl + Item.Question);
-                        _frg._player.Prepare();
-                        _frg._player.Start();
+                        _frg._player.Prepared += (sender3, e3) => _frg._player.Start();
+                        _frg._player.PrepareAsync();
 
                         _frg._player.Completion += (sender2, e2) =>
                         {
