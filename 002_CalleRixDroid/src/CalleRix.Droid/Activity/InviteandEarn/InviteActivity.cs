@@ -202,7 +202,7 @@ namespace CalleRix.Droid.Activity.InviteandEarn
         {
             try
             {
-                ClipboardManager clipboard = (ClipboardManager)GetSystemService(Context.ClipboardService);
+                Android.Content.ClipboardManager clipboard = (Android.Content.ClipboardManager)GetSystemService(Context.ClipboardService);
                 ClipData clip = ClipData.NewPlainText("text", txtInviteCode.Text);
                 clipboard.PrimaryClip = clip;
 
