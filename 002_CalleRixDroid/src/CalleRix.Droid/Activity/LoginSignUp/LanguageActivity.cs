@@ -263,7 +263,8 @@ namespace CalleRix.Droid.Activity.LoginSignUp
                     }
                     else
                     {
-                        RequestPermissions(PermissionsStorage, RequestLocationId);
+                        var messageText = $"To use the plugin the {Permission.Location} permission is required.";
+                        this.ShowAlert(messageText, LocalizeStrings.LocalizationResources.Ok, "Settings", openSetting);
                     }
                 }
             }
