@@ -182,6 +182,7 @@ namespace CalleRix.Droid.Activity.News
 			{
 				if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
 				{
+					lnrLoader.Visibility = ViewStates.Gone;
 					BindData();
 					return;
 				}
