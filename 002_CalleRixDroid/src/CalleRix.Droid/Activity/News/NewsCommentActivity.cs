@@ -233,6 +233,7 @@ namespace CalleRix.Droid.Activity.News
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.ReloadAll);
                     return;
                 }
