@@ -153,6 +153,8 @@ namespace CalleRix.Droid.Activity.Setting
                     {
                         edtStreet1.Text = addressModel.StreetAddress;
                         txtStreet1.Visibility = !string.IsNullOrEmpty(edtStreet1.Text) ? ViewStates.Visible : ViewStates.Invisible;
+                        edtStreet2.Text = addressModel.AddressLine2;
+                        txtStreet2.Visibility = !string.IsNullOrEmpty(edtStreet2.Text) ? ViewStates.Visible : ViewStates.Invisible;
                         txtDistrictValue.Text = addressModel.District;
                         txtDistrict.Visibility = !string.IsNullOrEmpty(txtDistrictValue.Text) ? ViewStates.Visible : ViewStates.Invisible;
                         txtTalukaValue.Text = addressModel.Taluka;
@@ -853,6 +855,7 @@ namespace CalleRix.Droid.Activity.Setting
                 if (IsEdit)
                 {
                     addressModel.StreetAddress = edtStreet1.Text;
+                    addressModel.AddressLine2 = edtStreet2.Text;
                     addressModel.Zipcode = edtZipCode.Text;
                     addressModel.State = txtStateValue.Text;
                     addressModel.Country = txtCountryValue.Text;
@@ -885,6 +888,7 @@ namespace CalleRix.Droid.Activity.Setting
                     addressModel = new AddressModel
                     {
                         StreetAddress = edtStreet1.Text,
+                        AddressLine2 = edtStreet2.Text,
                         Zipcode = edtZipCode.Text,
                         State = txtStateValue.Text,
                         Country = txtCountryValue.Text,
