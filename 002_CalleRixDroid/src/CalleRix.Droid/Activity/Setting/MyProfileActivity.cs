@@ -371,7 +371,7 @@ namespace CalleRix.Droid.Activity.Setting
 
                 txtTakePhotoProfile.Click += (sender3, e3) =>
                 {
-                    if ((int)Build.VERSION.SdkInt > 23)
+                    if ((int)Build.VERSION.SdkInt >= 23)
                     {
                         try
                         {
