@@ -120,7 +120,7 @@ namespace Android.Webkit
 
         public void LoadData(string data, string mimeType, string encoding)
         {
-            string html = encoding == "base64" ? System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(data ?? string.Empty)) : System.Net.WebUtility.UrlDecode(data ?? string.Empty);
+            string html = encoding == "base64" ? System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(data ?? string.Empty)) : Uri.UnescapeDataString(data ?? string.Empty);
             ShowData("about:blank", html);
         }
 

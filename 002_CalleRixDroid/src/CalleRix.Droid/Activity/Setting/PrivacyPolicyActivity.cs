@@ -148,7 +148,7 @@ namespace CalleRix.Droid.Activity.Setting
                 wvPrivacyPolicy.Settings.LoadWithOverviewMode = true;
                 wvPrivacyPolicy.Settings.UseWideViewPort = true;
                 wvPrivacyPolicy.Settings.SetLayoutAlgorithm(WebSettings.LayoutAlgorithm.TextAutosizing);
-                wvPrivacyPolicy.LoadData(Java.Net.URLEncoder.Encode(Item.LocalePageContent, "UTF-8").Replace("/", ""), "text/html", "UTF-8");
+                wvPrivacyPolicy.LoadData(Java.Net.URLEncoder.Encode(Item.LocalePageContent, "UTF-8").Replace("/", "").Replace("+", "%20"), "text/html", "UTF-8");
             }
             catch (Exception ex)
             {
