@@ -133,7 +133,7 @@ namespace CalleRix.Droid.Adapter.Cart
         {
             try
             {
-                NotifyItemRangeChanged(0, 0);
+                NotifyItemChanged(0);
             }
             catch (Exception ex)
             {
