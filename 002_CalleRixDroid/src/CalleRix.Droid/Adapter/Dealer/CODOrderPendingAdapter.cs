@@ -213,6 +213,17 @@ namespace CalleRix.Droid.Adapter.Dealer
             try
             {
                 Item = _item;
+                isCodPendingSelected = _frag._lstSelectedDealerCodOrderPending.Exists(x => x.MainOrderInfoId.Equals(Item.MainOrderInfoId));
+                if (isCodPendingSelected)
+                {
+                    imgCodeSelect.SetImageResource(Resource.Drawable.ic_check_box);
+                    imgCodeSelect.SetColorFilter(new Android.Graphics.Color(ContextCompat.GetColor(_context, Resource.Color.colorPrimary)));
+                }
+                else
+                {
+                    imgCodeSelect.SetImageResource(Resource.Drawable.ic_checkbox_unselect);
+                    imgCodeSelect.ClearColorFilter();
+                }
                 txtCodOrderNoValue.Text = Item.OrderNo;
                 txtCodOrderAmountValue.Text = string.Format("{0}/-", Item.OrderAmount.ToString());
                 txtCodOrderDateValue.Text = Item.OrderDate.ToString(Utility.DateFormat);
