@@ -107,7 +107,8 @@ namespace CalleRix.Droid.Adapter.Dealer
             try
             {
                 Item = _item;
-                if (Item.TransferDate.ToString().Equals("01-01-0001 00:00:00") 
+                if (Item.TransferDate == DateTime.MinValue
+                    || Item.TransferDate.ToString().Equals("01-01-0001 00:00:00") 
                     || Item.TransferDate.ToString().Equals("01/01/0001 12:00:00 AM")
                     || Item.TransferDate.ToString().Equals("1/1/0001 00:00:00 AM")
                     || Item.TransferDate.ToString().Equals("1/1/0001 12:00:00 AM")
