@@ -82,7 +82,7 @@ namespace CalleRix.Droid.Adapter.Dealer
             try
             {
                 Item = _item;
-                if (Item.DeliveredDate.ToString().Equals("01-01-0001 00:00:00"))
+                if (Item.DeliveredDate == DateTime.MinValue)
 
                 {
                     txtDealerLedgerDeliveredDateValue.Text = string.Empty;
@@ -96,7 +96,8 @@ namespace CalleRix.Droid.Adapter.Dealer
                 txtDealerLedgerOrderNumberValue.Text = Item.OrderNumber;
                 txtDealerLedgerBuyerNameValue.Text = Item.LocaleBuyerName;
 
-                if (Item.DueDate.ToString().Equals("01-01-0001 00:00:00")
+                if (Item.DueDate == DateTime.MinValue
+                    || Item.DueDate.ToString().Equals("01-01-0001 00:00:00")
                     || Item.DueDate.ToString().Equals("01/01/0001 12:00:00 AM")
                     || Item.DueDate.ToString().Equals("1/1/0001 00:00:00 AM")
                     || Item.DueDate.ToString().Equals("1/1/0001 12:00:00 AM")
