@@ -302,6 +302,11 @@ namespace CalleRix.Droid.Adapter.Dealer
                     materialRippleLayout.Visibility = ViewStates.Gone;
                     materialRippleReadyforDispatch.Visibility = ViewStates.Visible;
                 }
+                else
+                {
+                    materialRippleLayout.Visibility = ViewStates.Gone;
+                    materialRippleReadyforDispatch.Visibility = ViewStates.Gone;
+                }
             }
             catch (Exception ex)
             {
