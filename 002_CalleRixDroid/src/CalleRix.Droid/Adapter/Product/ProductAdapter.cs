@@ -68,7 +68,7 @@ namespace CalleRix.Droid.Adapter.Product
                 {
                     var _viewHolder = holder as ProductListViewHolder;
 
-                    _viewHolder.BindData(_lstProduct[position], position);
+                    _viewHolder.BindData(GetRows()[position], position);
                 }
                 else if (layoutType == LAYOUT_GRID)
                 {
@@ -91,16 +91,23 @@ namespace CalleRix.Droid.Adapter.Product
             }
         }
 
+        private List<ProductModel> GetRows()
+        {
+            var firstGrid = _lstProduct.FirstOrDefault(x => !x.IsComposite);
+            return _lstProduct.Where(x => x.IsComposite || x == firstGrid).ToList();
+        }
+
         public override int GetItemViewType(int position)
         {
-            if (position == _lstProduct.Count - 1 && _lstProduct[position].Id == 0)
+            var rows = GetRows();
+            if (position == rows.Count - 1 && rows[position].Id == 0)
 
             {
                 return LAYOUT_FOOTER;
             }
             else
             {
-                if (_lstProduct[position].IsComposite)
+                if (rows[position].IsComposite)
                 {
                     return LAYOUT_LIST;
                 }
