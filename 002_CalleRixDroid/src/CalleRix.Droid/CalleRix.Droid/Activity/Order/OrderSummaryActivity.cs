@@ -329,7 +329,7 @@ namespace CalleRix.Droid.Activity.Order
                                                             Helper.Utils.EnterAnim(this);
                                                         }
                                                     }
-                                                    else
+                                                    else if (!string.IsNullOrEmpty(obj))
                                                     {
                                                         var intent = new Intent(this, typeof(CalleRix.Droid.Activity.Payment.PaymentWebViewActivity));
                                                         intent.AddFlags(ActivityFlags.ClearTop);
@@ -361,6 +361,8 @@ namespace CalleRix.Droid.Activity.Order
                                     {
                                         if (isCod)
                                         {
+                                            if (string.IsNullOrEmpty(obj))
+                                                return;
                                             var intent = new Intent(this, typeof(CalleRix.Droid.Activity.Payment.ThankYouActivity));
                                             intent.AddFlags(ActivityFlags.ClearTop);
                                             intent.PutExtra("isThankYou", true);
