@@ -32,6 +32,7 @@ namespace Android.Support.V4.App
 
         internal int State;
         internal ViewGroup Container;
+        private FragmentManager _children;
 
         public Fragment()
         {
@@ -42,6 +43,9 @@ namespace Android.Support.V4.App
         public FragmentActivity Activity { get; internal set; }
 
         public FragmentManager FragmentManager { get; internal set; }
+
+        /// <summary>Fragments nested in this one (pager pages): they follow its lifecycle and go with its view.</summary>
+        public FragmentManager ChildFragmentManager => _children ?? (_children = new FragmentManager(Activity, this));
 
         public View View { get; private set; }
 
@@ -144,17 +148,20 @@ namespace Android.Support.V4.App
             {
                 CreateView();
                 State = ActivityCreated;
+                _children?.DispatchHost(Lifecycle.Created);
             }
             if (State < Started && target >= Started)
             {
                 OnStart();
                 State = Started;
+                _children?.DispatchHost(Lifecycle.Started);
                 AfterStart();
             }
             if (State < Resumed && target >= Resumed)
             {
                 OnResume();
                 State = Resumed;
+                _children?.DispatchHost(Lifecycle.Resumed);
             }
         }
 
@@ -186,16 +193,20 @@ namespace Android.Support.V4.App
         {
             if (State == Resumed && target < Resumed)
             {
+                _children?.DispatchHost(Lifecycle.Paused);
                 OnPause();
                 State = Started;
             }
             if (State == Started && target < Started)
             {
+                _children?.DispatchHost(Lifecycle.Stopped);
                 OnStop();
                 State = ActivityCreated;
             }
             if (State == ActivityCreated && target < ActivityCreated)
             {
+                _children?.DispatchHost(Lifecycle.Destroyed);
+                _children = null;
                 OnDestroyView();
                 DestroyView();
                 State = Created;
@@ -314,12 +325,14 @@ namespace Android.Support.V4.App
     public class FragmentManager : Java.Lang.Object
     {
         private readonly FragmentActivity _host;
+        private readonly Fragment _parent;
         private readonly List<Fragment> _active = new List<Fragment>();
         private readonly List<FragmentTransaction> _backStack = new List<FragmentTransaction>();
 
-        internal FragmentManager(FragmentActivity host)
+        internal FragmentManager(FragmentActivity host, Fragment parent = null)
         {
             _host = host;
+            _parent = parent;
         }
 
         /// <summary>Fragments added (containers, dialogs and pager pages), in order.</summary>
@@ -345,6 +358,10 @@ namespace Android.Support.V4.App
         {
             get
             {
+                if (_parent != null)
+                {
+                    return _parent.State;
+                }
                 if (_host.IsDestroyed || _host.IsFinishing && !_host.IsResumed)
                 {
                     return Fragment.Created;

@@ -33,7 +33,7 @@ namespace CalleRix.Droid.Fragments.Blog
                 tabsBlog = view.FindViewById<TabLayout>(Resource.Id.tabsBlog);
                 viewPagerBlog = view.FindViewById<ViewPager>(Resource.Id.viewPagerBlog);
 
-                BlogTabAdapter blogTabAdapter = new BlogTabAdapter((Activity as MainActivity).SupportFragmentManager, this);
+                BlogTabAdapter blogTabAdapter = new BlogTabAdapter(ChildFragmentManager, this);
                 viewPagerBlog.Adapter = blogTabAdapter;
                 tabsBlog.SetupWithViewPager(viewPagerBlog);
                 tabsBlog.SetBackgroundColor(new Android.Graphics.Color(Android.Resource.Color.White));
