@@ -37,9 +37,15 @@ namespace CalleRix.Droid.Fragments.Blog
         int _currentCount, previousCount;
         #endregion
 
+        public BlogTabListFragment()
+        {
+        }
+
         public BlogTabListFragment(BlogType blogType)
         {
             _blogType = blogType;
+            Arguments = new Bundle();
+            Arguments.PutInt("blogType", (int)blogType);
         }
 
         #region Override Methods
@@ -54,6 +60,7 @@ namespace CalleRix.Droid.Fragments.Blog
             try
             {
                 base.OnViewCreated(view, savedInstanceState);
+                if (Arguments != null && Arguments.ContainsKey("blogType")) _blogType = (BlogType)Arguments.GetInt("blogType");
 
                 blogSwipeRefreshLayout = view.FindViewById<SwipeRefreshLayout>(Resource.Id.blogSwipeRefreshLayout);
                 blogSwipeRefreshLayout.SetColorSchemeColors(Utils.colorSchemes);
@@ -178,6 +185,7 @@ namespace CalleRix.Droid.Fragments.Blog
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
