@@ -122,6 +122,8 @@ namespace CalleRix.Droid.Fragments
                 txtToDate.SetTypeface(FontFactory.GetGothaProRegular(Activity), TypefaceStyle.Normal);
 
                 _dashboardViewModel = new DashboardViewModel();
+                latestMarketAdapter = null;
+                currentOngoingOrderAdapter = null;
             }
             catch (Exception ex)
             {
