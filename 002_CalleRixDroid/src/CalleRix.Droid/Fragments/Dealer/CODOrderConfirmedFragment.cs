@@ -30,6 +30,10 @@ namespace CalleRix.Droid.Fragments.Dealer
         public CodOrderViewModel _codOrderViewModel;
         List<DealerCodOrderList> lstDealerCodOrderConfirmed;
         int _currentCount = 0, previousCount;
+        public CODOrderConfirmedFragment()
+        {
+        }
+
         public CODOrderConfirmedFragment(CODOrderFragment cODOrderFragment)
         {
             try
