@@ -20,6 +20,9 @@ namespace CalleRix.Droid.Fragments.Dealer
         private TabLayout tabsCODOrder;
         private ViewPager viewPagerCODOrder;
         private int _viewPagerItems;
+        public CODOrderFragment()
+        {
+        }
         public CODOrderFragment(int viewPagerItems)
         {
             _viewPagerItems = viewPagerItems;
@@ -43,7 +46,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 tabsCODOrder = view.FindViewById<TabLayout>(Resource.Id.tabsCODOrder);
                 viewPagerCODOrder = view.FindViewById<ViewPager>(Resource.Id.viewPagerCODOrder);
 
-                var adapter = new CODOrderAdapter(((MainActivity)Activity).SupportFragmentManager, this);
+                var adapter = new CODOrderAdapter(ChildFragmentManager, this);
                 viewPagerCODOrder.Adapter = adapter;
                 tabsCODOrder.SetupWithViewPager(viewPagerCODOrder);
                 tabsCODOrder.SetBackgroundColor(new Android.Graphics.Color(17170443));
