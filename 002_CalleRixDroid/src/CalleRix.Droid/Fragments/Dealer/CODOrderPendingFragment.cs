@@ -210,6 +210,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    ((View)lnrLoader).Visibility = ViewStates.Gone;
                     BindData(APIGetType.DataNotAvailable);
                     return;
                 }
