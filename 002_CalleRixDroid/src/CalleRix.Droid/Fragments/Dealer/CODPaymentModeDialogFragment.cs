@@ -180,6 +180,12 @@ namespace CalleRix.Droid.Fragments.Dealer
                     rltLoader.Visibility = Android.Views.ViewStates.Gone;
                     BindData();
                 }
+                else
+                {
+                    rltLoader.Visibility = Android.Views.ViewStates.Gone;
+                    lnrPopupEmpty.Visibility = Android.Views.ViewStates.Visible;
+                    lstPaymentMode.Visibility = Android.Views.ViewStates.Gone;
+                }
             }
             catch (Exception ex)
             {
