@@ -171,6 +171,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!CalleRix.ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.All);
                     return;
                 }
