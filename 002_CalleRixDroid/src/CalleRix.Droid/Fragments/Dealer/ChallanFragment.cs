@@ -168,6 +168,8 @@ namespace CalleRix.Droid.Fragments.Dealer
                         if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                         {
                             BindData(APIGetType.REFRESH);
+                            refreshInProgress = false;
+                            challanSwipeRefreshLayout.Refreshing = false;
                         }
                         else
                         {
@@ -482,6 +484,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                     }
                     catch (Exception ex)
                     {
+                        base64String = string.Empty;
                         ex.LogException();
                     }
                 }
@@ -545,6 +548,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             }
             catch (Exception ex)
             {
+                LoadingIndicator.Instance.Dismiss();
                 ex.LogException();
             }
         }
