@@ -162,6 +162,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(); return;
                 }
                 if (showLoader) { lnrLoader.Visibility = ViewStates.Visible; }
@@ -187,9 +188,9 @@ namespace CalleRix.Droid.Fragments.Dealer
                     txtTotalStockAmmount.Visibility = ViewStates.Visible;
                     lnrEmptyView.Visibility = ViewStates.Gone;
                     exportSwipeRefreshLayout.Visibility = ViewStates.Visible;
+                    txtTotalStockAmmount.Text = string.Format("{0} : {1}/-", LocalizationResources.ImportStock_TotalStockAmount, items[0].DealerTotalStockAmmount);
                     if (exportListAdapter == null)
                     {
-                        txtTotalStockAmmount.Text = string.Format("{0} : {1}/-", LocalizationResources.ImportStock_TotalStockAmount, items[0].DealerTotalStockAmmount);
                         exportListAdapter = new ExportListAdapter(Activity, items);
                         exportRecyclerView.SetAdapter(exportListAdapter);
                     }
