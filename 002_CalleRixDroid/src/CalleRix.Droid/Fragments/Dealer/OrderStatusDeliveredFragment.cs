@@ -171,6 +171,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
@@ -213,6 +214,10 @@ namespace CalleRix.Droid.Fragments.Dealer
                     else
                     {
                         orderStatusDeliveredAdapter.UpdateItem(lstOrderStatusDelivered, this);
+                        if (orderStatusDeliveredRecyclerView.GetAdapter() != orderStatusDeliveredAdapter)
+                        {
+                            orderStatusDeliveredRecyclerView.SetAdapter(orderStatusDeliveredAdapter);
+                        }
                     }
                 }
                 else
