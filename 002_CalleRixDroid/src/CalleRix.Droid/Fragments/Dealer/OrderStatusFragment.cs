@@ -19,6 +19,10 @@ namespace CalleRix.Droid.Fragments.Dealer
         ViewPager viewPagerOrderStatus;
         Int32 _viewPagerItems;
 
+        public OrderStatusFragment()
+        {
+        }
+
         public OrderStatusFragment(int viewPagerItems)
         {
             _viewPagerItems = viewPagerItems;
@@ -37,7 +41,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 base.OnViewCreated(view, savedInstanceState);
                 tabsOrderStatus = view.FindViewById<TabLayout>(Resource.Id.tabsOrderStatus);
                 viewPagerOrderStatus = view.FindViewById<ViewPager>(Resource.Id.viewPagerOrderStatus);
-                OrderStatusAdapter orderStatusAdapter = new OrderStatusAdapter((Activity as MainActivity).SupportFragmentManager, this);
+                OrderStatusAdapter orderStatusAdapter = new OrderStatusAdapter(ChildFragmentManager, this);
                 viewPagerOrderStatus.Adapter = orderStatusAdapter;
                 tabsOrderStatus.SetupWithViewPager(viewPagerOrderStatus);
 
