@@ -176,6 +176,7 @@ namespace CalleRix.Droid.Fragments.DiscussionForum
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
