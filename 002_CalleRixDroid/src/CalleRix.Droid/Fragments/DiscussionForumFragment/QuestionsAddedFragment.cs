@@ -179,6 +179,7 @@ namespace CalleRix.Droid.Fragments.DiscussionForum
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
