@@ -287,6 +287,7 @@ namespace CalleRix.Droid.Fragments.MarketPrice
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
