@@ -36,6 +36,10 @@ namespace CalleRix.Droid.Fragments.MyOrder
             CancelOrderDialogFragment fragment = new CancelOrderDialogFragment();
             fragment._orderInfoId = orderInfoId;
             fragment._currentStatus = currentStatus;
+            Bundle args = new Bundle();
+            args.PutInt("orderInfoId", orderInfoId);
+            args.PutString("currentStatus", currentStatus);
+            fragment.Arguments = args;
             return fragment;
         }
 
@@ -62,6 +66,11 @@ namespace CalleRix.Droid.Fragments.MyOrder
             try
             {
                 base.OnViewCreated(view, savedInstanceState);
+                if (Arguments != null)
+                {
+                    _orderInfoId = Arguments.GetInt("orderInfoId");
+                    _currentStatus = Arguments.GetString("currentStatus");
+                }
                 lnrMain = view.FindViewById<LinearLayout>(Resource.Id.lnrMain);
                 txtWhyCancelOrder = view.FindViewById<TextView>(Resource.Id.txtWhyCancelOrder);
                 txtWrongOrder = view.FindViewById<RadioButton>(Resource.Id.txtWrongOrder);
