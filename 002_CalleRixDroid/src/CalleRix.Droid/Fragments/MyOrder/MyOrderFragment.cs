@@ -65,6 +65,7 @@ namespace CalleRix.Droid.Fragments.MyOrder
                 RecyclerEndlessScrollListener endlessScrollListener = new RecyclerEndlessScrollListener(layoutManager, myOrderSwipeRefreshLayout, Activity);
                 myOrderRecyclerView.AddOnScrollListener(endlessScrollListener);
                 _myOrderViewModel = new OrderListViewModel();
+                myOrderAdapter = null;
 
                 endlessScrollListener.LoadMore += (obj) =>
                 {
@@ -153,6 +154,7 @@ namespace CalleRix.Droid.Fragments.MyOrder
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }
