@@ -295,6 +295,10 @@ namespace CalleRix.Droid.Fragments.Product
                     else
                     {
                         productAdapter.UpdateItem(lstItems);
+                        if (productRecyclerView.GetAdapter() != productAdapter)
+                        {
+                            productRecyclerView.SetAdapter(productAdapter);
+                        }
                     }
                 }
                 else
