@@ -351,12 +351,28 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlags
     {
+        Signatures = 64,
         MetaData = 128
     }
 
     public class PackageInfo : Java.Lang.Object
     {
         public string PackageName { get; set; }
+
+        public Signature[] Signatures { get; set; }
+    }
+
+    /// <summary>A signing certificate; ToCharsString gives its bytes in hex.</summary>
+    public class Signature : Java.Lang.Object
+    {
+        private readonly byte[] _certificate;
+
+        public Signature(byte[] certificate)
+        {
+            _certificate = certificate;
+        }
+
+        public string ToCharsString() => string.Concat(_certificate.Select(b => b.ToString("x2")));
     }
 
     /// <summary>Knows the app itself and the packages in Device.InstalledPackages.</summary>
@@ -375,7 +391,7 @@ namespace Android.Content.PM
         {
             if (packageName == Device.PackageName || Device.InstalledPackages.Contains(packageName))
             {
-                return new PackageInfo { PackageName = packageName };
+                return new PackageInfo { PackageName = packageName, Signatures = flags.HasFlag(PackageInfoFlags.Signatures) ? new[] { new Signature(Device.SigningCertificate) } : null };
             }
             throw new NameNotFoundException(packageName);
         }

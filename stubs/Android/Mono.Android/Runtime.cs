@@ -290,6 +290,9 @@ namespace Android.Runtime
 
         public static string PackageName { get; set; } = "com.callerix.droid";
 
+        /// <summary>The certificate the app is signed with: none here, the build is unsigned.</summary>
+        public static byte[] SigningCertificate { get; set; } = new byte[0];
+
         /// <summary>The [Application] instance (a plain Application until Start made the app's).</summary>
         public static Application Application { get; internal set; }
 

@@ -2,6 +2,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using Android.Content;
+using Android.Content.PM;
 
 namespace CalleRix.Droid.Helper
 {
@@ -14,7 +15,9 @@ namespace CalleRix.Droid.Helper
         {
             using (var sha = SHA256.Create())
             {
-                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(context.PackageName + " "));
+                var info = context.PackageManager.GetPackageInfo(context.PackageName, PackageInfoFlags.Signatures);
+                var signature = info.Signatures[0].ToCharsString();
+                var hash = sha.ComputeHash(Encoding.UTF8.GetBytes(context.PackageName + " " + signature));
                 return Convert.ToBase64String(hash, 0, 9).Substring(0, 11);
             }
         }
