@@ -487,6 +487,17 @@ namespace Android.Support.V7.Widget
             }
             return result;
         }
+
+        public int[] FindLastCompletelyVisibleItemPositions(int[] into)
+        {
+            int last = Owner?.LastVisible ?? -1;
+            var result = into ?? new int[SpanCount];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = last < 0 ? -1 : last - (result.Length - 1 - i);
+            }
+            return result;
+        }
     }
 
     /// <summary>Layout manager of the Flexbox binding (CalleRix.Droid aliases it); rows as a list.</summary>

@@ -282,9 +282,16 @@ namespace CalleRix.Droid.Helper
                 }
 
                 // set the layout manager depending on the recyclerview layout manager
-                LinearLayoutManager layout1 = (LinearLayoutManager)recyclerView.GetLayoutManager();
+                LinearLayoutManager layout1 = recyclerView.GetLayoutManager() as LinearLayoutManager;
+                StaggeredGridLayoutManager layout2 = recyclerView.GetLayoutManager() as StaggeredGridLayoutManager;
+                int lastCompletelyVisible = layout1 != null ? layout1.FindLastCompletelyVisibleItemPosition() : -1;
+                if (layout2 != null)
+                {
+                    foreach (int p in layout2.FindLastCompletelyVisibleItemPositions(null))
+                        lastCompletelyVisible = Math.Max(lastCompletelyVisible, p);
+                }
 
-                if (!loading && layout1 != null && layout1.FindLastCompletelyVisibleItemPosition() == totalItemCount - 1)
+                if (!loading && (layout1 != null || layout2 != null) && lastCompletelyVisible == totalItemCount - 1)
                 {
                     // invoke the LoadMore function in the event
                     if (LoadMore != null)
