@@ -136,7 +136,7 @@ namespace CalleRix.Droid.Activity.LoginSignUp
                 wvTermsConditions.Settings.LoadWithOverviewMode = true;
                 wvTermsConditions.Settings.UseWideViewPort = true;
                 wvTermsConditions.Settings.SetLayoutAlgorithm(WebSettings.LayoutAlgorithm.TextAutosizing);
-                wvTermsConditions.LoadData(URLEncoder.Encode(Item.LocalePageContent, "UTF-8").Replace("\r", ""), "text/html", "UTF-8");
+                wvTermsConditions.LoadData(URLEncoder.Encode(Item.LocalePageContent.Replace("\r", ""), "UTF-8").Replace("+", "%20"), "text/html", "UTF-8");
             }
             catch (Exception ex)
             {
