@@ -227,7 +227,7 @@ namespace CalleRix.Droid
                     if (_locationId == 0)
                     {
                         talukaItem = DataManager<TalukaModel>.Instance.GetAll().Where(x => x.Name.ToPreferredLanguage().Equals("Ahmedabad")).FirstOrDefault();
-                        _locationId = talukaItem.TalukaId;
+                        _locationId = talukaItem?.TalukaId ?? 0;
                     }
                     else
                     {
