@@ -172,6 +172,9 @@ namespace CalleRix.Tests
             app.Send("back");
             app.Send("up");
             app.Send("item recyclerSideMenu 1 materialViewLedgerReport");
+            app.Send("tap lnrTo");
+            app.Send($"date {DateTime.Today.AddDays(1 - DateTime.Today.Day):yyyy-MM-dd}");
+            Assert.DoesNotContain("== dialog", app.Send("tap imgCheck"));
             app.Send("tap lnrFrom");
             app.Send($"date {DateTime.Today.AddMonths(-1):yyyy-MM-dd}");
             app.Send("tap lnrTo");

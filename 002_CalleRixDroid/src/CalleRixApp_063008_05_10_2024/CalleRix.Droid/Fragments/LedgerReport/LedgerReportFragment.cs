@@ -153,7 +153,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 
                 _ledgerReportViewModel = new LedgerReportViewModel();
 
-                FromDate = System.DateTime.Now.AddDays(-1);
+                FromDate = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, 1);
 
                 ToDate = System.DateTime.Now;
 
