@@ -295,6 +295,10 @@ namespace CalleRix.Droid.Adapter.MyOrder
                         var paidQty = (Item.Quantity) - 1;
                         txtQuantityOrder.Text = string.Format("{0} + 1", paidQty);
                     }
+                    else
+                    {
+                        txtQuantityOrder.Text = Item.Quantity.ToString();
+                    }
                 }
                 else
                 {
