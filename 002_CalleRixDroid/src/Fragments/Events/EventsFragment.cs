@@ -289,6 +289,8 @@ namespace CalleRix.Droid.Fragments.Events
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
+
                     BindData(APIGetType.Search);
 
                     return;
