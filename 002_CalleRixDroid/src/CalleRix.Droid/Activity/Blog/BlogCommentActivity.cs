@@ -268,6 +268,7 @@ namespace CalleRix.Droid.Activity.Blog
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.Default);
                 }
                 else

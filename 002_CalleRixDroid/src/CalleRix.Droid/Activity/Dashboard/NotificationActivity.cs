@@ -197,6 +197,7 @@ namespace CalleRix.Droid.Activity.Dashboard
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = Android.Views.ViewStates.Gone;
                     BindData();
                     return;
                 }

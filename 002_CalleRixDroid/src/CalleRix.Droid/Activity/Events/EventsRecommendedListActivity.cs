@@ -297,6 +297,7 @@ namespace CalleRix.Droid.Activity.Events
 
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.search);
                     return;
                 }

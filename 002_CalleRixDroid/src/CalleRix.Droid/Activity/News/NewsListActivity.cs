@@ -206,6 +206,7 @@ namespace CalleRix.Droid.Activity.News
 			{
 				if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
 				{
+					lnrLoader.Visibility = ViewStates.Gone;
 					BindData(APIGetType.InitialLoad);
 					return;
 				}

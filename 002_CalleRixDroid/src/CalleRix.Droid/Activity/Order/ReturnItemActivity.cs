@@ -139,6 +139,7 @@ namespace CalleRix.Droid.Activity.Order
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }

@@ -244,6 +244,7 @@ namespace CalleRix.Droid.Fragments.Cart
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData();
                     return;
                 }

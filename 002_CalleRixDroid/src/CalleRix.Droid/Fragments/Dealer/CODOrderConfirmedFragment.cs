@@ -179,6 +179,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
+                    ((View)lnrLoader).Visibility = ViewStates.Gone;
                     BindData(APIGetType.DataNotAvailable);
                     return;
                 }

@@ -202,6 +202,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable())
                 {
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.LOWER);
                     return;
                 }

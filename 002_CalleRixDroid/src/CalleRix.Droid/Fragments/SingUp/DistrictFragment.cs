@@ -175,6 +175,8 @@ namespace CalleRix.Droid
             {
                 if (!CalleRix.Droid.Helper.Utils.IsNetworkAvailable)
                 {
+                    rltLoader.Visibility = ViewStates.Gone;
+                    lnrPopupEmpty.Visibility = ViewStates.Visible;
                     return;
                 }
 
