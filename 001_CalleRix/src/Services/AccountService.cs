@@ -110,7 +110,7 @@ namespace CalleRix.Services
                     {
                         response.Result = null;
                         response.Status = StatusType.Failed;
-                        var error = JObject.Parse(tokenServiceResult.ToString());
+                        var error = JObject.Parse(tokenServiceResult);
                         response.ErrorMessage = error.SelectToken("error_description").ToString();
                     }
                 }
@@ -253,7 +253,7 @@ namespace CalleRix.Services
             ServiceResult<User> response;
             try
             {
-                response = await ((BaseAPIService)this).GetAsync<ServiceResult<User>>($"/api/Account/GetProfile");
+                response = await GetAsync<ServiceResult<User>>($"/api/Account/GetProfile");
                 if (response.Status == StatusType.Success && response.Result != null)
                 {
                     Settings.User = response.Result;

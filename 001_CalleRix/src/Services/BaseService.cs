@@ -60,7 +60,7 @@ namespace CalleRix.Services
 
                         if (response.Result != null)
                         {
-                            List<T> lstData = (List<T>)response.Result;
+                            List<T> lstData = response.Result;
                             if (lstData.Count > 0)
                             {
                                 DataManager<T>.Instance.InsertOrReplaceAll(lstData);

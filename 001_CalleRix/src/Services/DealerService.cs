@@ -123,7 +123,7 @@ namespace CalleRix.Services
 			try
 			{
 				var query = $"Dealer/DashboardCount?fromdate={FromDate.Date.ToString(Utility.DashboardCountFormat)}&todate={ToDate.Date.ToString(Utility.DashboardCountFormat)}";
-				var result = await ((BaseAPIService)this).GetAsync<ServiceResult<DashboardCount>>(query);
+				var result = await GetAsync<ServiceResult<DashboardCount>>(query);
 				if (result != null && result.Status == StatusType.Success)
 				{
 					response = new ServiceResult<DashboardCount>()

@@ -37,7 +37,7 @@ namespace CalleRix.ViewModels
                 {
                     if (services.Status.Equals(StatusType.Success))
                     {
-                        callback.Invoke(true, Convert.ToBoolean(services.Result));
+                        callback.Invoke(true, services.Result);
                     }
                     else
                     {

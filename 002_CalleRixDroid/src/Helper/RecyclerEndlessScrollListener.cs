@@ -246,21 +246,21 @@ namespace CalleRix.Droid.Helper
                 // number of items in layout
                 if (_linearLayoutManager != null)
                 {
-                    totalItemCount = (int)_linearLayoutManager.ItemCount;
+                    totalItemCount = _linearLayoutManager.ItemCount;
                     // the position of the first visible item
                     firstVisibleItem = _linearLayoutManager.FindFirstVisibleItemPosition();
                 }
                 else if (_gridLayoutManager != null)
                 {
-                    totalItemCount = (int)_gridLayoutManager.ItemCount;
+                    totalItemCount = _gridLayoutManager.ItemCount;
                     // the position of the first visible item
                     firstVisibleItem = _gridLayoutManager.FindFirstVisibleItemPosition();
                 }
                 else if (_staggerGridLayoutManager != null)
                 {
-                    totalItemCount = (int)_staggerGridLayoutManager.ItemCount;
+                    totalItemCount = _staggerGridLayoutManager.ItemCount;
                     // the position of the first visible item
-                    firstVisibleItem = (int)_staggerGridLayoutManager.FindFirstVisibleItemPositions(null)[0];
+                    firstVisibleItem = _staggerGridLayoutManager.FindFirstVisibleItemPositions(null)[0];
                 }
 
                 totalItemCount = recyclerView.GetAdapter().ItemCount;

@@ -50,7 +50,7 @@ namespace CalleRix.Droid.Adapter.Dealer
                 }
                 else if (type == CODOrderPendingAdapter.LAYOUT_LOADER)
                 {
-                    ((CODOrderPendingLoadViewHolder)(object)holder).lnrLoader.Visibility = ViewStates.Visible;
+                    ((CODOrderPendingLoadViewHolder)holder).lnrLoader.Visibility = ViewStates.Visible;
                 }
             }
             catch (Exception ex)

@@ -136,10 +136,10 @@ namespace CalleRix.Droid.Adapter.Dealer
                 txtChallanNo.SetTypeface(FontFactory.GetGothaProMedium(_context), TypefaceStyle.Normal);
                 txtDealerName.SetTypeface(FontFactory.GetGothaProRegular(_context), TypefaceStyle.Normal);
                 txtDate.SetTypeface(FontFactory.GetGothaProRegular(_context), TypefaceStyle.Normal);
-                (btnUpload as TextView).SetTypeface(FontFactory.GetGothaProRegular(_context), TypefaceStyle.Normal);
+                btnUpload.SetTypeface(FontFactory.GetGothaProRegular(_context), TypefaceStyle.Normal);
 
                 btnUpload.Background = CustomDrawable(Utils.TopNavBackgroundColor, 5, 1, (int)Android.Graphics.Color.White);
-                (btnUpload as TextView).Text = LocalizeStrings.LocalizationResources.Global_UploadChallan;
+                btnUpload.Text = LocalizeStrings.LocalizationResources.Global_UploadChallan;
                 materialRippleLayout.Click -= MaterialRippleLayout_Click;
                 materialRippleLayout.Click += MaterialRippleLayout_Click;
                 btnUpload.Click -= BtnUpload_Click;

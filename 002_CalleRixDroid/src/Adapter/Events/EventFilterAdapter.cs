@@ -182,8 +182,8 @@ namespace CalleRix.Droid.Adapter.Events
                 if (!Utils.IsNetworkAvailable)
                     return;
 
-                Android.Support.V4.App.FragmentTransaction ft = ((EventFilterActivity)_context as EventFilterActivity).SupportFragmentManager.BeginTransaction();
-                Android.Support.V4.App.Fragment prev = ((EventFilterActivity)_context as EventFilterActivity).SupportFragmentManager.FindFragmentByTag("dialog");
+                Android.Support.V4.App.FragmentTransaction ft = ((EventFilterActivity)_context).SupportFragmentManager.BeginTransaction();
+                Android.Support.V4.App.Fragment prev = ((EventFilterActivity)_context).SupportFragmentManager.FindFragmentByTag("dialog");
                 if (prev != null)
                 {
                     ft.Remove(prev);

@@ -247,7 +247,7 @@ namespace CalleRix.Droid.Adapter.MyOrder
                 SelectedProduct = obj;
                 CalleRix.Models.Content MyOrder = (_context as CalleRix.Droid.Activity.Order.DisputeItemActivity).Product.DisputeProductContentFiles[returnpos];
                 MyOrder.ReturnReasonType = txtTypeValue.Text;
-                MyOrder.ReturnType = (int)obj.Id;
+                MyOrder.ReturnType = obj.Id;
                 (_context as CalleRix.Droid.Activity.Order.DisputeItemActivity).Product.DisputeProductContentFiles[returnpos] = MyOrder;
             }
             catch (Exception ex)

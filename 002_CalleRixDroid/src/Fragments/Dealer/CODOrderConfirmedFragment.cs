@@ -97,7 +97,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 cODOrderConfirmedSwipeRefreshLayout.Refresh += CODOrderConfirmedSwipeRefreshLayout_Refresh;
                 if (_codOrderViewModel.Items.Count == 0)
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Visible;
+                    lnrLoader.Visibility = ViewStates.Visible;
                     await LoadApi();
                 }
                 else
@@ -108,7 +108,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             }
             catch (Exception ex)
             {
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 ex.LogException();
             }
         }
@@ -179,23 +179,23 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Gone;
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.DataNotAvailable);
                     return;
                 }
 
                 if (showLoader)
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Visible;
+                    lnrLoader.Visibility = ViewStates.Visible;
                 }
                 await _codOrderViewModel.LoadAPIAsync(apiGetType);
                 previousCount = _codOrderViewModel.Items.Count;
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 BindData(apiGetType);
             }
             catch (Exception ex)
             {
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 ex.LogException();
             }
         }
@@ -213,8 +213,8 @@ namespace CalleRix.Droid.Fragments.Dealer
 
                 if (lstDealerCodOrderConfirmed.Count > 0)
                 {
-                    ((View)lnrEmptyView).Visibility = ViewStates.Gone;
-                    ((View)lnrCODOrderConfirmed).Visibility = ViewStates.Visible;
+                    lnrEmptyView.Visibility = ViewStates.Gone;
+                    lnrCODOrderConfirmed.Visibility = ViewStates.Visible;
                     if (cODOrderConfirmedAdapter == null)
                     {
                         cODOrderConfirmedAdapter = new CODOrderConfirmedAdapter(Activity, lstDealerCodOrderConfirmed, this);
@@ -228,8 +228,8 @@ namespace CalleRix.Droid.Fragments.Dealer
                 }
                 else
                 {
-                    ((View)lnrEmptyView).Visibility = ViewStates.Visible;
-                    ((View)lnrCODOrderConfirmed).Visibility = ViewStates.Gone;
+                    lnrEmptyView.Visibility = ViewStates.Visible;
+                    lnrCODOrderConfirmed.Visibility = ViewStates.Gone;
                 }
                 _currentCount = _codOrderViewModel.Items.Count;
             }

@@ -79,9 +79,9 @@ namespace CalleRix.Droid.Fragments.Dealer
                 imgEmptyView.SetImageResource(Resource.Drawable.plain_cart_icon);
                 cODOrderPendingRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.cODOrderPendingRecyclerView);
                 var viewDivider = view.FindViewById<View>(Resource.Id.viewDivider);
-                ((TextView)btnSubmit).Text = LocalizeStrings.LocalizationResources.Global_Submit;
-                ((TextView)btnSubmit).SetTypeface(FontFactory.GetGothaProMedium(Activity), TypefaceStyle.Normal);
-                ((View)btnSubmit).Background = DrawableUtils.CustomDrawable(Utils.TopNavBackgroundColor, 4);
+                btnSubmit.Text = LocalizeStrings.LocalizationResources.Global_Submit;
+                btnSubmit.SetTypeface(FontFactory.GetGothaProMedium(Activity), TypefaceStyle.Normal);
+                btnSubmit.Background = DrawableUtils.CustomDrawable(Utils.TopNavBackgroundColor, 4);
                 _codOrderViewModel = new CodOrderViewModel();
                 LinearLayoutManager layoutManager = new LinearLayoutManager(Activity);
                 cODOrderPendingRecyclerView.SetLayoutManager(layoutManager);
@@ -103,10 +103,10 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 base.OnResume();
                 cODOrderPendingSwipeRefreshLayout.Refresh += CODOrderPendingSwipeRefreshLayout_Refresh;
-                ((View)btnSubmit).Click += BtnSubmit_Click;
+                btnSubmit.Click += BtnSubmit_Click;
                 if (_codOrderViewModel.Items.Count == 0)
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Visible;
+                    lnrLoader.Visibility = ViewStates.Visible;
                     await LoadApi();
                 }
                 else
@@ -117,7 +117,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             }
             catch (Exception ex)
             {
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 ex.LogException();
             }
         }
@@ -128,7 +128,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 base.OnPause();
                 cODOrderPendingSwipeRefreshLayout.Refresh -= CODOrderPendingSwipeRefreshLayout_Refresh;
-                ((View)btnSubmit).Click -= BtnSubmit_Click;
+                btnSubmit.Click -= BtnSubmit_Click;
             }
             catch (Exception ex)
             {
@@ -210,23 +210,23 @@ namespace CalleRix.Droid.Fragments.Dealer
             {
                 if (!ConnectivityHelper.Instance.IsNetworkAvailable(false))
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Gone;
+                    lnrLoader.Visibility = ViewStates.Gone;
                     BindData(APIGetType.DataNotAvailable);
                     return;
                 }
 
                 if (showLoader)
                 {
-                    ((View)lnrLoader).Visibility = ViewStates.Visible;
+                    lnrLoader.Visibility = ViewStates.Visible;
                 }
                 await _codOrderViewModel.LoadAPIAsync(apiGetType);
                 previousCount = _codOrderViewModel.Items.Count;
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 BindData(apiGetType);
             }
             catch (Exception ex)
             {
-                ((View)lnrLoader).Visibility = ViewStates.Gone;
+                lnrLoader.Visibility = ViewStates.Gone;
                 ex.LogException();
             }
         }
@@ -252,9 +252,9 @@ namespace CalleRix.Droid.Fragments.Dealer
 
                 if (lstDealerCodOrderPending.Count > 0)
                 {
-                    ((View)lnrEmptyView).Visibility = ViewStates.Gone;
-                    ((View)rltMain).Visibility = ViewStates.Visible;
-                    ((View)lnrFooterCODPending).Visibility = ViewStates.Visible;
+                    lnrEmptyView.Visibility = ViewStates.Gone;
+                    rltMain.Visibility = ViewStates.Visible;
+                    lnrFooterCODPending.Visibility = ViewStates.Visible;
                     if (cODOrderPendingAdapter == null)
                     {
                         cODOrderPendingAdapter = new CODOrderPendingAdapter(Activity, lstDealerCodOrderPending, this);
@@ -267,9 +267,9 @@ namespace CalleRix.Droid.Fragments.Dealer
                 }
                 else
                 {
-                    ((View)lnrEmptyView).Visibility = ViewStates.Visible;
-                    ((View)rltMain).Visibility = ViewStates.Gone;
-                    ((View)lnrFooterCODPending).Visibility = ViewStates.Gone;
+                    lnrEmptyView.Visibility = ViewStates.Visible;
+                    rltMain.Visibility = ViewStates.Gone;
+                    lnrFooterCODPending.Visibility = ViewStates.Gone;
                 }
                 _currentCount = _codOrderViewModel.Items.Count;
             }

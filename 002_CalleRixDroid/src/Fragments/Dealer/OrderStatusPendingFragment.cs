@@ -63,18 +63,18 @@ namespace CalleRix.Droid.Fragments.Dealer
                 orderStatusPendingSwipeRefreshLayout = view.FindViewById<Android.Support.V4.Widget.SwipeRefreshLayout>(Resource.Id.orderStatusPendingSwipeRefreshLayout);
                 orderStatusPendingSwipeRefreshLayout.SetColorSchemeColors(Utils.colorSchemes);
                 lnrLoader = view.FindViewById<LinearLayout>(Resource.Id.productLoader);
-                ProgressBar progressBar = (ProgressBar)view.FindViewById<ProgressBar>(Resource.Id.progressLoader);
+                ProgressBar progressBar = view.FindViewById<ProgressBar>(Resource.Id.progressLoader);
                 progressBar.IndeterminateDrawable.SetColorFilter(Utils.TopNavBackgroundColor, Android.Graphics.PorterDuff.Mode.Multiply);
 
-                TextView txtEmptyTitle = (TextView)view.FindViewById<TextView>(Resource.Id.txtEmptyTitle);
+                TextView txtEmptyTitle = view.FindViewById<TextView>(Resource.Id.txtEmptyTitle);
                 txtEmptyTitle.SetTypeface(FontFactory.GetGothaProBold(Activity), TypefaceStyle.Normal);
                 txtEmptyTitle.Text = LocalizationResources.Global_NoOrderStatusAvailable;
 
-                TextView txtEmptyDescription = (TextView)view.FindViewById<TextView>(Resource.Id.txtEmptyDescription);
+                TextView txtEmptyDescription = view.FindViewById<TextView>(Resource.Id.txtEmptyDescription);
                 txtEmptyDescription.SetTypeface(FontFactory.GetGothaProRegular(Activity), TypefaceStyle.Normal);
                 txtEmptyDescription.Text = LocalizationResources.Global_NoOrderStatusDescription;
 
-                ImageView productImageView = (ImageView)view.FindViewById<ImageView>(Resource.Id.productImageView);
+                ImageView productImageView = view.FindViewById<ImageView>(Resource.Id.productImageView);
                 productImageView.SetImageResource(Resource.Drawable.order_status);
 
                 orderStatusPendingRecyclerView = view.FindViewById<Android.Support.V7.Widget.RecyclerView>(Resource.Id.orderStatusPendingRecyclerView);

@@ -96,7 +96,7 @@ namespace CalleRix.Droid.Fragments.MarketPrice
                 var mLayoutManager = new LinearLayoutManager(Activity);
                 marktePriceRecyclerView.SetLayoutManager(mLayoutManager);
 
-                var endlessScrollListener = new RecyclerEndlessScrollListener(mLayoutManager, (SwipeRefreshLayout)marktePriceSwipeRefreshLayout, Activity);
+                var endlessScrollListener = new RecyclerEndlessScrollListener(mLayoutManager, marktePriceSwipeRefreshLayout, Activity);
                 marktePriceRecyclerView.AddOnScrollListener(endlessScrollListener);
 
                 _lstCategory = new List<MarketProduct>();
