@@ -24,7 +24,6 @@ namespace CalleRix.Services
                 {
                     if (objUserModel.Status == StatusType.Success)
                     {
-                        var results = objUserModel.Result;
                         await GetCartData();
                     }
                 }

@@ -16,7 +16,6 @@ namespace CalleRix.Services
             UploadVieoModel response = null;
             try
             {
-                var path = FileUrl;
                 var driveName = string.Format("?DriveToUpload={0}", DriveToSave);
 
 
@@ -24,7 +23,7 @@ namespace CalleRix.Services
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
                 request.AddHeader("Content-Type", "multipart/form-data");
-                request.AddFile("", path);
+                request.AddFile("", FileUrl);
                 var resp = await client.ExecuteAsync(request);
                 response = resp.Content.Deserialize<UploadVieoModel>();
 

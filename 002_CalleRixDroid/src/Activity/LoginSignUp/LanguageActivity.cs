@@ -193,7 +193,6 @@ namespace CalleRix.Droid.Activity.LoginSignUp
         {
             try
             {
-                var requestCode = RequestLocationId;
                 if (CheckSelfPermission(Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted)
                 {
                     location = await LocationHelper.GetLocation();

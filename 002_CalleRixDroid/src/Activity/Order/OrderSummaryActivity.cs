@@ -498,7 +498,6 @@ namespace CalleRix.Droid.Activity.Order
                 }
                 if(requestCode == ReConfirmCode && resultCode == Result.Ok)
                 {
-                    string orderid = data.GetStringExtra("OrderId");
                     ReOrderId = Convert.ToInt32(data.GetStringExtra("OrderId"));
                 }
             }
