@@ -537,7 +537,7 @@ namespace CalleRix.Droid
             try
             {
 
-                if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+                if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
                 {
                     location = await Droid.Helper.LocationHelper.GetLocation();
                     if (location == null)

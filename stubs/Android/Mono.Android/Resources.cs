@@ -311,11 +311,11 @@ namespace Android.Content.Res
                 text = text.Trim();
                 if (text == "match_parent" || text == "fill_parent")
                 {
-                    return -1;
+                    return Views.ViewGroup.LayoutParams.MatchParent;
                 }
                 if (text == "wrap_content")
                 {
-                    return -2;
+                    return Views.ViewGroup.LayoutParams.WrapContent;
                 }
                 if (TryParseReference(text, out var kind, out var name) && kind == "dimen")
                 {

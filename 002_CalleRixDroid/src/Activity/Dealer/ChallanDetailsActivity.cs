@@ -130,7 +130,7 @@ namespace CalleRix.Droid.Activity.Dealer
             try
             {
                 int id = item.ItemId;
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     OnBackPressed();
                     return true;
@@ -287,7 +287,7 @@ namespace CalleRix.Droid.Activity.Dealer
             {
                 switch (requestCode)
                 {
-                    case 0:
+                    case RequestCameraId:
                         {
                             if (grantResults[0] == Android.Content.PM.Permission.Granted)
                             {
@@ -299,7 +299,7 @@ namespace CalleRix.Droid.Activity.Dealer
                             }
                             break;
                         }
-                    case 1:
+                    case RequestGalleryId:
                         {
                             if (grantResults[0] == Android.Content.PM.Permission.Granted)
                             {

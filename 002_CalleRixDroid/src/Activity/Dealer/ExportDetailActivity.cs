@@ -102,7 +102,7 @@ namespace CalleRix.Droid.Activity.Dealer
             try
             {
                 int id = item.ItemId;
-                if (id == 16908332)
+                if (id == Android.Resource.Id.Home)
                 {
                     OnBackPressed();
                     return true;

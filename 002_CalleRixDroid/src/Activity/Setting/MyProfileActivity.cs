@@ -358,7 +358,7 @@ namespace CalleRix.Droid.Activity.Setting
 
                 txtBrowseProfile.Click += (sender2, e2) =>
                 {
-                    if ((int)Build.VERSION.SdkInt < 23)
+                    if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                     {
                         OpenGallery(this, RequestGalleryId);
                     }
@@ -371,7 +371,7 @@ namespace CalleRix.Droid.Activity.Setting
 
                 txtTakePhotoProfile.Click += (sender3, e3) =>
                 {
-                    if ((int)Build.VERSION.SdkInt >= 23)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
                     {
                         try
                         {

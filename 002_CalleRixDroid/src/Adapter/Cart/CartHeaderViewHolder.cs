@@ -100,7 +100,7 @@ namespace CalleRix.Droid.Adapter.Cart
                 bssdialog.SetContentView(view);
                 bssdialog.Show();
                 BottomSheetBehavior behavior = BottomSheetBehavior.From((View)view.Parent);
-                behavior.State = 4;
+                behavior.State = BottomSheetBehavior.StateCollapsed;
                 RelativeLayout rltChangeAddressTitle = view.FindViewById<RelativeLayout>(Resource.Id.rltChangeAddressTitle);
                 ImageView imgBack = view.FindViewById<ImageView>(Resource.Id.imgBack);
                 TextView txtTitle = view.FindViewById<TextView>(Resource.Id.txtTitle);

@@ -466,7 +466,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 string _imagePath1 = string.Empty;
 
                 /* Code For Gallery */
-                if (requestCode == RequestGalleryId && resultCode == -1)
+                if (requestCode == RequestGalleryId && resultCode == (int)Android.App.Result.Ok)
                 {
                     try
                     {
@@ -491,7 +491,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 }
 
                 /* Code For Camera */
-                else if (requestCode == 2 && resultCode == -1)
+                else if (requestCode == 2 && resultCode == (int)Android.App.Result.Ok)
                 {
                     Android.Net.Uri uri = Android.Net.Uri.FromFile(photo);
 
@@ -512,7 +512,7 @@ namespace CalleRix.Droid.Fragments.Dealer
                 }
 
                 /* If ResultCode Is -1 Then Upload Profile Image Here */
-                if (resultCode == -1 && !base64String.IsEmpty())
+                if (resultCode == (int)Android.App.Result.Ok && !base64String.IsEmpty())
                 {
                     upload = await _viewModel.UploadProfileImage(new MediaRequestModel { Base64 = base64String, DirToSave = "GenereatedChallan", FileEx = _imagePath1 });
                     if (upload != null)

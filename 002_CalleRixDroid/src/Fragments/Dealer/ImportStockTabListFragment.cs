@@ -122,7 +122,7 @@ namespace CalleRix.Droid.Fragments.Dealer
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
-                if (requestCode == FilterViewCode && resultCode == -1)
+                if (requestCode == FilterViewCode && resultCode == (int)Android.App.Result.Ok)
                 {
                     _importListViewModel.CategoryFilterItems = data.GetStringExtra("ImportFilter").Deserialize<List<ImportListModel>>();
                     BindData();

@@ -110,7 +110,7 @@ namespace CalleRix.Droid.Fragments.DiscussionForum
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
-                if (requestCode == RequestAudioId && resultCode == -1 && data?.Data != null)
+                if (requestCode == RequestAudioId && resultCode == (int)Android.App.Result.Ok && data?.Data != null)
                 {
                     _audioPath = Utils.GetPathToImage(Activity, data.Data);
                     txtAudio.Text = System.IO.Path.GetFileName(_audioPath);

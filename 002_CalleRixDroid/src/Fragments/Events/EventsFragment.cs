@@ -371,7 +371,7 @@ namespace CalleRix.Droid.Fragments.Events
             {
                 base.OnActivityResult(requestCode, resultCode, data);
 
-                if (requestCode == 1000 && resultCode == -1)
+                if (requestCode == 1000 && resultCode == (int)Android.App.Result.Ok)
                 {
                     _eventsViewModel.TalukaId = data.GetIntExtra("TalukaId", 0);
                     _eventsViewModel.FromDate = data.GetStringExtra("FromDate");
