@@ -16,7 +16,7 @@ using Xunit;
 namespace CalleRix.Tests
 {
     /// <summary>
-    /// The account jobs (issue 7) driven on the device runner from a fresh install, as a user does them.
+    /// The account jobs driven on the device runner from a fresh install, as a user does them.
     /// </summary>
     public class AccountUiTests : ApiTest
     {
