@@ -123,7 +123,7 @@ namespace CalleRix.Helpers
 
         public static string GetDisplayName(string FirstName = null, string LastName = null, bool setTwovalue = false)
         {
-            var firstName = "";
+            var initials = "";
             try
             {
                 if (setTwovalue)
@@ -131,15 +131,15 @@ namespace CalleRix.Helpers
                     var name = FirstName.Split(' ');
                     LastName = name.Count() > 1 && name[1] != " " && !string.IsNullOrEmpty(name[1]) ? name[1].Substring(0, 1).ToUpper() : "";
                 }
-                firstName = !string.IsNullOrEmpty(FirstName) ? FirstName.ToCharArray()[0].ToString() : string.Empty;
-                firstName += !string.IsNullOrEmpty(LastName) && !LastName.ToCharArray()[0].ToString().Equals(" ") ? LastName.ToCharArray()[0].ToString() : string.Empty;
+                initials = !string.IsNullOrEmpty(FirstName) ? FirstName.ToCharArray()[0].ToString() : string.Empty;
+                initials += !string.IsNullOrEmpty(LastName) && !LastName.ToCharArray()[0].ToString().Equals(" ") ? LastName.ToCharArray()[0].ToString() : string.Empty;
             }
             catch (Exception ex)
             {
                 ex.LogException();
             }
 
-            return firstName.ToUpper();
+            return initials.ToUpper();
 
         }
 

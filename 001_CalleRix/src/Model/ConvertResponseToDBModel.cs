@@ -148,20 +148,20 @@ namespace CalleRix.Model
 
         public static List<ProductModel> ToDBProduct(this List<ProductResponce> productResponse)
         {
-            var blogs = new List<ProductModel>();
+            var products = new List<ProductModel>();
             foreach (var x in productResponse)
             {
-                blogs.Add(ToDBProduct(x));
+                products.Add(ToDBProduct(x));
             }
-            return blogs;
+            return products;
         }
 
         public static ProductModel ToDBProduct(this ProductResponce blogsResponse)
         {
-            var blogs = blogsResponse.Item;
-            blogs.ProductFiles = blogsResponse.Files;
-            blogs.ProductContentFiles = blogsResponse.Content;
-            return blogs;
+            var product = blogsResponse.Item;
+            product.ProductFiles = blogsResponse.Files;
+            product.ProductContentFiles = blogsResponse.Content;
+            return product;
         }
         #endregion Products
 
@@ -174,19 +174,19 @@ namespace CalleRix.Model
 
         public static List<FAQModel> ToDBFAQ(this List<FAQResponce> productResponse)
         {
-            var blogs = new List<FAQModel>();
+            var faqs = new List<FAQModel>();
             foreach (var x in productResponse)
             {
-                blogs.Add(ToDBFAQ(x));
+                faqs.Add(ToDBFAQ(x));
             }
-            return blogs;
+            return faqs;
         }
 
         public static FAQModel ToDBFAQ(this FAQResponce blogsResponse)
         {
-            var blogs = blogsResponse.Item;
-            blogs.FAQFiles = blogsResponse.Files;
-            return blogs;
+            var faq = blogsResponse.Item;
+            faq.FAQFiles = blogsResponse.Files;
+            return faq;
         }
         #endregion FAQ
 
@@ -276,20 +276,20 @@ namespace CalleRix.Model
 
         public static List<InviteEarnModel> ToDBMemberChain(this List<InviteEarnResponce> cartResponse)
         {
-            var cart = new List<InviteEarnModel>();
+            var chains = new List<InviteEarnModel>();
             foreach (var x in cartResponse)
             {
-                cart.Add(ToDBMemberChain(x));
+                chains.Add(ToDBMemberChain(x));
             }
-            return cart;
+            return chains;
         }
 
         public static InviteEarnModel ToDBMemberChain(this InviteEarnResponce cartResponse)
         {
-            var cart = cartResponse.Item;
-            cart.Members = cartResponse.Member;
-            cart.InvitationUrl = cartResponse.InvitationUrl;
-            return cart;
+            var chain = cartResponse.Item;
+            chain.Members = cartResponse.Member;
+            chain.InvitationUrl = cartResponse.InvitationUrl;
+            return chain;
         }
         #endregion Member Chain
 
@@ -312,9 +312,9 @@ namespace CalleRix.Model
 
         public static DealerOrderModel ToDBDealerOrder(this DealerOrderResponce cartResponse)
         {
-            var cart = cartResponse.Item;
-            cart.DealerOrderProduct = cartResponse.OrderProduct;
-            return cart;
+            var dealerOrder = cartResponse.Item;
+            dealerOrder.DealerOrderProduct = cartResponse.OrderProduct;
+            return dealerOrder;
         }
         #endregion Dealer Order
 
@@ -337,9 +337,9 @@ namespace CalleRix.Model
 
         public static DealerCodOrderList ToDBDealerCodOrder(this Models.ResponseModel.DealerCodOrderResponse dealerCodOrderResponse)
         {
-            var cart = dealerCodOrderResponse.Item;
-            cart.DealerCodOrderProduct = dealerCodOrderResponse.DealerOrderProduct;
-            return cart;
+            var dealerCodOrder = dealerCodOrderResponse.Item;
+            dealerCodOrder.DealerCodOrderProduct = dealerCodOrderResponse.DealerOrderProduct;
+            return dealerCodOrder;
         }
         #endregion Dealer Cod Order
 
@@ -353,20 +353,20 @@ namespace CalleRix.Model
 
         public static List<OrderInfoModel> ToDBOrderInfo(this List<OrderInfoResponce> cartResponse)
         {
-            var cart = new List<OrderInfoModel>();
+            var orderInfos = new List<OrderInfoModel>();
             foreach (var x in cartResponse)
             {
-                cart.Add(ToDBOrderInfo(x));
+                orderInfos.Add(ToDBOrderInfo(x));
             }
-            return cart;
+            return orderInfos;
         }
 
         public static OrderInfoModel ToDBOrderInfo(this OrderInfoResponce orderinfoResponse)
         {
-            var cart = orderinfoResponse.Item;
-            cart.OrderInfoFiles = orderinfoResponse.Files;
-            cart.OrderInfoContentFiles = orderinfoResponse.Content;
-            return cart;
+            var orderInfo = orderinfoResponse.Item;
+            orderInfo.OrderInfoFiles = orderinfoResponse.Files;
+            orderInfo.OrderInfoContentFiles = orderinfoResponse.Content;
+            return orderInfo;
         }
         #endregion  OrderInfo
 
@@ -404,19 +404,19 @@ namespace CalleRix.Model
 
         public static List<CODTransactionModel> ToDBCODTransaction(this List<CODTransactionResponce> blogsResponse)
         {
-            var codBlogs = new List<CODTransactionModel>();
+            var transactions = new List<CODTransactionModel>();
             foreach (var x in blogsResponse)
             {
-                codBlogs.Add(ToDBCODTransaction(x));
+                transactions.Add(ToDBCODTransaction(x));
             }
-            return codBlogs;
+            return transactions;
         }
 
         public static CODTransactionModel ToDBCODTransaction(this CODTransactionResponce blogsResponse)
         {
-            var codBlogs = blogsResponse.Item;
-            codBlogs.CODItem = blogsResponse.CODItem;
-            return codBlogs;
+            var transaction = blogsResponse.Item;
+            transaction.CODItem = blogsResponse.CODItem;
+            return transaction;
         }
         #endregion Cash On Delivery Model
 
@@ -430,11 +430,11 @@ namespace CalleRix.Model
 
         public static List<LedgerReportModel> ToDBLedgerReport(this List<Model.ResponseModel.LedgerReportResponse> blogsResponse)
         {
-            var codBlogs = new List<LedgerReportModel>();
+            var ledgerReports = new List<LedgerReportModel>();
             foreach (var x in blogsResponse){
-                codBlogs.Add(ToDBLedgerReport(x));
+                ledgerReports.Add(ToDBLedgerReport(x));
             }
-            return codBlogs;
+            return ledgerReports;
         }
 
         public static LedgerReportModel ToDBLedgerReport(this Model.ResponseModel.LedgerReportResponse ladgerResponse)

@@ -188,10 +188,10 @@ namespace CalleRix.Services
                         }
                         else if (response.Result is List<EventMemberModel>)
                         {
-                            List<EventMemberModel> lstTransaction = response.Result as List<EventMemberModel>;
-                            if (lstTransaction.Count > 0)
+                            List<EventMemberModel> lstEventMember = response.Result as List<EventMemberModel>;
+                            if (lstEventMember.Count > 0)
                             {
-                                DataManager<EventMemberModel>.Instance.InsertOrReplaceAll(lstTransaction);
+                                DataManager<EventMemberModel>.Instance.InsertOrReplaceAll(lstEventMember);
                             }
                         }
                         else if (response.Result is List<NotificationListModel>)
@@ -204,10 +204,10 @@ namespace CalleRix.Services
                         }
                         else if (response.Result is List<FAQResponce>)
                         {
-                            List<FAQResponce> lstCountry = response.Result as List<FAQResponce>;
-                            if (lstCountry.Count > 0)
+                            List<FAQResponce> lstFaq = response.Result as List<FAQResponce>;
+                            if (lstFaq.Count > 0)
                             {
-                                ConvertResponseToDBModel.InsertOrReplaceAllFAQ(lstCountry);
+                                ConvertResponseToDBModel.InsertOrReplaceAllFAQ(lstFaq);
                             }
                         }
                         else if (response.Result is List<StateModel>)

@@ -110,10 +110,10 @@ namespace CalleRix.Services
                 string additionalPath = string.Format("/BlogCommentList?offset={0}&limit={1}&id={2}", 0, 30, BlogId);
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var dbBlogData = DataManager<BlogCommentModel>.Instance.GetAll().Where(x => x.BlogId == BlogId).ToList();
-                    if (dbBlogData != null && dbBlogData.Count > 0)
+                    var dbComments = DataManager<BlogCommentModel>.Instance.GetAll().Where(x => x.BlogId == BlogId).ToList();
+                    if (dbComments != null && dbComments.Count > 0)
                     {
-                        var minDate = dbBlogData.Min(x => x.CommentedDate).ToLocalDateStringFormat();
+                        var minDate = dbComments.Min(x => x.CommentedDate).ToLocalDateStringFormat();
                         additionalPath = string.Format("/BlogCommentList?offset={0}&limit={1}&id={2}&earlierThan={3}", 0, 30, BlogId, minDate);
                     }
                 }

@@ -20,10 +20,10 @@ namespace CalleRix.Services
                 string additionalPath = string.Format("?offset={0}&limit={1}", 0, 30);
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var dbBlogData = DataManager<ChallanModel>.Instance.GetAll().ToList();
-                    if (dbBlogData != null && dbBlogData.Count > 0)
+                    var dbChallans = DataManager<ChallanModel>.Instance.GetAll().ToList();
+                    if (dbChallans != null && dbChallans.Count > 0)
                     {
-                        var minDate = dbBlogData.Min(x => x.ChallanDate).ToLocalDateStringFormat();
+                        var minDate = dbChallans.Min(x => x.ChallanDate).ToLocalDateStringFormat();
                         additionalPath = string.Format("?offset={0}&limit={1}&earlierThan={2}", 0, 30, minDate);
                     }
                 }

@@ -90,10 +90,10 @@ namespace CalleRix.Services
                 string additionalPath = string.Format("/CODTransactionList?offset={0}&limit={1}", 0, 30);
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var dbBlogData = DataManager<CODTransactionModel>.Instance.GetAll().ToList();
-                    if (dbBlogData != null && dbBlogData.Count > 0)
+                    var dbTransactions = DataManager<CODTransactionModel>.Instance.GetAll().ToList();
+                    if (dbTransactions != null && dbTransactions.Count > 0)
                     {
-                        var minDate = dbBlogData.Min(x => x.UpdatedDate).ToLocalDateStringFormat();
+                        var minDate = dbTransactions.Min(x => x.UpdatedDate).ToLocalDateStringFormat();
                         additionalPath = string.Format("/CODTransactionList?offset={0}&limit={1}&earlierThan={2}", 0, 30, minDate);
                     }
                 }

@@ -26,8 +26,8 @@ namespace CalleRix.Services
 					var dbData = DataManager<EventsModel>.Instance.GetAll().ToList();
 					if (dbData != null && dbData.Count > 0)
 					{
-						var now = dbData.Min(x => x.Date).ToLocalDateStringFormat();
-						query = string.Format("?offset={0}&limit={1}&earlierThan={2}", 0, 30, now);
+						var minDate = dbData.Min(x => x.Date).ToLocalDateStringFormat();
+						query = string.Format("?offset={0}&limit={1}&earlierThan={2}", 0, 30, minDate);
 					}
 				}
 
@@ -94,8 +94,8 @@ namespace CalleRix.Services
 				entites = await SaveOrUpdateAsync<List<EventResponse>>(string.Empty, $"/Join?eventId=" + EventId.ToString());
 				if (entites != null && entites.Status == StatusType.Success)
 				{
-					var response = DataManager<EventsModel>.Instance.GetAll().Where(x => x.EventId.Equals(EventId)).FirstOrDefault();
-					if (response != null)
+					var cachedEvent = DataManager<EventsModel>.Instance.GetAll().Where(x => x.EventId.Equals(EventId)).FirstOrDefault();
+					if (cachedEvent != null)
 					{
 						entites.Result.InsertOrReplaceAllEvents();
 					}
@@ -121,8 +121,8 @@ namespace CalleRix.Services
 				entites = await SaveOrUpdateAsync<List<EventResponse>>(string.Empty, $"/Remove?eventId=" + EventId.ToString());
 				if (entites != null && entites.Status == StatusType.Success)
 				{
-					var response = DataManager<EventsModel>.Instance.GetAll().Where(x => x.EventId.Equals(EventId)).FirstOrDefault();
-					if (response != null)
+					var cachedEvent = DataManager<EventsModel>.Instance.GetAll().Where(x => x.EventId.Equals(EventId)).FirstOrDefault();
+					if (cachedEvent != null)
 					{
 						entites.Result.InsertOrReplaceAllEvents();
 					}

@@ -31,8 +31,8 @@ namespace CalleRix.Services
                     var existingMarketProduct = DataManager<MarketProduct>.Instance.GetAll().ToList();
                     if (existingMarketProduct != null && existingMarketProduct.Count > 0)
                     {
-                        string lastUpdatedDate = existingMarketProduct.Min(x => x.MarketDate).ToLocalDateStringFormat();
-                        param = $"?offset={0}&limit={30}&earlierThan={lastUpdatedDate}&Lat={Settings.Latitude}&Long={Settings.Longitude}";
+                        string minDate = existingMarketProduct.Min(x => x.MarketDate).ToLocalDateStringFormat();
+                        param = $"?offset={0}&limit={30}&earlierThan={minDate}&Lat={Settings.Latitude}&Long={Settings.Longitude}";
                     }
                 }
                 if (IsTaluka)

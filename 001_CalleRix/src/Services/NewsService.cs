@@ -29,11 +29,11 @@ namespace CalleRix.Services
 
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var existingMarketProduct = DataManager<NewsModel>.Instance.GetAll().ToList();
-                    if (existingMarketProduct != null && existingMarketProduct.Count > 0)
+                    var cachedNews = DataManager<NewsModel>.Instance.GetAll().ToList();
+                    if (cachedNews != null && cachedNews.Count > 0)
                     {
-                        string lastUpdatedDate = existingMarketProduct.Min(x => x.Date).ToLocalDateStringFormat();
-                        param = $"?offset={0}&limit={30}&earlierThan={lastUpdatedDate}";
+                        string minDate = cachedNews.Min(x => x.Date).ToLocalDateStringFormat();
+                        param = $"?offset={0}&limit={30}&earlierThan={minDate}";
                     }
                 }
                 var serviceResult = await GetAsync<NewsResponse>(aPIGetType, param, IsLocalStorage: true);
@@ -147,11 +147,11 @@ namespace CalleRix.Services
 
                 if (aPIGetType == APIGetType.FirstTime)
                 {
-                    var existingMarketProduct = DataManager<NewsCommentModel>.Instance.GetAll().Where(x => x.NewsId.Equals(NewsId)).ToList();
-                    if (existingMarketProduct != null && existingMarketProduct.Count > 0)
+                    var cachedComments = DataManager<NewsCommentModel>.Instance.GetAll().Where(x => x.NewsId.Equals(NewsId)).ToList();
+                    if (cachedComments != null && cachedComments.Count > 0)
                     {
-                        string lastUpdatedDate = existingMarketProduct.Min(x => x.CommentedDate).ToLocalDateStringFormat();
-                        param = $"/NewsCommentList?offset={0}&limit={30}&id={ NewsId}&earlierThan={lastUpdatedDate}";
+                        string minDate = cachedComments.Min(x => x.CommentedDate).ToLocalDateStringFormat();
+                        param = $"/NewsCommentList?offset={0}&limit={30}&id={ NewsId}&earlierThan={minDate}";
                     }
                 }
 

@@ -270,21 +270,21 @@ namespace CalleRix.Services
 
         public async Task<ServiceResult<int>> ResendOrderVerificationCode(int OrderId)
         {
-            ServiceResult<int> invoiceResult;
+            ServiceResult<int> resendResult;
             try
             {
                 string additionalParam = string.Format("Order/ResendOrderVerificationCode?OrderId={0}", OrderId);
-                invoiceResult = await this.GetAsync<ServiceResult<int>>(additionalParam);
+                resendResult = await this.GetAsync<ServiceResult<int>>(additionalParam);
             }
             catch (Exception ex)
             {
-                invoiceResult = new ServiceResult<int>
+                resendResult = new ServiceResult<int>
                 {
                     Status = StatusType.Failed,
                     ErrorMessage = ex?.Message
                 };
             }
-            return invoiceResult;
+            return resendResult;
         }
 
         public async Task<ServiceResult<bool>> UserOrderReceivedConfirmation(int OrderInfoId)

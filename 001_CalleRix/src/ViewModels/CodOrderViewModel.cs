@@ -41,9 +41,9 @@ namespace CalleRix.ViewModels
                 if (!ConnectivityHelper.IsNetworkAvailable(showMessage: true))
                     return;
 
-                var accountService = new OrderService();
+                var orderService = new OrderService();
 
-                var data = await accountService.GetDealerCodOrderListData(apiGetType);
+                var data = await orderService.GetDealerCodOrderListData(apiGetType);
                 if (data != null)
                 {
                     if (data.Status.Equals(StatusType.Success))

@@ -31,17 +31,17 @@ namespace CalleRix.ViewModels
 
                 var accountService = new AccountService();
                 LoadingIndicator.Show();
-                var services = await accountService.PrimaryLogin(mobilenumber, password);
+                var result = await accountService.PrimaryLogin(mobilenumber, password);
                 LoadingIndicator.Dismiss();
-                if (services != null)
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     {
-                        callback.Invoke(true, services.Result);
+                        callback.Invoke(true, result.Result);
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return;
                 }

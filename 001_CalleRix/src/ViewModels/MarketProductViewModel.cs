@@ -117,18 +117,18 @@ namespace CalleRix.ViewModels
             {
                 if (!ConnectivityHelper.IsNetworkAvailable(true))
                     return;
-                var data = new MarketProductService();
-                var services = await data.GetData(apiGetType, IsTaluka, talukaId);
-                if (services != null)
+                var marketProductService = new MarketProductService();
+                var result = await marketProductService.GetData(apiGetType, IsTaluka, talukaId);
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     {
-                        LoadMorePreviousCnt = services.Result.Count;
+                        LoadMorePreviousCnt = result.Result.Count;
                         GetMarketData();
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return;
                 }

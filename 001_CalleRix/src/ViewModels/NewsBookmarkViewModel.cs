@@ -37,17 +37,17 @@ namespace CalleRix.ViewModels
             {
                 if (!ConnectivityHelper.IsNetworkAvailable(true))
                     return;
-                var data = new NewsService();
-                var services = await data.GetNewsBookmarkList(apiGetType);
-                if (services != null)
+                var newsService = new NewsService();
+                var result = await newsService.GetNewsBookmarkList(apiGetType);
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     { 
                         GetNewsBookmarkData();
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return;
                 }

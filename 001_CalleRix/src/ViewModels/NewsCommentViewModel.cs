@@ -46,17 +46,17 @@ namespace CalleRix.ViewModels
             {
                 if (!ConnectivityHelper.IsNetworkAvailable(true))
                     return;
-                var data = new NewsService();
-                var services = await data.GetNewsCommentList(apiGetType, RefId);
-                if (services != null)
+                var newsService = new NewsService();
+                var result = await newsService.GetNewsCommentList(apiGetType, RefId);
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
-                    { LoadMorePreviousCnt = services.Result.Count;
+                    if (result.Status.Equals(StatusType.Success))
+                    { LoadMorePreviousCnt = result.Result.Count;
                         GetNewsComment();
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return;
                 }
@@ -79,17 +79,17 @@ namespace CalleRix.ViewModels
 
                 var _newsService = new NewsService();
                 LoadingIndicator.Show();
-                var services = await _newsService.PostNewsComment(RefId,newscomment);
+                var result = await _newsService.PostNewsComment(RefId,newscomment);
                 LoadingIndicator.Dismiss();
-                if (services != null)
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     {
                         GetNewsComment();
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return;
                 }

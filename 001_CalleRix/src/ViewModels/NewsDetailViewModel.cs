@@ -43,18 +43,18 @@ namespace CalleRix.ViewModels
 
                 var _newsService = new NewsService();
                 LoadingIndicator.Show();
-                var services = await _newsService.NewsBookmark(RefId, isBookMark);
+                var result = await _newsService.NewsBookmark(RefId, isBookMark);
                 LoadingIndicator.Dismiss();
-                if (services != null)
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     {
                         GetNewsDetails();
                         return true;
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return false;
                 }
@@ -78,18 +78,18 @@ namespace CalleRix.ViewModels
 
                 var _newsService = new NewsService();
                 LoadingIndicator.Show();
-                var services = await _newsService.NewsLike(RefId, isLike);
+                var result = await _newsService.NewsLike(RefId, isLike);
                 LoadingIndicator.Dismiss();
-                if (services != null)
+                if (result != null)
                 {
-                    if (services.Status.Equals(StatusType.Success))
+                    if (result.Status.Equals(StatusType.Success))
                     {
                         GetNewsDetails();
                         return true;
                     }
                     else
                     {
-                        NotifierHelper.ShowAlert(services.ErrorMessage, LocalizationResources.Ok, "", null);
+                        NotifierHelper.ShowAlert(result.ErrorMessage, LocalizationResources.Ok, "", null);
                     }
                     return false;
                 }

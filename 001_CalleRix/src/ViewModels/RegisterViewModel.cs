@@ -422,9 +422,9 @@ namespace CalleRix.ViewModels
                     return;
                 }
 
-                var calendarApiService = new AccountService();
+                var accountService = new AccountService();
                 LoadingIndicator.Show();
-                var response = await calendarApiService.GetLanguageList();
+                var response = await accountService.GetLanguageList();
                 LoadingIndicator.Dismiss();
 
                 if (response != null)
@@ -466,9 +466,9 @@ namespace CalleRix.ViewModels
                     return;
                 }
 
-                var calendarApiService = new ConfigurationService();
+                var configurationService = new ConfigurationService();
                 LoadingIndicator.Show();
-                var response = await calendarApiService.GetStateList();
+                var response = await configurationService.GetStateList();
                 LoadingIndicator.Dismiss();
 
                 if (response != null)
@@ -508,9 +508,9 @@ namespace CalleRix.ViewModels
                     return;
                 }
 
-                var calendarApiService = new ConfigurationService();
+                var configurationService = new ConfigurationService();
                 LoadingIndicator.Show();
-                var response = await calendarApiService.GetDistrictList(SelectStateId);
+                var response = await configurationService.GetDistrictList(SelectStateId);
                 LoadingIndicator.Dismiss();
 
                 if (response != null)
@@ -550,9 +550,9 @@ namespace CalleRix.ViewModels
                     return;
                 }
 
-                var calendarApiService = new ConfigurationService();
+                var configurationService = new ConfigurationService();
                 LoadingIndicator.Show();
-                var response = await calendarApiService.GetTalukaList(SelectDistrictId);
+                var response = await configurationService.GetTalukaList(SelectDistrictId);
                 LoadingIndicator.Dismiss();
 
                 if (response != null)
@@ -592,9 +592,9 @@ namespace CalleRix.ViewModels
                     return;
                 }
 
-                var calendarApiService = new ConfigurationService();
+                var configurationService = new ConfigurationService();
                 LoadingIndicator.Show();
-                var response = await calendarApiService.GetVillageList(SelectTalukaId);
+                var response = await configurationService.GetVillageList(SelectTalukaId);
                 LoadingIndicator.Dismiss();
 
                 if (response != null)
