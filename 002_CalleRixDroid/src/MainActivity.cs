@@ -138,10 +138,10 @@ namespace CalleRix.Droid
                 }
                 else if (Intent.GetBooleanExtra("IsNotification", false))
                 {
-                    var deserializedPerson = Intent.GetStringExtra("Notification").Deserialize<CalleRix.Models.PushNotification>();
-                    if (deserializedPerson != null)
+                    var pushNotification = Intent.GetStringExtra("Notification").Deserialize<CalleRix.Models.PushNotification>();
+                    if (pushNotification != null)
                     {
-                        switch (deserializedPerson.ItemType)
+                        switch (pushNotification.ItemType)
                         {
                             //Product push
                             case "NewProduct":

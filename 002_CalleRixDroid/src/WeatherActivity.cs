@@ -106,11 +106,11 @@ namespace CalleRix.Droid
             {
                 _lstdailyForecast = _dashboardViewModel.WeatherItems.DailyForecasts;
 
-                double tempF = (_lstdailyForecast[0].Temperature.Maximum.Value - 32) * 5 / 9; //float temp in celcius
-                var convert1DP = Math.Truncate(tempF * 100) / 100;
+                double maxCelsius = (_lstdailyForecast[0].Temperature.Maximum.Value - 32) * 5 / 9; //float temp in celcius
+                var convert1DP = Math.Truncate(maxCelsius * 100) / 100;
 
-                double tempForMin = (_lstdailyForecast[0].Temperature.Minimum.Value - 32) * 5 / 9; //float temp in celcius
-                var convert1DPMin = Math.Truncate(tempForMin * 100) / 100;
+                double minCelsius = (_lstdailyForecast[0].Temperature.Minimum.Value - 32) * 5 / 9; //float temp in celcius
+                var convert1DPMin = Math.Truncate(minCelsius * 100) / 100;
 
                 txtTempratureValue.Text = string.Format("{0}°", convert1DP.ToString());
                 txtTempreatureUnit.Text = string.Format("{0}", "C");

@@ -97,11 +97,11 @@ namespace CalleRix.Droid
             {
                 Item = _item;
 
-                double tempF1 = (Item.Temperature.Maximum.Value - 32) * 5 / 9; //float temp in celcius
-                var convert1DP = Math.Truncate(tempF1 * 100) / 100;
+                double maxCelsius = (Item.Temperature.Maximum.Value - 32) * 5 / 9; //float temp in celcius
+                var convert1DP = Math.Truncate(maxCelsius * 100) / 100;
 
-                double tempF = (Item.Temperature.Minimum.Value - 32) * 5 / 9; //float temp in celcius
-                var convert1DPMin = Math.Truncate(tempF * 100) / 100;
+                double minCelsius = (Item.Temperature.Minimum.Value - 32) * 5 / 9; //float temp in celcius
+                var convert1DPMin = Math.Truncate(minCelsius * 100) / 100;
 
                 txtTempratureValue.Text = string.Format("{0}°", convert1DP.ToString());
                 txtTempreatureUnit.Text = string.Format("{0}", "C");

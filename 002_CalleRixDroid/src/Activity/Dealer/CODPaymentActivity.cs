@@ -137,8 +137,8 @@ namespace CalleRix.Droid.Activity.Dealer
 
                 for (int i = 0; i < dealerCodOrderListModel.Count; i++)
                 {
-                    var totalAmount = dealerCodOrderListModel[i].OrderAmount;
-                    totalAmountPaid += Convert.ToDouble(totalAmount);
+                    var orderAmount = dealerCodOrderListModel[i].OrderAmount;
+                    totalAmountPaid += Convert.ToDouble(orderAmount);
                 }
 
                 for (int j = 0; j < dealerCodOrderListModel.Count; j++)

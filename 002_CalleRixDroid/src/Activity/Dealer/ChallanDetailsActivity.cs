@@ -69,9 +69,9 @@ namespace CalleRix.Droid.Activity.Dealer
                 lnrLoader = FindViewById<LinearLayout>(Resource.Id.lnrLoader);
                 ProgressBar indicator = FindViewById<ProgressBar>(Resource.Id.progress_bar);
                 indicator.IndeterminateDrawable.SetColorFilter(Utils.TopNavBackgroundColor, PorterDuff.Mode.Multiply);
-                TextView txtNoExport = FindViewById<TextView>(Resource.Id.txtNoChallan);
-                txtNoExport.SetTypeface(FontFactory.GetGothaProBold(this), TypefaceStyle.Normal);
-                txtNoExport.Text = CalleRix.LocalizeStrings.LocalizationResources.Global_NoChallanAvailable;
+                TextView txtNoChallan = FindViewById<TextView>(Resource.Id.txtNoChallan);
+                txtNoChallan.SetTypeface(FontFactory.GetGothaProBold(this), TypefaceStyle.Normal);
+                txtNoChallan.Text = CalleRix.LocalizeStrings.LocalizationResources.Global_NoChallanAvailable;
                 ImageView imgEmpty = FindViewById<ImageView>(Resource.Id.imgEmptyView);
                 imgEmpty.SetImageResource(Resource.Drawable.ic_my_stock_empty_view);
                 challanDetailsRecyclerView = FindViewById<RecyclerView>(Resource.Id.recyclerViewChallanDetails);

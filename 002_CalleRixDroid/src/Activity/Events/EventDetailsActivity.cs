@@ -32,7 +32,7 @@ namespace CalleRix.Droid.Activity.Events
         Button btnJoinEvent;
         CirclePageIndicator eventPageIndicator;
         ViewPager viewPagerEventDetails;
-        BannerEventDetailsFragmentAdapter blogSlider;
+        BannerEventDetailsFragmentAdapter eventSlider;
         List<string> attachmentList = new List<string>();
         EventDetailViewModel _eventDetailModel;
         EventsModel Events;
@@ -180,8 +180,8 @@ namespace CalleRix.Droid.Activity.Events
 
                 rltMain.Visibility = ViewStates.Visible;
 
-                blogSlider = new BannerEventDetailsFragmentAdapter(SupportFragmentManager);
-                viewPagerEventDetails.Adapter = blogSlider;
+                eventSlider = new BannerEventDetailsFragmentAdapter(SupportFragmentManager);
+                viewPagerEventDetails.Adapter = eventSlider;
                 viewPagerEventDetails.SetCurrentItem(0, true);
 
                 eventPageIndicator.SetViewPager(viewPagerEventDetails);
@@ -197,27 +197,27 @@ namespace CalleRix.Droid.Activity.Events
                 attachmentList.Clear();
                 if (Events.EventsFiles != null)
                 {
-                    var item = Events.EventsFiles.ToList();
-                    if (item != null && item.Count > 0)
+                    var eventFiles = Events.EventsFiles.ToList();
+                    if (eventFiles != null && eventFiles.Count > 0)
                     {
-                        for (int i = 0; i < item.Count; i++)
+                        for (int i = 0; i < eventFiles.Count; i++)
                         {
-                            var media_item = item[i];
+                            var media_item = eventFiles[i];
                             attachmentList.Add(media_item.ImageUrl);
 
                         }
                     }
                 }
-                var meta_item = Events.VideoUrl;
-                if (!string.IsNullOrEmpty(meta_item))
+                var videoUrls = Events.VideoUrl;
+                if (!string.IsNullOrEmpty(videoUrls))
                 {
-                    meta_item = Events.VideoUrl;
-                    List<string> lst_SelectedImages = meta_item.Split(',').ToList();
-                    if (lst_SelectedImages != null && lst_SelectedImages.Count > 0)
+                    videoUrls = Events.VideoUrl;
+                    List<string> videoUrlList = videoUrls.Split(',').ToList();
+                    if (videoUrlList != null && videoUrlList.Count > 0)
                     {
-                        for (int i = 0; i < lst_SelectedImages.Count; i++)
+                        for (int i = 0; i < videoUrlList.Count; i++)
                         {
-                            attachmentList.Add(lst_SelectedImages[i]);
+                            attachmentList.Add(videoUrlList[i]);
                         }
 
                     }
@@ -228,7 +228,7 @@ namespace CalleRix.Droid.Activity.Events
                     imgEventDetails.Visibility = ViewStates.Gone;
                     viewPagerEventDetails.Visibility = ViewStates.Visible;
                     eventPageIndicator.Visibility = ViewStates.Visible;
-                    blogSlider.SetProductItems(attachmentList);
+                    eventSlider.SetProductItems(attachmentList);
                 }
                 else
                 {

@@ -202,16 +202,16 @@ namespace CalleRix.Droid.Activity.Order
             {
                 orderModel = _orderViewModel.Items;
 
-                List<CalleRix.Models.OrderInfoModel> tempOrderViewmodel = _orderViewModel._orderProductContentItem.ToList();
+                List<CalleRix.Models.OrderInfoModel> lstOrderInfo = _orderViewModel._orderProductContentItem.ToList();
                
-                if (tempOrderViewmodel.Count > 0 || orderdetailsadapter == null)
+                if (lstOrderInfo.Count > 0 || orderdetailsadapter == null)
                 {
-                    orderdetailsadapter = new OrderdetailsAdapter(this, orderModel, tempOrderViewmodel);
+                    orderdetailsadapter = new OrderdetailsAdapter(this, orderModel, lstOrderInfo);
                     OrderDetailsRecyclerView.SetAdapter(orderdetailsadapter);
                 }
                 else
                 {
-                    orderdetailsadapter.UpdateItem(orderModel, tempOrderViewmodel);
+                    orderdetailsadapter.UpdateItem(orderModel, lstOrderInfo);
                 }
 
 

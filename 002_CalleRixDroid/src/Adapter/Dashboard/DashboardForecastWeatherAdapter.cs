@@ -228,16 +228,16 @@ namespace CalleRix.Droid.Adapter.Dashboard
                 WeatherCityName = _weatherCityName;
 
                 //Fahrenheit to Celsius
-                double farenheit = ((Item.Temperature.Maximum.Value - 32) * 5 / 9);
-                double farenheitrounded_off = Math.Truncate((farenheit) * 100) / 100;
+                double maxCelsius = ((Item.Temperature.Maximum.Value - 32) * 5 / 9);
+                double maxCelsiusRounded = Math.Truncate((maxCelsius) * 100) / 100;
 
-                double farenheitMinimum = ((Item.Temperature.Minimum.Value - 32) * 5 / 9);
-                double farenheitroundedMinimum_off = Math.Truncate((farenheitMinimum) * 100) / 100;
+                double minCelsius = ((Item.Temperature.Minimum.Value - 32) * 5 / 9);
+                double minCelsiusRounded = Math.Truncate((minCelsius) * 100) / 100;
 
-                txtTempratureValue.Text = string.Format("{0}°", farenheitrounded_off.ToString());
+                txtTempratureValue.Text = string.Format("{0}°", maxCelsiusRounded.ToString());
                 txtTempreatureUnit.Text = string.Format("{0}", "C");
 
-                txtTempratureValueMin.Text = string.Format("{0}°", farenheitroundedMinimum_off.ToString());
+                txtTempratureValueMin.Text = string.Format("{0}°", minCelsiusRounded.ToString());
                 txtTempreatureUnitMin.Text = string.Format("{0}", "C");
 
                 txtPhraseValue.Text = Item.Day.IconPhrase;

@@ -36,8 +36,8 @@ namespace CalleRix.Droid.Adapter.Dealer
         {
             try
             {
-                var Item = holder as ExportDetailsListViewHolder;
-                Item.BindData(_lstExportModels[position]);
+                var viewHolder = holder as ExportDetailsListViewHolder;
+                viewHolder.BindData(_lstExportModels[position]);
             }
             catch (Exception ex)
             {

@@ -35,8 +35,8 @@ namespace CalleRix.Droid.Adapter.Dealer
         {
             try
             {
-                var Item = holder as RequestStatusFilterListHolder;
-                Item.BindData(_lstCategory[position], position);
+                var viewHolder = holder as RequestStatusFilterListHolder;
+                viewHolder.BindData(_lstCategory[position], position);
             }
             catch (Exception ex)
             {

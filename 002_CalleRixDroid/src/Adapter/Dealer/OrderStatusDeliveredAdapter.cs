@@ -52,13 +52,13 @@ namespace CalleRix.Droid.Adapter.Dealer
         {
             try
             {
-                var TempItem = GetItemViewType(position);
+                var viewType = GetItemViewType(position);
 
-                if (TempItem == LAYOUT_LIST)
+                if (viewType == LAYOUT_LIST)
                 {
                     ((OrderStatusDeliveredListViewHolder)holder).BindData(_lstOrderStatus[position]);
                 }
-                else if (TempItem == LAYOUT_LOADER)
+                else if (viewType == LAYOUT_LOADER)
                 {
                     ((OrderStatusDeliverdLoadViewHolder)holder).lnrLoader.Visibility = ViewStates.Visible; /*Loader*/
                 }
@@ -273,10 +273,10 @@ namespace CalleRix.Droid.Adapter.Dealer
 
                 Bundle dict = new Bundle();
                 dict.PutInt("OrderId", Item.MainOrderInfoId);
-                OrderRecivedConfirmationDialogFragment orderIssueDialogFragment = OrderRecivedConfirmationDialogFragment.NewInstace(dict);
+                OrderRecivedConfirmationDialogFragment dialogFragment = OrderRecivedConfirmationDialogFragment.NewInstace(dict);
 
-                orderIssueDialogFragment.Show(ft, "dialog");
-                orderIssueDialogFragment.ReloadData += ReloadAPI;
+                dialogFragment.Show(ft, "dialog");
+                dialogFragment.ReloadData += ReloadAPI;
             }
             catch (Exception ex)
             {

@@ -33,8 +33,8 @@ namespace CalleRix.Droid.Adapter.Dealer
         {
             try
             {
-                var Item = holder as OrderStatusDetailsProductContentListViewHolder;
-                Item.BindData(_lstProductContent[position], _quantity);
+                var viewHolder = holder as OrderStatusDetailsProductContentListViewHolder;
+                viewHolder.BindData(_lstProductContent[position], _quantity);
             }
             catch (Exception ex)
             {

@@ -110,10 +110,10 @@ namespace CalleRix.Droid.Adapter.DiscussionForum
                     string message = string.Format("Audio {0}", byWhom);
                     int spannableIndex = message.IndexOf("Audio ");
 
-                    SpannableString blogDetails = new SpannableString(message);
-                    blogDetails.SetSpan(new ForegroundColorSpan(new Color(ContextCompat.GetColor(_context, Resource.Color.label_color))), spannableIndex, spannableIndex + "Audio ".Length, SpanTypes.ExclusiveExclusive);
+                    SpannableString questionText = new SpannableString(message);
+                    questionText.SetSpan(new ForegroundColorSpan(new Color(ContextCompat.GetColor(_context, Resource.Color.label_color))), spannableIndex, spannableIndex + "Audio ".Length, SpanTypes.ExclusiveExclusive);
 
-                    txtQuestion.TextFormatted = blogDetails;
+                    txtQuestion.TextFormatted = questionText;
                 }
                 else
                 {
@@ -122,10 +122,10 @@ namespace CalleRix.Droid.Adapter.DiscussionForum
                     string message = string.Format("{0} {1}", Item.Question, byWhom);
                     int spannableIndex = message.IndexOf(string.Format("{0} ", Item.Question));
 
-                    SpannableString blogDetails = new SpannableString(message);
-                    blogDetails.SetSpan(new ForegroundColorSpan(new Color(ContextCompat.GetColor(_context, Resource.Color.label_color))), spannableIndex, spannableIndex + string.Format("{0} ", Item.Question).Length, SpanTypes.ExclusiveExclusive);
+                    SpannableString questionText = new SpannableString(message);
+                    questionText.SetSpan(new ForegroundColorSpan(new Color(ContextCompat.GetColor(_context, Resource.Color.label_color))), spannableIndex, spannableIndex + string.Format("{0} ", Item.Question).Length, SpanTypes.ExclusiveExclusive);
 
-                    txtQuestion.TextFormatted = blogDetails;
+                    txtQuestion.TextFormatted = questionText;
                 }
 
                 //changes of play icon as per mp3 is playing otherwise changed to non playing

@@ -53,18 +53,18 @@ namespace CalleRix.Droid.Adapter.MyOrder
         {
             try
             {
-                var size = GetItemViewType(position);
+                var viewType = GetItemViewType(position);
 
-                if (size == LAYOUT_HEADER)
+                if (viewType == LAYOUT_HEADER)
                 {
                     ((OrderdetailsHeaderHolder)holder).BindData(_OrderItem);
                 }
-                else if (size == LAYOUT_FOOTER)
+                else if (viewType == LAYOUT_FOOTER)
                 {
                     footerholder = (OrderdetailsFooterHolder)holder;
                     ((OrderdetailsFooterHolder)holder).BindData(_OrderItem);
                 }
-                else if (size == LAYOUT_LIST)
+                else if (viewType == LAYOUT_LIST)
                 {
                     ((OrderdetailsListHolder)holder).BindData(_OrderItem.OrderProductItem[position - 1], _lstOrderInfoModels.Where(x => x.ProductId.Equals(_OrderItem.OrderProductItem[position - 1].ProductId)).FirstOrDefault());
 

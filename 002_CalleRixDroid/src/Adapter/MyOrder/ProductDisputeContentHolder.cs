@@ -18,7 +18,7 @@ namespace CalleRix.Droid.Adapter.MyOrder
         #region Variable Declaration
         readonly Android.App.Activity _context;
         CalleRix.Models.Content Item;
-        private OrderReturnTypeModel SelectedProduct = new OrderReturnTypeModel();
+        private OrderReturnTypeModel SelectedReturnType = new OrderReturnTypeModel();
         public RelativeLayout rltProductContent { get; set; }
         public ImageView imgProduct { get; set; }
         public RelativeLayout rltHeader { get; set; }
@@ -244,7 +244,7 @@ namespace CalleRix.Droid.Adapter.MyOrder
                 _typeId = obj.Id;
                 txtTypeValue.Text = obj.LocaleReturnType;
                 txtTypeTitle.Visibility = ViewStates.Visible;
-                SelectedProduct = obj;
+                SelectedReturnType = obj;
                 CalleRix.Models.Content MyOrder = (_context as CalleRix.Droid.Activity.Order.DisputeItemActivity).Product.DisputeProductContentFiles[returnpos];
                 MyOrder.ReturnReasonType = txtTypeValue.Text;
                 MyOrder.ReturnType = obj.Id;

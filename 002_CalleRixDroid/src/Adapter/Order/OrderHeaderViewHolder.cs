@@ -320,7 +320,7 @@ namespace CalleRix.Droid.Adapter.Order
     public class OrderFooterViewHolder : RecyclerView.ViewHolder
     {
         private Android.App.Activity _activity;
-        CartModel orderViewModel;
+        CartModel cartModel;
         public Switch switchRedeemCoin { get; set; }
         public TextView txtPriceValue
         {
@@ -389,8 +389,8 @@ namespace CalleRix.Droid.Adapter.Order
         {
             try
             {
-                orderViewModel = _orderViewModel;
-                txtTotalAmountValue.Text = string.Format(LocalizationResources.Global_Desc, orderViewModel.TotalAmmount.ToString());
+                cartModel = _orderViewModel;
+                txtTotalAmountValue.Text = string.Format(LocalizationResources.Global_Desc, cartModel.TotalAmmount.ToString());
             }
             catch (Exception ex)
             {
@@ -402,14 +402,14 @@ namespace CalleRix.Droid.Adapter.Order
     public class TypeDialogAdapter : BaseAdapter<OrderReturnTypeModel>
     {
         Android.App.Activity _context;
-        List<OrderReturnTypeModel> _lstProductModels;
+        List<OrderReturnTypeModel> _lstReturnTypes;
         TypeDialogFragment _typeDialogFragment;
         public TypeDialogAdapter(Android.App.Activity context, List<OrderReturnTypeModel> lstProductModels, TypeDialogFragment typeDialogFragment)
         {
             try
             {
                 _context = context;
-                _lstProductModels = lstProductModels;
+                _lstReturnTypes = lstProductModels;
                 _typeDialogFragment = typeDialogFragment;
             }
             catch (Exception ex)
@@ -421,9 +421,9 @@ namespace CalleRix.Droid.Adapter.Order
         {
             get
             {
-                if(_lstProductModels != null)
+                if(_lstReturnTypes != null)
                 {
-                    return _lstProductModels[position];
+                    return _lstReturnTypes[position];
                 }
                 return null;
             }
@@ -433,7 +433,7 @@ namespace CalleRix.Droid.Adapter.Order
         {
             get
             {
-                return _lstProductModels.Count;
+                return _lstReturnTypes.Count;
             }
         }
 
@@ -450,7 +450,7 @@ namespace CalleRix.Droid.Adapter.Order
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             View view = convertView;
-            var item = _lstProductModels[position];
+            var item = _lstReturnTypes[position];
             TypeDialogAdapterViewHolder holder = null;
             try
             {
@@ -486,9 +486,9 @@ namespace CalleRix.Droid.Adapter.Order
             try
             {
                 int position = (int)(sender as TextView).Tag;
-                _lstProductModels.FindAll(x => x.IsSelected = false);
-                _lstProductModels[position].IsSelected = true;
-                _typeDialogFragment.AddType(_lstProductModels[position]);
+                _lstReturnTypes.FindAll(x => x.IsSelected = false);
+                _lstReturnTypes[position].IsSelected = true;
+                _typeDialogFragment.AddType(_lstReturnTypes[position]);
                 NotifyDataSetChanged();
             }
             catch (Exception ex)
@@ -501,7 +501,7 @@ namespace CalleRix.Droid.Adapter.Order
         {
             try
             {
-                _lstProductModels = lstProductModels;
+                _lstReturnTypes = lstProductModels;
                 _typeDialogFragment = typeDialogFragment;
                 NotifyDataSetChanged();
             }

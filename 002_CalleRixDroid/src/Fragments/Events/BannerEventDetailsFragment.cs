@@ -28,12 +28,12 @@ namespace CalleRix.Droid.Fragments.Events
 
         public static BannerEventDetailsFragment NewInstance(string attachmentUrl, List<string>attachmentFiles)
         {
-            BannerEventDetailsFragment newsFeedDetailsFragment = new BannerEventDetailsFragment();
+            BannerEventDetailsFragment fragment = new BannerEventDetailsFragment();
             Bundle bundle = new Bundle();
             bundle.PutString("attachmentUrl", attachmentUrl);
             bundle.PutString("attachmentFiles", JsonConvert.SerializeObject(attachmentFiles));
-            newsFeedDetailsFragment.Arguments = bundle;
-            return newsFeedDetailsFragment;
+            fragment.Arguments = bundle;
+            return fragment;
         }
 
         #endregion

@@ -377,8 +377,8 @@ namespace CalleRix.Droid.Fragments.Events
                     _eventsViewModel.FromDate = data.GetStringExtra("FromDate");
                     _eventsViewModel.ToDate = data.GetStringExtra("ToDate");
 
-                    List<EventsModel> filterServices = JsonExtension.Deserialize<List<EventsModel>>(data.GetStringExtra("EventFilter"));
-                    _eventsViewModel.CategoryFilterItems = filterServices;
+                    List<EventsModel> lstCategoryFilter = JsonExtension.Deserialize<List<EventsModel>>(data.GetStringExtra("EventFilter"));
+                    _eventsViewModel.CategoryFilterItems = lstCategoryFilter;
                 }
             }
             catch (Exception ex)

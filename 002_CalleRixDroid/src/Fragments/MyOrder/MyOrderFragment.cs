@@ -177,24 +177,24 @@ namespace CalleRix.Droid.Fragments.MyOrder
         {
             try
             {
-                List<OrderListModel> taxModelList = _myOrderViewModel.Items.ToList();
+                List<OrderListModel> lstOrders = _myOrderViewModel.Items.ToList();
                 if (aPIGetType != APIGetType.Refresh && previousCount != _currentCount && previousCount > _currentCount)
                 {
-                    taxModelList.Add(new OrderListModel());
+                    lstOrders.Add(new OrderListModel());
                 }
 
-                if (taxModelList.Count > 0)
+                if (lstOrders.Count > 0)
                 {
                     lnrEmptyView.Visibility = ViewStates.Gone;
                     myOrderSwipeRefreshLayout.Visibility = ViewStates.Visible;
                     if (myOrderAdapter == null)
                     {
-                        myOrderAdapter = new MyOrderAdapter(Activity, taxModelList, this);
+                        myOrderAdapter = new MyOrderAdapter(Activity, lstOrders, this);
                         myOrderRecyclerView.SetAdapter(myOrderAdapter);
                     }
                     else
                     {
-                        myOrderAdapter.UpdateItem(taxModelList, this);
+                        myOrderAdapter.UpdateItem(lstOrders, this);
                     }
                 }
                 else
