@@ -21,7 +21,7 @@ namespace CalleRix.Services
             ServiceResult<bool> objUserModel;
             try
             {
-                objUserModel = await SaveOrUpdateAsync<bool>(string.Empty, $"/Login?Mobile={mobilenumber}&password={password}");
+                objUserModel = await SaveOrUpdateAsync<bool>(string.Empty, $"/Login?Mobile={Uri.EscapeDataString(mobilenumber)}&password={Uri.EscapeDataString(password)}");
                 if (objUserModel != null && objUserModel.Status == StatusType.Success && objUserModel.Result && !password.IsEmpty())
                 {
                     await Login(mobilenumber, password);

@@ -51,10 +51,13 @@ namespace CalleRix.ViewModels
 
                 if (result != null)
                 {
-                    if (result != null)
+                    if (result.Status == StatusType.Success)
                         NotifierHelper.ShowAlert(LocalizationResources.PasswordChanged, LocalizationResources.Ok, "", new Action(() => { tcs.SetResult(result.Result); }));
                     else
+                    {
                         NotifierHelper.ShowAlert(LocalizationResources.SomethingWentWrong, LocalizationResources.Ok);
+                        tcs.TrySetResult(string.Empty);
+                    }
                 }
                 else
                 {
