@@ -150,8 +150,11 @@ namespace CalleRix.Tests
             Assert.Equal("OtpVerificationActivity", Send(app, "tap button1"));
             TypeOtp(app, mobile);
             Assert.Equal("NewPasswordActivity", app.Screen);
-            app.Send("type driver_name Second@123");
-            app.Send("type edittextReEnterPassword Second@123");
+            app.Send("type driver_name Second&123");
+            app.Send("type edittextReEnterPassword second&123");
+            Assert.Contains($"== dialog AlertDialog: {LocalizationResources.SomethingWentWrong}", app.Send("tap save_changes"));
+            app.Send("tap button1");
+            app.Send("type edittextReEnterPassword Second&123");
             Assert.Contains($"== dialog AlertDialog: {LocalizationResources.PasswordChanged}", app.Send("tap save_changes"));
             Assert.Equal("LoginActivity", Send(app, "tap button1"));
 
@@ -159,7 +162,7 @@ namespace CalleRix.Tests
             app.Send("type edtPasswordSignIn First@123");
             Assert.Contains("== dialog AlertDialog: Invalid mobile number or password.", app.Send("tap btnLogin"));
             app.Send("tap button1");
-            app.Send("type edtPasswordSignIn Second@123");
+            app.Send("type edtPasswordSignIn Second&123");
             Assert.Equal("MainActivity", Send(app, "tap btnLogin"));
         }
 
@@ -241,6 +244,11 @@ namespace CalleRix.Tests
             {
                 SignIn(app, ApiFixture.DealerMobile, ApiFixture.DealerPassword);
                 OpenSettings(app, 11);
+                Assert.Contains("Switch #switchNotification [checked]", app.LastScreen);
+                Assert.DoesNotContain("#switchNotification [checked]", app.Send("tap switchNotification"));
+                OpenSettings(app, 11);
+                Assert.DoesNotContain("#switchNotification [checked]", app.LastScreen);
+                Assert.Contains("Switch #switchNotification [checked]", app.Send("tap switchNotification"));
                 Assert.Equal("AboutUsActivity", Send(app, "tap materialAboutUs"));
                 Assert.Contains("WebView #wvAboutUs \"CalleRix brings cattle feed, supplements and market news to farmers and dealers.\"", app.LastScreen);
                 app.Send("back");
@@ -262,6 +270,9 @@ namespace CalleRix.Tests
                 app.Send("tap button1");
                 Assert.Equal("english", app.Setting<string>("SelectedLanguage"));
                 Assert.Equal(4, await DealersLanguage());
+                app.Send("tap txtRadioGujarati");
+                Assert.Contains("AppCompatRadioButton #txtRadioEnglish \"English\" [checked]", app.Send("tap button2"));
+                Assert.Equal(4, app.Setting<int>("SelectedLangaugeId"));
             }
         }
 

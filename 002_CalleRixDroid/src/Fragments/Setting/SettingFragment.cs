@@ -126,12 +126,12 @@ namespace CalleRix.Droid.Fragments.Setting
                 if (Helpers.Settings.IsChecked == true)
                 {
                     switchNotification.Checked = false;
-                    Helpers.Settings.IsChecked = false;
+                    Helpers.Settings.IsChecked = true;
                 }
                 else
                 {
                     switchNotification.Checked = true;
-                    Helpers.Settings.IsChecked = true;
+                    Helpers.Settings.IsChecked = false;
                 }
             }
             catch(Exception ex)
@@ -219,14 +219,14 @@ namespace CalleRix.Droid.Fragments.Setting
                     }
                     else
                     {
-                        switchNotification.Checked = false;
-                        Helpers.Settings.IsChecked = true;
+                        switchNotification.Checked = true;
+                        Helpers.Settings.IsChecked = false;
                     }
                 }
                 else
                 {
-                    switchNotification.Checked = true;
-                    Helpers.Settings.IsChecked = false;
+                    switchNotification.Checked = false;
+                    Helpers.Settings.IsChecked = true;
                 }
             }
             catch (Exception ex)
@@ -313,6 +313,7 @@ namespace CalleRix.Droid.Fragments.Setting
   
             try
             {
+                int previousLanguageId = Helpers.Settings.SelectedLangaugeId;
                 if (CurrentSelectLanguage == "english")
                 {
                     CurrentSelectLanguage = LocalizationResources.Global_English;
@@ -349,6 +350,7 @@ namespace CalleRix.Droid.Fragments.Setting
                             ProfileImage = Settings.User.ProfileImage,
                             Language = Settings.SelectedLangaugeId,
                         };
+                        Helpers.Settings.SelectedLangaugeId = previousLanguageId;
                         await profileviewmodel.UploadProfile(profileRequestModel, obj1 =>
                         {
                             if (obj1)
@@ -366,6 +368,7 @@ namespace CalleRix.Droid.Fragments.Setting
                                     CurrentSelectLanguage = "gujarati";
                                 }
                                 Helpers.Settings.SelectedLanguage = CurrentSelectLanguage;
+                                Helpers.Settings.SelectedLangaugeId = profileRequestModel.Language;
                                 Helper.Utils.ChangeLannguageLocal();
                                 ApplyText();
                                 (Activity as MainActivity).UpdateLanguageData();
@@ -377,6 +380,7 @@ namespace CalleRix.Droid.Fragments.Setting
                     }
                     else
                     {
+                        Helpers.Settings.SelectedLangaugeId = previousLanguageId;
                         SelectedLanguageValue();
                     }
                 }, "");
