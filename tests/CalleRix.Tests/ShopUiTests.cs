@@ -227,11 +227,11 @@ namespace CalleRix.Tests
             Assert.Contains("#txtProductContentName \"Cattle feed 50 kg\" | TextView #txtProductContentValue \"2\"", dispute);
             Assert.Contains("#txtProductContentName \"Mineral mixture 1 kg\" | TextView #txtProductContentValue \"1\"", dispute);
             app.Send("item disputeItemRecyclerView 0 rltPlusNew");
+            app.Send("type edtDescriptionValue Bag torn");
             var types = app.Send("item disputeItemRecyclerView 0 rltTypeValue");
             Assert.Contains("#txtReason \"Wrong product delivered\"", types);
             Assert.DoesNotContain("No data found", types);
             Assert.Contains("#txtTypeValue \"Wrong product delivered\"", app.Send("item lstState 1"));
-            app.Send("type edtDescriptionValue Bag torn");
             app.Send("item disputeItemRecyclerView 0 lnrAttachmentValue");
             app.Send("pick " + TempFile(new byte[] { 137, 80, 78, 71, 9 }, ".png"));
             Assert.Contains("Stored Uploads/Dispute/", Api.Log.ToString());

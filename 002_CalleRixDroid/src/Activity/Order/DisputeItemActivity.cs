@@ -244,7 +244,7 @@ namespace CalleRix.Droid.Activity.Order
                     OrderLineId = orderLineId,
                     ProductId = x.ProductIds,
                     ReturnType = x.ReturnType,
-                    ReasonToReturn = x.ReturnReasonType,
+                    ReasonToReturn = x.ReturnDescription ?? x.ReturnReasonType,
                     Quantity = x.ReturnQuantity,
                     Attachment = x.DisputeAttachments
                 }).ToList();

@@ -136,7 +136,7 @@ namespace CalleRix.Droid.Adapter.MyOrder
             {
                 int Tag = (int)((sender as EditText).Tag);
                 CalleRix.Models.Content MyOrder = (_context as CalleRix.Droid.Activity.Order.DisputeItemActivity).Product.DisputeProductContentFiles[Tag];
-                MyOrder.ReturnReasonType = e.Text.ToString();
+                MyOrder.ReturnDescription = e.Text.ToString();
                 (_context as CalleRix.Droid.Activity.Order.DisputeItemActivity).Product.DisputeProductContentFiles[Tag] = MyOrder;
             }
             catch (Exception ex)
