@@ -39,6 +39,10 @@ namespace CalleRix.Services
                             Result = Model.ConvertResponseToDBModel.ToDBBlogs(serviceResult.Result)
                         };
                     }
+                    else
+                    {
+                        response = new ServiceResult<List<BlogModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
+                    }
                 }
             }
             catch (Exception ex)
@@ -128,6 +132,10 @@ namespace CalleRix.Services
                             Result = serviceResult.Result
                         };
                     }
+                    else
+                    {
+                        response = new ServiceResult<List<BlogCommentModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
+                    }
                 }
             }
             catch (Exception ex)
@@ -179,6 +187,10 @@ namespace CalleRix.Services
                             Status = StatusType.Success,
                             Result = serviceResult.Result
                         };
+                    }
+                    else
+                    {
+                        response = new ServiceResult<List<BlogBookmarkModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
                     }
                 }
             }

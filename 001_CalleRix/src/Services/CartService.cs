@@ -53,6 +53,10 @@ namespace CalleRix.Services
                                 Result = Model.ConvertResponseToDBModel.ToDBCart(serviceResult.Result)
                             };
                         }
+                        else
+                        {
+                            response = new ServiceResult<List<CartModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
+                        }
                     }
                 
             }

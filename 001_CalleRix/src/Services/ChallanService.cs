@@ -38,6 +38,10 @@ namespace CalleRix.Services
                             Result = Model.ConvertResponseToDBModel.ToDBChallan(serviceResult.Result)
                         };
                     }
+                    else
+                    {
+                        response = new ServiceResult<List<ChallanModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
+                    }
                 }
             }
             catch (Exception ex)

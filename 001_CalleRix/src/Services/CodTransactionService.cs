@@ -109,6 +109,10 @@ namespace CalleRix.Services
                             Result = Model.ConvertResponseToDBModel.ToDBCODTransaction(serviceResult.Result)
                         };
                     }
+                    else
+                    {
+                        response = new ServiceResult<List<CODTransactionModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
+                    }
                 }
             }
 
@@ -135,6 +139,10 @@ namespace CalleRix.Services
                             Status = StatusType.Success,
                             Result = Model.ConvertResponseToDBModel.ToDBLedgerReport(serviceResult.Result)
                         };
+                    }
+                    else
+                    {
+                        response = new ServiceResult<List<LedgerReportModel>> { Status = serviceResult.Status, ErrorMessage = serviceResult.ErrorMessage };
                     }
                 
                 }
